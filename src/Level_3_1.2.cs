@@ -1,0 +1,13 @@
+using Levels;
+using Level_0_2;
+using UnityEngine;
+
+public partial class Level_3_1 : LevelBase
+{
+    /// <summary>
+    /// Empty constructor; Level_3_1 behaviour comes from LevelBase and partial parts.
+    /// </summary>
+    public Level_3_1()
+    {
+    }
+}

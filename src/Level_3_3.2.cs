@@ -1,0 +1,6 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public partial class Level_3_3 : LevelBase
+{
+}

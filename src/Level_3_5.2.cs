@@ -1,0 +1,16 @@
+using Anima2D;
+using DarkTonic.MasterAudio;
+using com.ootii.Helpers;
+using UnityEngine;
+using UnityEngine.Assertions;
+using UnityEngine.Events;
+using Yarn;
+
+public partial class Level_3_5 :LevelBase
+{
+    /// <summary>
+    /// Parameterless constructor only chains to LevelBase; level setup lives elsewhere.
+    /// </summary>
+    public Level_3_5()
+        : base() { }
+}

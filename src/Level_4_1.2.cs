@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public partial class Level_4_1 : LevelBase
+{
+}

@@ -1,0 +1,51 @@
+using UnityEngine;
+
+public partial class Level_4_2 : LevelBase
+{
+  public override int GetWidth() {
+    return 0x200;
+  }
+
+  public override int GetHeight() {
+    return 0x20;
+  }
+
+  public override int GetStartX() {
+    return 0x68;
+  }
+
+  /// <summary>
+  /// The start Y of 0x190 (400) is larger than the height of 0x20 (32).
+  /// </summary>
+  public override int GetStartY() {
+    return 0x190;
+  }
+
+  /// <summary>
+  /// Flat list of x,y tile pairs, so the length must stay even; for example, 69,16 is the tile at x
+  /// 69, y 16.
+  /// </summary>
+  public override int[] GetCovers() {
+		return new int[] {
+			69, 16,
+			70, 16,
+			71, 16,
+			159,19,
+			160,19,
+			206,19,
+			207,19,
+			488,21,
+			489,21,
+			490,21,
+			496,21,
+			497,21,
+			498,21,
+			56,24,
+			57,24,
+			58,24,
+			77,24,
+			78,24,
+			79,24
+		};
+	}
+}
