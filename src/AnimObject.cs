@@ -358,9 +358,9 @@ public class AnimObject : GeneralObject
 		if (status == "runShot" || status == "waitShot") {
 			if (inHurt.type == "throwable") {
 				Hurt.Throwable hurt = (Hurt.Throwable)inHurt;			
-				Bullet b = hurt.throwable;
+				ThrowableBase b = hurt.throwable;
 				
-				if (b.GetBulletHurtArray(-1, hitRect.x, hitRect.xMax, hitRect.y, hitRect.yMax) != null) {
+				if (b.GetBulletHurtArray(-1, hitRect.x, hitRect.xMax, hitRect.y, hitRect.yMax, false) != null) {
 					if (b.targetsHit != null) {
 						b.targetsHit.Add(this);
 					}
@@ -402,9 +402,9 @@ public class AnimObject : GeneralObject
 				return true;
 			} else if (inHurt.type == "throwable") {
 				Hurt.Throwable hurt = (Hurt.Throwable)inHurt;			
-				Bullet b = hurt.throwable;
+				ThrowableBase b = hurt.throwable;
 				
-				if (b.GetBulletHurtArray(1, enemyRect.x, enemyRect.xMax, enemyRect.y, enemyRect.yMax) != null) {
+				if (b.GetBulletHurtArray(1, enemyRect.x, enemyRect.xMax, enemyRect.y, enemyRect.yMax, false) != null) {
 					if (b.targetsHit != null) {
 						b.targetsHit.Add(this);
 					}

@@ -81,14 +81,14 @@ public class TutorialIntro : GeneralObject
 			snd.AddLevelClip("CopLieutenant" + j, "Audio/Voices/PoliceOfficers/Lieutenant" + j);
 		}
 		cars = new SpriteObject[2];
-		cars[0] = new SpriteObject(main, "policecar1", frames[0], 0, (int)y, null, "Level", 0, 1f, 1f, forceOld: false);
-		cars[1] = new SpriteObject(main, "policecar2", frames[0], 0, (int)y, null, "Walls", -50, 1f, 1f, forceOld: false);
+		cars[0] = new SpriteObject(main, "policecar1", frames[0], 0, (int)y, null, "Level", 0, 1f, 1f, false);
+		cars[1] = new SpriteObject(main, "policecar2", frames[0], 0, (int)y, null, "Walls", -50, 1f, 1f, false);
 		sirens = new SpriteObject[2];
-		sirens[0] = new SpriteObject(main, "alarm1", frames[12], 0, 0, cars[0].GetTransform(), "Level", 1, 1f, 1f, forceOld: true);
-		sirens[1] = new SpriteObject(main, "alarm2", frames[12], 0, 0, cars[1].GetTransform(), "Walls", -49, 1f, 1f, forceOld: true);
+		sirens[0] = new SpriteObject(main, "alarm1", frames[12], 0, 0, cars[0].GetTransform(), "Level", 1, 1f, 1f, true);
+		sirens[1] = new SpriteObject(main, "alarm2", frames[12], 0, 0, cars[1].GetTransform(), "Walls", -49, 1f, 1f, true);
 		lights = new SpriteObject[2];
-		lights[0] = new SpriteObject(main, "light1", null, -5, -29, cars[0].GetTransform(), "Level", 1, 1f, 1f, forceOld: true);
-		lights[1] = new SpriteObject(main, "light2", null, -5, -29, cars[1].GetTransform(), "Walls", -49, 1f, 1f, forceOld: true);
+		lights[0] = new SpriteObject(main, "light1", null, -5, -29, cars[0].GetTransform(), "Level", 1, 1f, 1f, true);
+		lights[1] = new SpriteObject(main, "light2", null, -5, -29, cars[1].GetTransform(), "Walls", -49, 1f, 1f, true);
 		police = new PoliceNpc[3];
 		police[0] = new PoliceNpc(main, "29_B", 1924, 432, 1, "none", "exitCar0", 42);
 		police[1] = new PoliceNpc(main, "29_B", 2031, 432, 1, "none", "exitCar1", 40);
@@ -96,8 +96,8 @@ public class TutorialIntro : GeneralObject
 		police[0].SetRunVersion(enable: true, 1.1f);
 		police[1].SetRunVersion(enable: true, 1.1f);
 		police[2].SetRunVersion(enable: true, 1.1f);
-		police[0].voice.SetPortrait();
-		police[1].voice.SetPortrait();
+		police[0].voice.SetPortrait(null);
+		police[1].voice.SetPortrait(null);
 		carEase = new Easing[2];
 		carEase[0] = new Easing(0f);
 		carEase[1] = new Easing(0f);
@@ -208,7 +208,7 @@ public class TutorialIntro : GeneralObject
 		switch (time - 89)
 		{
 		case 1:
-			carEase[0].Start(cars[0].x, 1924f, 150, useY: false, outBounce: false, roundEnd: true);
+			carEase[0].Start(cars[0].x, 1924f, 150, inEaseOut: true);
 			if (carSource[0] != null)
 			{
 				carSource[0].PlayOneShot(snd.levelClips["CopBraking1"]);
@@ -266,7 +266,7 @@ public class TutorialIntro : GeneralObject
 		switch (time - 80)
 		{
 		case 1:
-			carEase[1].Start(cars[1].x, 2028f, 90, useY: false, outBounce: false, roundEnd: true);
+			carEase[1].Start(cars[1].x, 2028f, 90, inEaseOut: true);
 			break;
 		case 30:
 			SetCarSprite(1, 1);
@@ -420,7 +420,7 @@ public class TutorialIntro : GeneralObject
 				tutorialState = 2;
 			}
 		}
-		else if (Time.time >= tutorialTime && snd.CheckAnyCommentTime(0.5f) && os.IsObjectInVisibleScreenRange(police[2].x, police[2].y))
+		else if (Time.time >= tutorialTime && snd.CheckAnyCommentTime(0.5f) && os.IsObjectInVisibleScreenRange(police[2].x, police[2].y, 20, 40))
 		{
 			police[2].PlayVoice("CopLieutenant" + tutorialState, checkTime: true);
 			// From clip 5 onward each line waits for the crowd laugh, which sets the next time,
@@ -475,7 +475,7 @@ public class TutorialIntro : GeneralObject
 			{
 				// Random.Range with int bounds excludes the upper bound, so this picks
 				// PoliceIntro1 or PoliceIntro2.
-				snd.PlayPlayerLevelClip(os.GetRandomPlayer(), "special", critical: false, check: true, checkTime: true, "PoliceIntro" + UnityEngine.Random.Range(1, 3));
+				snd.PlayPlayerLevelClip(os.GetRandomPlayer(), "special", false, true, true, "PoliceIntro" + UnityEngine.Random.Range(1, 3));
 			}
 		}
 		if (!(crowdSource != null))
@@ -545,12 +545,12 @@ public class TutorialIntro : GeneralObject
 		{
 			status = "run";
 			time = 0;
-			cars[0].SetActive(is_active: true);
-			cars[1].SetActive(is_active: true);
+			cars[0].SetActive(true);
+			cars[1].SetActive(true);
 			carSource[0] = snd.GetEnemyAudioSource();
 			carSource[1] = snd.GetEnemyAudioSource();
 			carSource[1].PlayOneShot(snd.levelClips["CopSiren"]);
-			os.SetCheckpoint(checkpointId, noSpawnEnemies: false, noDrop: false);
+			os.SetCheckpoint(checkpointId, false, false);
 		}
 	}
 

@@ -101,7 +101,7 @@ public class TutorialJumpDown : GeneralObject
 					lastSuccess = Time.time;
 				}
 			}
-			if (snd.CheckAnyCommentTime(1f) && os.CheckGotShot(-1, 2870f, 2930f, 230f, 272f) != null && PlayVoice("Drunkard" + shootIndex))
+			if (snd.CheckAnyCommentTime(1f) && os.CheckGotShot(-1, 2870f, 2930f, 230f, 272f, false) != null && PlayVoice("Drunkard" + shootIndex))
 			{
 				// Alternates between line 9 and line 10 each time the drunk is shot.
 				shootIndex = ((shootIndex == 10) ? 9 : 10);
@@ -150,7 +150,7 @@ public class TutorialJumpDown : GeneralObject
 		{
 			return false;
 		}
-		return snd.PlayVoice(inClip, voice, checkTime: true);
+		return snd.PlayVoice(inClip, voice);
 	}
 
 	private void CheckSign()

@@ -91,7 +91,7 @@ public class FallingFireLogs : GeneralObject
 	{
 		for (int i = 0; i < logsLength; i++)
 		{
-			logs[i].SetActive(is_active: false);
+			logs[i].SetActive(false);
 		}
 	}
 
@@ -137,7 +137,7 @@ public class FallingFireLogs : GeneralObject
 			// 16 frames after that.
 			if (waitFireTime == 16)
 			{
-				os.StartMolotovFire(x, endY);
+				os.StartMolotovFire(x, endY, Hurt.Source.undefined);
 				snd.PlayLevelGameSound("FireHouseLogs", x - os.GetPlayerCenterX());
 			}
 			if (waitFireTime == 0 && os.IsInsideScreen(x, y))
@@ -196,7 +196,7 @@ public class FallingFireLogs : GeneralObject
 			}
 			if (logs[i].y >= (float)endY)
 			{
-				logs[i].SetActive(is_active: false);
+				logs[i].SetActive(false);
 				logs[i].status = "wait";
 			}
 			// Debris logs, version 3 and above, neither hurt nor animate.
@@ -244,7 +244,7 @@ public class FallingFireLogs : GeneralObject
 			{
 				os.DoBeHurt(standard);
 				os.effects.AddEffect("smoke3", 4, closestPlayer.locX - 16f, closestPlayer.locY - 24f);
-				os.AddLandEffect((int)inX, (int)inY, 1, land: true, plane: true);
+				os.AddLandEffect((int)inX, (int)inY, 1);
 			}
 		}
 	}

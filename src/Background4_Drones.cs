@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.U2D;
 
 /// <summary>
 /// Sends a flight of drones across the screen when the player enters a start rect, then waits for

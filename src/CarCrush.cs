@@ -125,7 +125,7 @@ public class CarCrush : Hurtable
 			return;
 		}
 		// A killSource of 3 or more is ignored here and the car stays up.
-		if (killSource >= 3)
+		if ((int)killSource >= 3)
 		{
 			return;
 		}

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Rewired;
 
 /// <summary>
 /// Area screen of the computer map: scrolls between four areas, unlocks a newly reached one and

@@ -157,7 +157,7 @@ public class ComputerBrief
 		string playerPath = "Audio/GUI/ComputerMap/Brief/";
 		if (main.gameData.player1Character == Character.SawJaw)
 			playerPath += "JohnSawyer/";
-		if (main.gameData.player1Character == Character.AnnaConda)
+		if (main.gameData.player1Character == Character.Mamba)
 			playerPath += "AnnaConda/";
 		if (main.gameData.player1Character == Character.MowMan)
 			playerPath += "MowMan/";
@@ -214,7 +214,7 @@ public class ComputerBrief
 					case 0:
 						if (main.gameData.player1Character == Character.SawJaw)
 							AddComment("BriefJohnSawyer", path, true);
-						if (main.gameData.player1Character == Character.AnnaConda)
+						if (main.gameData.player1Character == Character.Mamba)
 							AddComment("BriefAnnaConda", path, true);
 						if (main.gameData.player1Character == Character.MowMan)
 							AddComment("BriefMowMan", path, true);

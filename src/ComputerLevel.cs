@@ -678,7 +678,7 @@ public class ComputerLevel
                 if (bountyNr != 0)
                     snd.PlaySoundFromAssetBundle("Audio/GUI/ComputerMap/Voice", "AccessGranted");
 
-                if (main.gameData.gameMode == GameData.GameMode.solo)
+                if (main.gameData.gameMode == GameMode.Story)
                     StartShow();
                 else
                 {

@@ -2103,7 +2103,7 @@ public class ComputerMap : MenuPage
         {
             hud = new SpriteObject[7];
 
-            if (main.gameData.player2Character == Character.Panda)
+            if (main.gameData.player2Character == Character.Mamba)
             {
                 sprite = mainMenu.hudSprites[54];
                 s = "p2 анна конда";
@@ -2148,7 +2148,7 @@ public class ComputerMap : MenuPage
             -gfx.screenHeight / (gfx.maxRes * 2) + 10, 
             mainMenu.go.transform, "Menu", 101, 1, 1, main.gameData.gameMode == GameMode.Arcade);
 
-        if (main.gameData.player1Character == Character.Panda)
+        if (main.gameData.player1Character == Character.Mamba)
         {
             sprite = mainMenu.hudSprites[54];
             s = "анна конда";

@@ -42,7 +42,7 @@ public class ConnectControllerAppleTV : MenuPage
 		DoBackground();
 		// Leaves this page as soon as any controller is available; this is checked every frame,
 		// with no button press needed.
-		if (main.gamepad.AvailableControllerCount(allDevices: false) != 0)
+		if (main.gamepad.AvailableControllerCount(false) != 0)
 		{
 			mainMenu.StartIntro();
 		}

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 
 /// <summary>
 /// Continue screen driven by the runStatus string: fadeIn, countdown, then either fadeToTony, tony,

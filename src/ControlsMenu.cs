@@ -89,7 +89,7 @@ public class ControlsMenu : MenuPage
 		// equals -1 on a shown row.
 		if (sf == 0)
 		{
-			mainMenu.AddSubMenu(new ManeuversMenu(inPreferences: true));
+			mainMenu.AddSubMenu(new ManeuversMenu(true));
 			return true;
 		}
 		if (sf == touch1Pos)
@@ -121,7 +121,7 @@ public class ControlsMenu : MenuPage
 			}
 			else
 			{
-				mainMenu.AddSubMenu(new ConnectController(showNotNow: false));
+				mainMenu.AddSubMenu(new ConnectController(false));
 			}
 			return true;
 		}
@@ -137,7 +137,7 @@ public class ControlsMenu : MenuPage
 			}
 			else
 			{
-				mainMenu.AddSubMenu(new ConnectController2(showNotNow: false));
+				mainMenu.AddSubMenu(new ConnectController2(false));
 			}
 			return true;
 		}

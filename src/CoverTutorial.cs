@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.UI;
 
 public class CoverTutorial : EnemyBase
 {
@@ -699,7 +698,7 @@ public class CoverTutorial : EnemyBase
                 os.flyingObjects.StartLargeDebris(new Sprite[] { objects[9].GetSprite() }, objects[9].x, objects[9].y, -.5f, -4, 1).SetLayer("Enemies1");
 
                 os.BounceCam(5, 20);
-                os.StartBigExplosion(x + 20, y);
+                os.StartBigExplosion(x + 20, y, 1);
                 enemy.SetSprite(frames[1]);
                 for (int o = 0; o < objects.Length; o++)
                 {
@@ -796,24 +795,24 @@ public class CoverTutorial : EnemyBase
 			{
 				if (os.player.locX > os.playerB.locX)
 				{
-					os.player.MoveToPoint(4089, y);
-					os.playerB.MoveToPoint(4079, y);
+					os.player.MoveToPoint(4089, y, 1);
+					os.playerB.MoveToPoint(4079, y, 1);
 				}
 				else
 				{
-					os.player.MoveToPoint(4079, y);
-					os.playerB.MoveToPoint(4089, y);
+					os.player.MoveToPoint(4079, y, 1);
+					os.playerB.MoveToPoint(4089, y, 1);
 				}
 			}
 			else
 			{
 				if (os.playerOnA)
 				{
-					os.player.MoveToPoint(4084, y);
+					os.player.MoveToPoint(4084, y, 1);
 				}
 				if (os.playerOnB)
 				{
-					os.playerB.MoveToPoint(4084, y);
+					os.playerB.MoveToPoint(4084, y, 1);
 				}
 			}
 		}

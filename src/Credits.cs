@@ -569,11 +569,11 @@ public class Credits : MenuPage
 					scrollY -= 0.33f * (float)maxRes * 100f;
 					if (build != null)
 					{
-						build.SetActive(value: true);
+						build.SetActive(true);
 					}
 					if (speedTime != null)
 					{
-						speedTime.SetActive(value: true);
+						speedTime.SetActive(true);
 					}
 					break;
 			}
@@ -590,7 +590,7 @@ public class Credits : MenuPage
 					build.SetAlpha((1f - (float)(time - 600) / 30f) * 0.5f);
 					if (time == 630)
 					{
-						build.SetActive(value: false);
+						build.SetActive(false);
 					}
 				}
 				if (speedTime != null)
@@ -598,7 +598,7 @@ public class Credits : MenuPage
 					speedTime.SetAlpha((1f - (float)(time - 600) / 30f) * 0.5f);
 					if (time == 630)
 					{
-						speedTime.SetActive(value: false);
+						speedTime.SetActive(false);
 					}
 				}
 			}

@@ -21,18 +21,18 @@ public class DifficultyUnlocked : MenuPage
 		// Assumes the DifficultyOverlay sheet holds at least three sprites.
 		overlay = new SpriteObject(main, "DifficultyOverlay", Resources.LoadAll<Sprite>("Menu/DifficultyOverlay")[2], 0, 0, content.transform, "Menu", 1);
 		UpdateList();
-		headline.SetActive(inActive: true);
+		headline.SetActive(true);
 		// Everything stays hidden until the fade-in reaches frame 72. The last difficulty is drawn
 		// at full alpha and the others at half.
 		for (int i = 0; i < subheadingObjects.Length; i++)
 		{
-			subheadingObjects[i].SetActive(inActive: false);
+			subheadingObjects[i].SetActive(false);
 			subheadingObjects[i].SetAlpha((i != subheadingObjects.Length - 1) ? 0.5f : 1f);
 		}
-		selectionObjects[0].SetActive(inActive: false);
+		selectionObjects[0].SetActive(false);
 		if (mainMenu.selectorSkull != null)
 		{
-			mainMenu.selectorSkull.SetActive(inActive: false);
+			mainMenu.selectorSkull.SetActive(false);
 		}
 		// The clip is queued and its bundle load starts here, so it may not be loaded yet when the
 		// reveal happens; the reveal checks for it before playing.
@@ -87,15 +87,15 @@ public class DifficultyUnlocked : MenuPage
 		// blink starts clean.
 		if (time == 72)
 		{
-			headline.SetActive(inActive: true);
+			headline.SetActive(true);
 			for (int i = 0; i < subheadingObjects.Length; i++)
 			{
-				subheadingObjects[i].SetActive(inActive: true);
+				subheadingObjects[i].SetActive(true);
 			}
-			selectionObjects[0].SetActive(inActive: true);
+			selectionObjects[0].SetActive(true);
 			if (mainMenu.selectorSkull != null)
 			{
-				mainMenu.selectorSkull.SetActive(inActive: true);
+				mainMenu.selectorSkull.SetActive(true);
 			}
 			if (snd.levelClips.ContainsKey("DifficultyUnlocked"))
 			{

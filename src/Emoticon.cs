@@ -1,8 +1,4 @@
 using UnityEngine;
-using UnityEngine.UI;
-using UnityEngine.SceneManagement;
-using UnityEngine.Rendering;
-using Rewired;
 
 /// <summary>
 /// Alert marker driven one tick per frame through FrameEvent; it can follow a parent object or sit

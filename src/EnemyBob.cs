@@ -1191,7 +1191,7 @@ public class EnemyBob : Enemy2 {
 	void ExplodeBarrel(SpriteObject inBarrel){
 		os.StartBigExplosion(new Hurt.Bomb(inBarrel.x, inBarrel.y, 100, Hurt.Source.hostile), 1, 0, 0, "Walls");
 		if(inBarrel.version==1){
-			os.StartMolotovFire(inBarrel.x, 928);
+			os.StartMolotovFire(inBarrel.x, 928, Hurt.Source.hostile);
 		}
 	}
 	
@@ -1431,13 +1431,13 @@ public class EnemyBob : Enemy2 {
 			if(os.playerOnA){
 				os.player.MovePausedPlayerToPoint(2790, playerStartY, playerStartDir);
 				os.player.UnPause();
-				os.player.GoPlayer(1);
+				os.player.GoPlayer(1, 0, 0, 0);
 				os.SetMoveOK(false, true);
 			}
 			if(os.playerOnB){
 				os.playerB.MovePausedPlayerToPoint(2780, playerStartY, playerStartDir);
 				os.playerB.UnPause();
-				os.playerB.GoPlayer(1);
+				os.playerB.GoPlayer(1, 0, 0, 0);
 			}
 		}
 	}

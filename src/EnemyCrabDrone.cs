@@ -338,7 +338,7 @@ protected override void DoDying() {
     if (time == 1) {
         SetAnim("crabdead");
         enemy.SetSprite(null);
-        os.StartBigExplosion(x, y - 16);
+        os.StartBigExplosion(x, y - 16, 1);
         if (main.gameData.gameMode == GameMode.Arcade) {
             os.AddToGameScore((int)killSource, 250, 0);
             os.ShowScorePopup(250.ToString(), x, y - 40);

@@ -68,7 +68,7 @@ public EnemyCrabIntro(Main inMain, int inX, int inY, int inDir, int inTime) {
             }
             os.flyingObjects.StartLargeDebris(gfx.GetSpriteFrames(frames, new int[] { 20 }), x, y - 10, 6, -1, 1, 1000, 15);
 
-            os.StartBigExplosion(x, y - 16);
+            os.StartBigExplosion(x, y - 16, 1);
             // The sprite is hidden and cleared rather than killed. Kill still releases it later.
             sprite.SetActive(false);
             sprite.SetSprite(null);

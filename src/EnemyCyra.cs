@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Rewired;
 
 public class EnemyCyra : Enemy2
 {
@@ -1036,7 +1035,7 @@ public class EnemyCyra : Enemy2
 			{
 				if (CheckCloseAttack(40, 30, -15, 0) && player.InPlay(true, false))
 				{
-					player.SetHit(dir, 5, -2, health: 20);
+					player.SetHit(dir, 5, -2, 20);
 					os.AddLandEffect((int)player.locX, (int)player.locY - 15, dir);
 					snd.PlayPunch();
 				}
@@ -1104,7 +1103,7 @@ public class EnemyCyra : Enemy2
 		{
 			if (CheckCloseAttack(40, 30, -15, 0) && player.InPlay(true, false))
 			{
-				player.SetHit(dir, 5, -2, health: 20);
+				player.SetHit(dir, 5, -2, 20);
 				os.AddLandEffect((int)player.locX, (int)player.locY - 15, dir);
 				snd.PlayPunch();
 				talkKick = 50;
@@ -1179,7 +1178,7 @@ public class EnemyCyra : Enemy2
 			bulletVer = 0;
 			spread = 0.6f;
 		}
-		os.AddEnemyBullet(18, x + 29 * dir, y - 31.5f, sx, spread, dir, power: gameValues.GetEnemyWeaponPower("dualpistol"));
+		os.AddEnemyBullet(18, x + 29 * dir, y - 31.5f, sx, spread, dir, 1000, gameValues.GetEnemyWeaponPower("dualpistol"));
 		os.effects.AddEffect("blasterfire2", 3, x + 32 * dir, y - 31, 0, 0, dir);
 		main.snd.PlayLevelGameSound("Blaster", x - os.GetPlayerCenterX());
 	}
@@ -1581,7 +1580,7 @@ public class EnemyCyra : Enemy2
 			{
 				if (CheckSnakeAttack() && player.InPlay(true, false))
 				{
-					player.SetHit(dir, 3, -2, health: 20);
+					player.SetHit(dir, 3, -2, 20);
 					snd.PlayPunch();
 				}
 			}
@@ -1870,7 +1869,7 @@ public class EnemyCyra : Enemy2
 			if (inPlayer.locX < x - 32) return;
 			if (inPlayer.locX > x + 50) return;
 		}
-		inPlayer.SetHit((inPlayer.locX > x) ? 1 : -1, 3, -3, health: 20);
+		inPlayer.SetHit((inPlayer.locX > x) ? 1 : -1, 3, -3, 20);
 		inPlayer.ApplyEffectBzz(30, 0);
 	}
 
@@ -2176,7 +2175,7 @@ public class EnemyCyra : Enemy2
 
 	void StartVehicleShot(float inX)
 	{
-		os.AddEnemyBullet(18, x + inX * dir, y - 19, 12 * dir, -0.15f + os.GetRandomNumber() * 0.3f, dir, power: gameValues.GetEnemyWeaponPower("dualpistol"));
+		os.AddEnemyBullet(18, x + inX * dir, y - 19, 12 * dir, -0.15f + os.GetRandomNumber() * 0.3f, dir, 1000, gameValues.GetEnemyWeaponPower("dualpistol"));
 		os.effects.AddEffect("blasterfire2", 3, x + inX * dir, y - 19, 0, 0, dir);
 	}
 
@@ -2403,7 +2402,7 @@ public class EnemyCyra : Enemy2
 		{
 			if (Mathf.Abs(player.locX - cyraSprite.x + cyraSprite.direction * 20) < 32 && Mathf.Abs(player.locY - cyraSprite.y) < 32 && player.InPlay(true, false))
 			{
-				player.SetHit(cyraSprite.direction, 5, -2, health: 20);
+				player.SetHit(cyraSprite.direction, 5, -2, 20);
 				os.AddLandEffect((int)player.locX, (int)player.locY - 15, cyraSprite.direction);
 				snd.PlayPunch();
 			}

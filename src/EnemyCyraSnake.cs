@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Rewired;
 
 public class EnemyCyraSnake : Hurtable {
 	private SpriteObject head;

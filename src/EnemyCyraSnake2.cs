@@ -1,4 +1,3 @@
-using Rewired;
 using UnityEngine;
 
 /// <summary>
@@ -201,7 +200,7 @@ public class EnemyCyraSnake2 : Hurtable
 	{
 		for (int i = 0; i <= 4; i++)
 		{
-			snake[i].SetActive(isActive: true);
+			snake[i].SetActive(true);
 		}
 	}
 
@@ -353,7 +352,7 @@ public class EnemyCyraSnake2 : Hurtable
 	{
 		snd.PlayLevelGameSound("BigSnakeAppear2", 0.6f);
 		SetStatus("intro");
-		sprite.SetActive(isActive: true);
+		sprite.SetActive(true);
 		SetSprite(153);
 	}
 
@@ -389,7 +388,7 @@ public class EnemyCyraSnake2 : Hurtable
 			SetSprite(144);
 			sprite.SetDir(-dir);
 			SetSnakeActive();
-			SetCanBeHurt(inValue: true);
+			SetCanBeHurt(true);
 			os.AddLevelObject(new EnemyCyraSnake2SentryAim(main, 208));
 			os.AddLevelObject(new EnemyCyraSnake2SentryAim(main, 272));
 			os.AddLevelObject(new EnemyCyraSnake2SentryAim(main, 336));
@@ -469,7 +468,7 @@ public class EnemyCyraSnake2 : Hurtable
 
 	private void StopSnake()
 	{
-		SetCanBeHurt(inValue: false);
+		SetCanBeHurt(false);
 		if (ball != null)
 		{
 			ball.Kill();
@@ -589,7 +588,7 @@ public class EnemyCyraSnake2 : Hurtable
 			// floor.
 			if (balls[i].x < 2762f)
 			{
-				balls[i].SetActive(isActive: false);
+				balls[i].SetActive(false);
 				balls[i].status = "idle";
 				os.effects.AddEffect("blueSmoke", 4, 2751f, balls[i].y);
 				os.BounceCam(3f, 1f);
@@ -597,7 +596,7 @@ public class EnemyCyraSnake2 : Hurtable
 			}
 			else if (balls[i].y > 330f)
 			{
-				balls[i].SetActive(isActive: false);
+				balls[i].SetActive(false);
 				balls[i].status = "idle";
 				os.effects.AddEffect("blueSmoke", 4, balls[i].x, 336f, 0f, 0f, -1, null, "Effects", 0, 90);
 				os.BounceCam(1f, 3f);
@@ -637,9 +636,9 @@ public class EnemyCyraSnake2 : Hurtable
 	{
 		// The hitbox spans ±width horizontally, 0.6·width above and 48 below. Ducking or sliding
 		// players only count within 24 below.
-		if (p.InPlay(inCheckAttack: true, inCheckHurt: true) && !(p.locX < balls[i].x - inWidth) && !(p.locX > balls[i].x + inWidth) && !(p.locY < balls[i].y - inWidth * 0.6f) && !(p.locY > balls[i].y + 48f) && (!p.IsDucking() || !(p.locY > balls[i].y + 24f)) && (!p.IsSliding() || !(p.locY > balls[i].y + 24f)))
+		if (p.InPlay(true, true) && !(p.locX < balls[i].x - inWidth) && !(p.locX > balls[i].x + inWidth) && !(p.locY < balls[i].y - inWidth * 0.6f) && !(p.locY > balls[i].y + 48f) && (!p.IsDucking() || !(p.locY > balls[i].y + 24f)) && (!p.IsSliding() || !(p.locY > balls[i].y + 24f)))
 		{
-			p.SetHit((p.locX < balls[i].x) ? (-1) : 1, 3f, -3f, 20, inSnake: false, Hurt.Source.hostile, inSpikes: false);
+			p.SetHit((p.locX < balls[i].x) ? (-1) : 1, 3f, -3f, 20, false, Hurt.Source.hostile, false);
 		}
 	}
 
@@ -661,7 +660,7 @@ public class EnemyCyraSnake2 : Hurtable
 		// each band extends to the right without limit.
 		if (CheckInSnakeRect(p, 3040, 297, 400, 200) || CheckInSnakeRect(p, 3126, 194, 400, 120) || CheckInSnakeRect(p, 3090, 156, 400, 48))
 		{
-			p.SetHit(-1, 5f, -4f, 20, inSnake: false, Hurt.Source.hostile, inSpikes: false);
+			p.SetHit(-1, 5f, -4f, 20, false, Hurt.Source.hostile, false);
 			StartBzz();
 		}
 	}
@@ -692,7 +691,7 @@ public class EnemyCyraSnake2 : Hurtable
 		{
 			ballNr = 0;
 		}
-		balls[ballNr].SetActive(isActive: true);
+		balls[ballNr].SetActive(true);
 		balls[ballNr].SetPos(inX, inY);
 		balls[ballNr].speedX = inSpeed * Mathf.Cos(inAngle);
 		balls[ballNr].speedY = inSpeed * Mathf.Sin(inAngle);
@@ -801,7 +800,7 @@ public class EnemyCyraSnake2 : Hurtable
 		{
 			version = inVersion;
 			sprite.SetPos(inX, inY);
-			sprite.SetActive(isActive: true);
+			sprite.SetActive(true);
 			sprite.speedX = 0f;
 			sprite.speedY = 0f;
 			Anim(0);
@@ -915,9 +914,9 @@ public class EnemyCyraSnake2 : Hurtable
 
 		private void CheckHitPlayer(Player p)
 		{
-			if (p.InPlay(inCheckAttack: true, inCheckHurt: true) && !(p.locX < sprite.x - 20f) && !(p.locX > sprite.x + 20f) && !(p.locY < sprite.y - 20f) && !(p.locY > sprite.y + 60f) && (!p.IsDucking() || !(p.locY > sprite.y + 45f)) && (!p.IsSliding() || !(p.locY > sprite.y + 45f)))
+			if (p.InPlay(true, true) && !(p.locX < sprite.x - 20f) && !(p.locX > sprite.x + 20f) && !(p.locY < sprite.y - 20f) && !(p.locY > sprite.y + 60f) && (!p.IsDucking() || !(p.locY > sprite.y + 45f)) && (!p.IsSliding() || !(p.locY > sprite.y + 45f)))
 			{
-				p.SetHit((p.locX < sprite.x) ? (-1) : 1, 3f, -3f, 20, inSnake: false, Hurt.Source.hostile, inSpikes: false);
+				p.SetHit((p.locX < sprite.x) ? (-1) : 1, 3f, -3f, 20, false, Hurt.Source.hostile, false);
 			}
 		}
 
@@ -1165,7 +1164,7 @@ public class EnemyCyraSnake2 : Hurtable
 
 		private void SetIdle()
 		{
-			sprite.SetActive(isActive: false);
+			sprite.SetActive(false);
 			SetStatus("idle");
 			isRunning = false;
 			StopAudio();
@@ -1181,7 +1180,7 @@ public class EnemyCyraSnake2 : Hurtable
 					stars[i].SetPos(stars[i].x + stars[i].speedX, stars[i].y + stars[i].speedY);
 					if (stars[i].time >= 24)
 					{
-						stars[i].SetActive(isActive: false);
+						stars[i].SetActive(false);
 						stars[i].status = null;
 					}
 				}
@@ -1197,7 +1196,7 @@ public class EnemyCyraSnake2 : Hurtable
 			stars[i].speedX = (float)(-inX) / 32f;
 			stars[i].speedY = (float)(-inY) / 32f;
 			stars[i].time = 0;
-			stars[i].SetActive(isActive: true);
+			stars[i].SetActive(true);
 			stars[i].status = "on";
 		}
 

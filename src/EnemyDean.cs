@@ -1,6 +1,4 @@
 using UnityEngine;
-using UnityEngine.UI;
-using UnityEngine.Video;
 using System.Collections.Generic;
 
 // Boss - Level Ground4 - 7600
@@ -1238,7 +1236,7 @@ public class EnemyDean : Enemy2
 				}
 				if (status == PLAY)
 				{
-					if (CheckPlayerHit(rock.x, rock.y))
+					if (CheckPlayerHit(rock.x, rock.y, 16, 16))
 					{
 						float dir;
 						if (player.locX > rock.x)
@@ -1301,7 +1299,7 @@ public class EnemyDean : Enemy2
 		{
 			enemy.SetLayer("Effects");
 			enemy.SetSortingOrder(0);
-			os.StartBigExplosion(x + 30 * dir, y - 30);
+			os.StartBigExplosion(x + 30 * dir, y - 30, 1);
 			speedX = 0;
 			speedY = 0;
 			// On death, the rider sinks to y 384 over 180 frames while drifting forward faster

@@ -56,7 +56,7 @@ public class EnemyDog : EnemyBase
 
 	public EnemyDog(Main inMain, int inX, int inY, int inAlternative = 0, int inDir = 1, bool inWaitDoor = false, int inAppear = 0, int inAppearX = 0, int inAppearY = 0, int inAppearWidth = 0, int inAppearHeight = 0, int inAppearTime = 0, int inBountyHurt = 0, string inBountyId = null, bool inNoTokenDrop = false, bool inJump = false)
 	{
-		SetEnemyVars(inMain, inX, inY, 37, inAlternative, 3, inWaitDoor, inAppear, inAppearX, inAppearY, inAppearWidth, inAppearHeight, inAppearTime, inBountyHurt, inBountyId, null, 0, null, inPush: false, inNoTokenDrop);
+		SetEnemyVars(inMain, inX, inY, 37, inAlternative, 3, inWaitDoor, inAppear, inAppearX, inAppearY, inAppearWidth, inAppearHeight, inAppearTime, inBountyHurt, inBountyId, null, 0, null, false, inNoTokenDrop);
 		SetHitSize(16, 16, 25);
 		SetDir(-inDir);
 		healthBarOffset = -8;
@@ -81,25 +81,25 @@ public class EnemyDog : EnemyBase
 		for (int j = 0; j < 3; j++)
 		{
 			int num = array[j];
-			AddAnim("dogidle0-" + (j + 1), 17 + num, 1000);
-			AddAnim("dogidle1-" + (j + 1), 18 + num, 3, 20 + num, 4, 21 + num, 4, 19 + num, 5, 17 + num, 1000);
-			AddAnim("dogidle2-" + (j + 1), 18 + num, 2, 20 + num, 4, 21 + num, 9, 19 + num, 30, 18 + num, 20, 17 + num, 1000);
-			AddAnim("dogidle3-" + (j + 1), 18 + num, 10, 20 + num, 4, 21 + num, 4, 19 + num, 5, 17 + num, 5, 20 + num, 4, 21 + num, 4, 19 + num, 20, 18 + num, 20, 17 + num, 1000);
-			AddAnim("dogidle4-" + (j + 1), 18 + num, 3, 19 + num, 57, 18 + num, 24, 17 + num, 1000);
+			AddAnim("dogidle0-" + (j + 1), new int[] { 17 + num, 1000 });
+			AddAnim("dogidle1-" + (j + 1), new int[] { 18 + num, 3, 20 + num, 4, 21 + num, 4, 19 + num, 5, 17 + num, 1000 });
+			AddAnim("dogidle2-" + (j + 1), new int[] { 18 + num, 2, 20 + num, 4, 21 + num, 9, 19 + num, 30, 18 + num, 20, 17 + num, 1000 });
+			AddAnim("dogidle3-" + (j + 1), new int[] { 18 + num, 10, 20 + num, 4, 21 + num, 4, 19 + num, 5, 17 + num, 5, 20 + num, 4, 21 + num, 4, 19 + num, 20, 18 + num, 20, 17 + num, 1000 });
+			AddAnim("dogidle4-" + (j + 1), new int[] { 18 + num, 3, 19 + num, 57, 18 + num, 24, 17 + num, 1000 });
 		}
-		AddAnim("dogidleturn", 6, 5, 7, 1000);
-		AddAnim("dogbark", 18, 10, 19, 100, 18, 10, 17, 5, 20, 4, 21, 4, 19, 5, 17, 5, 20, 4, 21, 4, 19, 4, 17, 1000);
-		AddAnim("dogrun", 0, 3, 1, 3, 2, 3, 3, 3, 4, 3, 5, 3);
-		AddAnim("dogslowrun", 0, 6, 1, 6, 2, 6, 3, 6, 4, 6, 5, 6);
-		AddAnim("dogturn", 6, 7, 7, 6, 8, 5, 9, 5, 10, 1000);
-		AddAnim("dogjump", 11, 7, 12, 7, 13, 7, 14, 1000);
-		AddAnim("dogland", 15, 1000);
-		AddAnim("doggetup", 16, 1000);
-		AddAnim("dogchew", 29, 4, 30, 4, 29, 4, 28, 4, 29, 4, 30, 4, 29, 4, 28, 10, 29, 4, 30, 6, 29, 4, 28, 10);
-		AddAnim("dogbreak", 16, 4, 30, 1000);
-		AddAnim("dogendbreak", 16, 1000);
-		AddAnim("dogfall", 31, 10, 32, 10, 33, 1000);
-		AddAnim("dogdown", 34, 1000);
+		AddAnim("dogidleturn", new int[] { 6, 5, 7, 1000 });
+		AddAnim("dogbark", new int[] { 18, 10, 19, 100, 18, 10, 17, 5, 20, 4, 21, 4, 19, 5, 17, 5, 20, 4, 21, 4, 19, 4, 17, 1000 });
+		AddAnim("dogrun", new int[] { 0, 3, 1, 3, 2, 3, 3, 3, 4, 3, 5, 3 });
+		AddAnim("dogslowrun", new int[] { 0, 6, 1, 6, 2, 6, 3, 6, 4, 6, 5, 6 });
+		AddAnim("dogturn", new int[] { 6, 7, 7, 6, 8, 5, 9, 5, 10, 1000 });
+		AddAnim("dogjump", new int[] { 11, 7, 12, 7, 13, 7, 14, 1000 });
+		AddAnim("dogland", new int[] { 15, 1000 });
+		AddAnim("doggetup", new int[] { 16, 1000 });
+		AddAnim("dogchew", new int[] { 29, 4, 30, 4, 29, 4, 28, 4, 29, 4, 30, 4, 29, 4, 28, 10, 29, 4, 30, 6, 29, 4, 28, 10 });
+		AddAnim("dogbreak", new int[] { 16, 4, 30, 1000 });
+		AddAnim("dogendbreak", new int[] { 16, 1000 });
+		AddAnim("dogfall", new int[] { 31, 10, 32, 10, 33, 1000 });
+		AddAnim("dogdown", new int[] { 34, 1000 });
 		easeX = new Easing(0f);
 		easeY = new Easing(0f);
 		easeJumpY = new Easing(0f);
@@ -306,7 +306,7 @@ public class EnemyDog : EnemyBase
 				// current x with that end.
 				easeX.Start(x, (int)easeX.endVal, jumpSpeed);
 				toJump = false;
-				easeJumpY.Start(0f, -20f, jumpSpeed / 2, inEaseOut: false, inStop: false, inRemove: true);
+				easeJumpY.Start(0f, -20f, jumpSpeed / 2, inEaseOut: false);
 				SetAnimPlayStatus("dogjump", "jump");
 				SetBulletHitSize(16, 16, 24, 2);
 				if (!silent)
@@ -408,7 +408,7 @@ public class EnemyDog : EnemyBase
 			easeX.Start(x, num2, jumpSpeed);
 			// easeY goes from y to y, so the height of the lunge comes only from easeJumpY.
 			easeY.Start(y, (int)y, jumpSpeed);
-			easeJumpY.Start(0f, -20f, jumpSpeed / 2, inEaseOut: false, inStop: false, inRemove: true);
+			easeJumpY.Start(0f, -20f, jumpSpeed / 2, inEaseOut: false);
 			SetAnimPlayStatus("dogjump", "jump");
 			SetBulletHitSize(16, 16, 24, 2);
 			snd.PlayLevelGameSound("DogAttack", x - os.GetPlayerCenterX(), GetVol());
@@ -455,7 +455,7 @@ public class EnemyDog : EnemyBase
 		toJump = false;
 		easeX.Start(x, num, jumpSpeed);
 		easeY.Start(y, (int)y, jumpSpeed);
-		easeJumpY.Start(0f, -30f, jumpSpeed / 2, inEaseOut: false, inStop: false, inRemove: true);
+		easeJumpY.Start(0f, -30f, jumpSpeed / 2, inEaseOut: false);
 		SetAnimPlayStatus("dogjump", "jump");
 		SetBulletHitSize(16, 16, 24, 2);
 		if (!silent)
@@ -504,7 +504,7 @@ public class EnemyDog : EnemyBase
 		}
 		// Slide time grows with speed: at speed 5, 30 + 10*2 = 50 frames.
 		int inDur = 30 + (int)(speedX * 2f) * 2;
-		easeX.Start(x, (int)toX, inDur, inEaseOut: false, inStop: false, inRemove: true);
+		easeX.Start(x, (int)toX, inDur, inEaseOut: false);
 		SetAnimPlayStatus("dogbreak", "break");
 		SetBulletHitSize(16, 16, 19, 0);
 		if (!silent)
@@ -556,7 +556,7 @@ public class EnemyDog : EnemyBase
 		SetBulletHitSize(16, 16, 21, 0);
 		// Turn slide lasts 40 to 60 frames; speedX*12 only goes past 40 above speed 3.33.
 		int inDur = os.LimitInt((int)(speedX * 12f), 40, 60);
-		easeX.Start(x, (int)toX, inDur, inEaseOut: false, inStop: false, inRemove: true);
+		easeX.Start(x, (int)toX, inDur, inEaseOut: false);
 		waitTurn = 20;
 	}
 
@@ -720,7 +720,7 @@ public class EnemyDog : EnemyBase
 		toJump = false;
 		easeX.Start(x, inEnd, jumpSpeed);
 		easeY.Start(y, (int)targetY, jumpSpeed);
-		easeJumpY.Start(0f, -20f, jumpSpeed / 2, inEaseOut: false, inStop: false, inRemove: true);
+		easeJumpY.Start(0f, -20f, jumpSpeed / 2, inEaseOut: false);
 		SetAnimPlayStatus("dogjump", "jump");
 		SetBulletHitSize(16, 16, 24, 2);
 		snd.PlayLevelGameSound("DogAttack", x - os.GetPlayerCenterX(), GetVol());
@@ -736,7 +736,7 @@ public class EnemyDog : EnemyBase
 		// jumpSpeed frames.
 		if (time == jumpSpeed / 2)
 		{
-			easeJumpY.Start(easeJumpY.FrameEvent(), 0f, jumpSpeed / 2, inEaseOut: false, inStop: true, inRemove: false);
+			easeJumpY.Start(easeJumpY.FrameEvent(), 0f, jumpSpeed / 2, inEaseOut: false);
 		}
 		// While joining a bite, the jump keeps aiming at the pinned player's current position.
 		if (joinAttack)
@@ -801,12 +801,12 @@ public class EnemyDog : EnemyBase
 		float num = x + (float)(10 * dir);
 		// Moves the held player back 8 pixels at a time, up to 64, until it is out of the wall;
 		// the dog stays 10 pixels behind.
-		if (os.IsLocWall(num + (float)(10 * dir), y - 8f, includeHalfTiles: false))
+		if (os.IsLocWall(num + (float)(10 * dir), y - 8f))
 		{
 			for (int i = 0; i < 8; i++)
 			{
 				num -= (float)(8 * dir);
-				if (!os.IsLocWall(num + (float)(10 * dir), y - 8f, includeHalfTiles: false))
+				if (!os.IsLocWall(num + (float)(10 * dir), y - 8f))
 				{
 					break;
 				}
@@ -842,7 +842,7 @@ public class EnemyDog : EnemyBase
 	{
 		// The nearest player is found without status checks, so a pinned player is released even
 		// when not in play.
-		player = os.GetClosestPlayer(x, y, inCheckStatus: false);
+		player = os.GetClosestPlayer(x, y, inPlay: false);
 		if (player != null && player.gameStatus == "dogattack")
 		{
 			player.StartKickDog();
@@ -884,7 +884,7 @@ public class EnemyDog : EnemyBase
 				{
 					Player playerFromNr = os.GetPlayerFromNr((int)killSource);
 					playerFromNr.ClearVoiceDelayedIfVoiceline("SuccessfulKill");
-					playerFromNr.StartVoiceDelayed("KillingDog", 30, inOmitTrace: false, 7f, 0.5f);
+					playerFromNr.StartVoiceDelayed("KillingDog", 30, false, 7f, 0.5f);
 				}
 			}
 		}
@@ -994,7 +994,7 @@ public class EnemyDog : EnemyBase
 	{
 		if (os.IsLocGround((int)inX, (int)inY + 8) && !os.IsLocWall(inX, inY - 8f))
 		{
-			if (os.CheckWallBetweenPoints(inFromX, inFromY, inX, inY, inHigh: true))
+			if (os.CheckWallBetweenPoints(inFromX, inFromY, inX, inY))
 			{
 				return false;
 			}
@@ -1007,7 +1007,7 @@ public class EnemyDog : EnemyBase
 	{
 		if (tearLoop != null)
 		{
-			snd.ReturnEnemyLoop(tearLoop, inForce: true);
+			snd.ReturnEnemyLoop(tearLoop, true);
 			tearLoop = null;
 		}
     }

@@ -154,7 +154,7 @@ public class EnemyDrone : Hurtable{
     // ticks.
     drone.SetSprite(frames[droneLight ? 35 : ((drone.time/5%2==0) ? 34 : 33)]);
 
-    if(os.CheckGotShot(1, drone.x-8, drone.x+8, drone.y-12, drone.y+12) != null ||
+    if(os.CheckGotShot(1, drone.x-8, drone.x+8, drone.y-12, drone.y+12, true) != null ||
        os.CheckPointCollidePlayers(drone.x, drone.y)){
       ExplodeDrone();
       return false;

@@ -16,14 +16,14 @@ public class EnemyFlamerBoy : EnemyBase
 		base.SetHitSize(25, 25, 46, 0, true);
 		// The enemy faces opposite to inDir.
 		base.SetDir(-inDir, false);
-		this.healthBarOffset = -15f;
+		this.healthBarOffset = -15;
 		string text = "Audio/Enemies/FlamerBoy/";
-		this.snd.AddLevelClip("ShieldHit", text + "ShieldHit", 0f);
-		this.snd.AddLevelClip("Ignite", text + "Ignite", 0f);
-		this.snd.AddLevelClip("ShieldDrop", text + "ShieldDrop", 0f);
-		this.snd.AddLevelClip("FlamerStart", "Audio/Weapons/FlamerStart", 0f);
-		this.snd.AddLevelClip("FlamerLoop", "Audio/Weapons/FlamerLoop", 0f);
-		this.snd.AddLevelClip("FlamerEnd", "Audio/Weapons/FlamerEnd", 0f);
+		this.snd.AddLevelClip("ShieldHit", text + "ShieldHit");
+		this.snd.AddLevelClip("Ignite", text + "Ignite");
+		this.snd.AddLevelClip("ShieldDrop", text + "ShieldDrop");
+		this.snd.AddLevelClip("FlamerStart", "Audio/Weapons/FlamerStart");
+		this.snd.AddLevelClip("FlamerLoop", "Audio/Weapons/FlamerLoop");
+		this.snd.AddLevelClip("FlamerEnd", "Audio/Weapons/FlamerEnd");
 		base.AddAnim("fbidle", new int[]
 		{
 			12,
@@ -173,7 +173,7 @@ public class EnemyFlamerBoy : EnemyBase
 
 	protected virtual void ShowScorePopup(int inVal)
 	{
-		this.os.ShowScorePopup(inVal.ToString(), this.x, this.y - 60f, 1, true, null, 10000, null);
+		this.os.ShowScorePopup(inVal.ToString(), this.x, this.y - 60f, 1, true, null, 10000);
 	}
 
 	protected override bool DoGetHurt(string inVer, int inVal = 0, int inDir = 0)
@@ -192,7 +192,7 @@ public class EnemyFlamerBoy : EnemyBase
 	{
 		base.StartFromAppear();
 		base.UpdateAnim();
-		this.enemy.SetPos(this.x, this.y, -1f);
+		this.enemy.SetPos(this.x, this.y);
 	}
 
 	protected override void DoPlay()
@@ -264,7 +264,7 @@ public class EnemyFlamerBoy : EnemyBase
 		{
 			return;
 		}
-		if (this.CheckCloseAttack(40f, 30f, -15f, (float)(10 * this.dir), 0f, true))
+		if (this.CheckCloseAttack(40, 30, -15, 10 * this.dir, 0, true))
 		{
 			this.StartCloseAttack(false);
 			return;
@@ -421,7 +421,7 @@ public class EnemyFlamerBoy : EnemyBase
 		if (this.flameLoop != null)
 		{
 			this.snd.ReturnEnemyLoop(this.flameLoop, true);
-			this.snd.PlayLevelGameSound("FlamerEnd", this.x - this.os.GetPlayerCenterX(), 1f, null);
+			this.snd.PlayLevelGameSound("FlamerEnd", this.x - this.os.GetPlayerCenterX(), 1f);
 			this.flameLoop = null;
 		}
 	}
@@ -436,12 +436,12 @@ public class EnemyFlamerBoy : EnemyBase
 		// Swaps the animation while keeping the current frame index, so running and flaming run
 		// stay in step.
 		this.animFrameNr = this.animArray[this.animFrame * 2];
-		this.enemy.SetSprite(this.frames[this.animFrameNr], 0f);
+		this.enemy.SetSprite(this.frames[this.animFrameNr]);
 		// The loop starts only once even if SetFlame is called again while burning.
 		if (this.flameOn && this.flameLoop == null)
 		{
 			this.flameLoop = this.snd.StartEnemyLoop("FlamerLoop", 0f, "level", 1f, null);
-			this.snd.PlayLevelGameSound("FlamerStart", this.x - this.os.GetPlayerCenterX(), 1f, null);
+			this.snd.PlayLevelGameSound("FlamerStart", this.x - this.os.GetPlayerCenterX(), 1f);
 		}
 	}
 
@@ -460,7 +460,7 @@ public class EnemyFlamerBoy : EnemyBase
 		{
 			return;
 		}
-		if (this.CheckCloseAttack(40f, 30f, -15f, (float)(10 * this.dir), 0f, true))
+		if (this.CheckCloseAttack(40, 30, -15, 10 * this.dir, 0, true))
 		{
 			this.StartCloseAttack(false);
 			return;
@@ -505,7 +505,7 @@ public class EnemyFlamerBoy : EnemyBase
 		this.StopFlame();
 		if (inFast)
 		{
-			this.snd.PlayLevelGameSound("ShieldHit", this.x - this.os.GetPlayerCenterX(), 1f, null);
+			this.snd.PlayLevelGameSound("ShieldHit", this.x - this.os.GetPlayerCenterX(), 1f);
 			base.SetAnimPlayStatus("fbclosefast", "close", false);
 			// The fast bash skips to frame 8, where the shove window in DoCloseAttack opens.
 			this.time = 8;
@@ -522,16 +522,16 @@ public class EnemyFlamerBoy : EnemyBase
 		{
 			if (this.os.IsLocGround((int)this.x + 16 * this.dir, (int)this.y + 8, false) && !this.os.IsLocWall(this.x + 16f * (float)this.dir, this.y - 8f, true, false, false))
 			{
-				this.SetPos(this.x + 2f * (float)this.dir, this.y, -1f);
+				this.SetPos(this.x + 2f * (float)this.dir, this.y);
 				if (this.time % 6 == 0)
 				{
 					this.os.AddLandEffect((int)this.x + 16 * this.dir, (int)this.y, 1, false, true);
 				}
 			}
-			if (this.player.InPlay(false, false) && this.CheckCloseAttack(40f, 30f, -15f, (float)(10 * this.dir), 0f, false))
+			if (this.player.InPlay(false, false) && this.CheckCloseAttack(40, 30, -15, 10 * this.dir, 0, false))
 			{
-				this.snd.PlayLevelGameSound("ShieldHit", this.x - this.os.GetPlayerCenterX(), 1f, null);
-				this.player.SetHit(this.dir, 3f, -3f, 40, false, Hurt.Source.hostile, false, false);
+				this.snd.PlayLevelGameSound("ShieldHit", this.x - this.os.GetPlayerCenterX(), 1f);
+				this.player.SetHit(this.dir, 3f, -3f, 40, false, Hurt.Source.hostile, false);
 				this.os.AddLandEffect((int)this.x + 30 * this.dir, (int)this.y, 1, true, true);
 			}
 		}
@@ -602,7 +602,7 @@ public class EnemyFlamerBoy : EnemyBase
 		{
 			return;
 		}
-		if (this.CheckCloseAttack(40f, 30f, -15f, (float)(10 * this.dir), 0f, true))
+		if (this.CheckCloseAttack(40, 30, -15, 10 * this.dir, 0, true))
 		{
 			this.StartCloseAttack(false);
 			return;
@@ -685,11 +685,11 @@ public class EnemyFlamerBoy : EnemyBase
 				30,
 				31
 			});
-			this.os.flyingObjects.StartLargeDebris(spriteFrames, this.x + (float)(10 * this.dir), this.y - 10f, this.dir, -2f, this.dir, 1000, 24, 0, 0.2f, default(UnityEngine.Color)).SetAnimation(7, false, false, false).SetLayer("Enemies1", 0).SetBounceEffect("smoke1").SetBounceSound("ShieldDrop", "level");
+			this.os.flyingObjects.StartLargeDebris(spriteFrames, this.x + (float)(10 * this.dir), this.y - 10f, this.dir, -2f, this.dir, 1000, 24, 0, 0.2f).SetAnimation(7, false, false, false).SetLayer("Enemies1", 0).SetBounceEffect("smoke1").SetBounceSound("ShieldDrop", "level");
 		}
 		if (this.time == 60)
 		{
-			this.snd.PlayLevelGameSound("Ignite", this.x - this.os.GetPlayerCenterX(), 1f, null);
+			this.snd.PlayLevelGameSound("Ignite", this.x - this.os.GetPlayerCenterX(), 1f);
 		}
 		if (this.time > 59)
 		{
@@ -702,16 +702,16 @@ public class EnemyFlamerBoy : EnemyBase
 				this.os.effects.AddEffect(this.puff, 3, this.x - (float)this.dir, this.y - 26f, 0f, 0f, this.dir, null, "Effects", 0, 0, null, 0, 1f, 1f, null, null);
 			}
 		}
-		this.enemy.SetPos(this.x, this.y - this.yOffset, -1f);
+		this.enemy.SetPos(this.x, this.y - this.yOffset);
 		base.UpdateAnim();
 		// At frame 123 the body explodes, leaving a ground fire for 240 frames, and the enemy is
 		// removed.
 		if (this.time >= 123)
 		{
-			this.os.StartMolotovFire(this.x, this.y, Hurt.Source.hostile, 0, 240, true, false, false, false, false, false, 4);
+			this.os.StartMolotovFire(this.x, this.y, Hurt.Source.hostile, 0, 240, true, false);
 			if (this.gfx.gore >= 2)
 			{
-				this.os.StartGore(this.x, this.y - 20f, 1f, 3f, false);
+				this.os.StartGore(this.x, this.y - 20f, 1f, 3f);
 			}
 			this.os.StartBigExplosion(this.x, this.y - 20f, 1, 0f, -2f, "Walls", true, 0, 0, 1f, true);
 			this.Kill();

@@ -8,6 +8,18 @@ using UnityEngine;
 /// </summary>
 public class EnemyFlash : EnemyStill
 {
+	public EnemyFlash(Main inMain, int inX, int inY, int inVersion = 20, int inAlternative = 0, string inWeapon = null, int inAmmo = 0, bool inWaitDoor = false,
+						int inTriggerX = 0, int inTriggerY = 0, int inAppear = 0, int inAppearX = 0, int inAppearY = 0,
+						int inAppearWidth = 0, int inAppearHeight = 0, int inAppearTime = 0,
+						int inBountyHurt = 0, string inBountyId = null, bool inHealthPickup = false, bool inNoTokenDrop = false,
+						int inArmor = 0, string inComment = null, int inCommentTime = 0)
+		: base(inMain, inX, inY, inVersion, inAlternative, inWeapon, inAmmo, inWaitDoor, inTriggerX, inTriggerY, inAppear, inAppearX, inAppearY,
+						inAppearWidth, inAppearHeight, inAppearTime, inBountyHurt, inBountyId, inHealthPickup, inNoTokenDrop, inArmor, false, inComment, inCommentTime)
+	{
+		snd.AddLevelClipsFromId("law");
+		rocket = new SpriteObject(main, "rocket");
+	}
+
 	public override void DoFrameEvent()
 	{
 		base.DoFrameEvent();
@@ -81,7 +93,7 @@ public class EnemyFlash : EnemyStill
 			{
 				return;
 			}
-			this.snd.PlayLevelGameSound("LAW", this.x - this.os.GetPlayerCenterX(), 1f, null);
+			this.snd.PlayLevelGameSound("LAW", this.x - this.os.GetPlayerCenterX(), 1f);
 			this.animNew = "still_attackflashfire";
 			this.animCurrent = "change";
 			float num2 = 7f;
@@ -110,7 +122,7 @@ public class EnemyFlash : EnemyStill
 			this.rocketActive = true;
 			this.triggerOn = true;
 			this.rocket.SetActive(true);
-			this.rocket.SetSprite(this.gfxArray[22], 0);
+			this.rocket.SetSprite(this.gfxArray[22]);
 			this.rocketX = num3;
 			this.rocketY = num4;
 			this.rocketSpeedX = (float)this.animDir * num2;
@@ -131,14 +143,14 @@ public class EnemyFlash : EnemyStill
 		this.rocketSpeedY += 0.05f;
 		if ((double)this.rocketSpeedY > 0.8)
 		{
-			this.rocket.SetSprite(this.gfxArray[23], 0);
+			this.rocket.SetSprite(this.gfxArray[23]);
 		}
 		this.rocketX += this.rocketSpeedX;
 		this.rocketY += this.rocketSpeedY;
 		// The trigger follows the rocket's x at the player's height.
 		this.triggerX = (int)this.rocketX;
 		this.triggerY = (int)this.player.locY;
-		this.rocket.SetPos(this.rocketX, this.rocketY, -1f);
+		this.rocket.SetPos(this.rocketX, this.rocketY);
 	}
 
 	private void ExplodeRocket()

@@ -770,7 +770,7 @@ public class EnemyGarbageVehicle : EnemyBase
 
 	protected void ExplodeBarrel()
 	{
-		os.StartBigExplosion(new Hurt.Bomb(barrelX,barrelY-20,100,Hurt.Source.hostile));
+		os.StartBigExplosion(new Hurt.Bomb(barrelX,barrelY-20,100,Hurt.Source.hostile), 1);
 	}
 	
 	private void Animate()

@@ -370,19 +370,19 @@ public class EnemyGrasshopper : EnemyVehicleBase
 		{
 			this.frames[5],
 			this.frames[6]
-		}, this.x, this.y - 6f, this.speedX * (0.5f + UnityEngine.Random.value), (float)this.speedY * 0.2f - 2.2f, (float)this.dir, 1000, 30, 0, 0.2f).SetAnimation(30, false, false, true);
+		}, this.x, this.y - 6f, this.speedX * (0.5f + UnityEngine.Random.value), (float)this.speedY * 0.2f - 2.2f, this.dir, 1000, 30, 0, 0.2f).SetAnimation(30, false, false, true);
 		this.os.flyingObjects.StartLargeDebris(new Sprite[]
 		{
 			this.frames[8]
-		}, this.wheels[0].x, this.wheels[0].y, (this.speedX + UnityEngine.Random.value * (float)this.dir) * 2f, -3.5f, (float)this.dir, 1, 10, 10, 0.6f).SetBounceSound("TireBounce", "level");
+		}, this.wheels[0].x, this.wheels[0].y, (this.speedX + UnityEngine.Random.value * (float)this.dir) * 2f, -3.5f, this.dir, 1, 10, 10, 0.6f).SetBounceSound("TireBounce", "level");
 		this.os.flyingObjects.StartLargeDebris(new Sprite[]
 		{
 			this.frames[9]
-		}, this.wheels[1].x, this.wheels[1].y, this.speedX + UnityEngine.Random.value * (float)this.dir, -2f, (float)(-(float)this.dir), 0, 8, 0, 0f);
+		}, this.wheels[1].x, this.wheels[1].y, this.speedX + UnityEngine.Random.value * (float)this.dir, -2f, -this.dir, 0, 8, 0, 0f);
 		this.os.flyingObjects.StartLargeDebris(new Sprite[]
 		{
 			this.frames[11]
-		}, this.x + 30f, this.y - 6f, -(UnityEngine.Random.value + 0.5f) * (float)this.dir, -3.5f, (float)this.dir, 0, 8, 0, 0f).SetRotation(10, 1);
+		}, this.x + 30f, this.y - 6f, -(UnityEngine.Random.value + 0.5f) * (float)this.dir, -3.5f, this.dir, 0, 8, 0, 0f).SetRotation(10, 1);
 	}
 
 	protected override void DoDying()

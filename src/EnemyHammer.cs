@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using Rewired;
 
 /// <summary>
 /// Enemy driven by a string state machine on playStatus; DoPlay dispatches one Do* step per frame,

@@ -275,7 +275,7 @@ public class EnemyHide : Enemy
 			waitTime = 0;
 			return;
 		}
-		player = os.GetClosestPlayer(x, y, inHide: true);
+		player = os.GetClosestPlayer(x, y, true);
 		LookAtPlayer();
 		int num = HideOK();
 		if (num != 0)

@@ -450,7 +450,7 @@ public class EnemyHoverDrone : EnemyBase
 		if (this.time == 4 && base.CheckCloseAttack(24, 30, -15, 0, 0, false) && this.player.InPlay(false, true))
 		{
 			int hitDir = (this.x >= (float)this.player.locX) ? -1 : 1;
-			this.player.SetHit((float)hitDir, 3f, -3f, 40, false, Hurt.Source.hostile, false);
+			this.player.SetHit(hitDir, 3f, -3f, 40, false, Hurt.Source.hostile, false);
 			this.player.ApplyEffectBzz(30, 0);
 			this.os.AddLandEffect((int)this.x + 30 * hitDir, (int)this.y, 1, true, true);
 		}

@@ -231,7 +231,7 @@ public class EnemyHoverboard : EnemyBase {
 	private void DoIdle() {
 		// Scans a band 160 to each side of the enemy for incoming shots, which triggers a dodge
 		// even during the 40-frame idle wait.
-		if (os.CheckGotShot(bulletCollider.targetVer, x - 160, x + 160, y - 50, y + 10) != null) {
+		if (os.CheckGotShot(bulletCollider.targetVer, x - 160, x + 160, y - 50, y + 10, false) != null) {
 			StartAvoidHit();
 		} else if (time < 40) {
 			return;

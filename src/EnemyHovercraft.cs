@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using GlobalEnums;
 
 /// <summary>
 /// Hovering enemy that follows the player's height within 150 units of its spawn x, turns to face
@@ -150,7 +149,7 @@ public class EnemyHovercraft : EnemyBase
 		};
 		killValue = 4;
 		// Pool value is start health rounded down to a multiple of 10, e.g. 347 gives 340.
-		score = new ScorePool(main: main, inScore: (int)((float)startHealth / 10f) * 10, inPopup: ShowScorePopup);
+		score = new ScorePool(main, (int)((float)startHealth / 10f) * 10, ShowScorePopup);
 	}
 
 	protected virtual void ShowScorePopup(int inVal)
@@ -249,7 +248,7 @@ public class EnemyHovercraft : EnemyBase
 			enemy2.SetSprite(frames[5]);
 			SetAnimPlayStatus("hovercraft_idle", "run");
 		}
-		y = os.LimitSmoothTo(inSmoothing: 0.5f, inCurVal: y, inNewVal: toY, inValRange: 50f);
+		y = os.LimitSmoothTo(0.5f, y, toY, 50f);
 	}
 
 	private void DoRun()
@@ -266,7 +265,7 @@ public class EnemyHovercraft : EnemyBase
 		// Aims 190 units in front of the player plus 30 frames of their motion, kept within 150
 		// units of the spawn x.
 		toX = Mathf.Clamp(player.locX + player.speedX * 30f + (float)(190 * -dir), startX - 150f, startX + 150f);
-		x = os.LimitSmoothTo(inSmoothing: moveSpeed, inCurVal: x, inNewVal: toX, inValRange: 80f);
+		x = os.LimitSmoothTo(moveSpeed, x, toX, 80f);
 		// The 60-frame guard stops a new turn from starting right after a previous one ends.
 		if ((x < player.locX && dir == -1 || x > player.locX && dir == 1) && time > 60)
 		{

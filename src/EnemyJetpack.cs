@@ -1,5 +1,4 @@
 using UnityEngine;
-using Rewired;
 
 public class EnemyJetpack : EnemyBase
 {
@@ -456,7 +455,7 @@ public class EnemyJetpack : EnemyBase
 			DoShoot();
 		}
 		
-		if (sayComment && os.IsObjectInVisibleScreenRange(this.x, this.y))
+		if (sayComment && os.IsObjectInVisibleScreenRange(this.x, this.y, 10, 10))
 		{
 			if (commentTime > 0)
 			{

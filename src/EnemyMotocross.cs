@@ -186,7 +186,7 @@ public class EnemyMotocross : EnemyVehicleBase
 
 
         // Make comment as we get close
-        if (sayComment && os.IsObjectInVisibleScreenRange(x, y))
+        if (sayComment && os.IsObjectInVisibleScreenRange(x, y, 10, 10))
         {
             if (commentTime > 0)
             {

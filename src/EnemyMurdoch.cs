@@ -1760,7 +1760,7 @@ public class EnemyMurdoch : Enemy2
         StopM16();
         lastThumper = 0;
         SetAnimAndStatus("thumperload", "spray");
-        if (main.snd.CheckGenericCommentTime())
+        if (main.snd.CheckGenericCommentTime(10f))
         {
             Player randomPlayer = os.GetRandomPlayer();
             if (randomPlayer.InPlay())
@@ -2065,7 +2065,7 @@ public class EnemyMurdoch : Enemy2
                 // The explosion is a hostile bomb that targets everyone. TestExplosion then spawns
                 // debris only if the point lies inside one of the material rects.
                 Hurt.Bomb inBomb = new Hurt.Bomb(sprite.x, sprite.y - 5f, 60, Hurt.Source.hostile, Hurt.Target.everyone, -1f, true, false);
-                os.StartBigExplosion(inBomb);
+                os.StartBigExplosion(inBomb, 1);
                 TestExplosion(sprite.x, sprite.y);
                 sprite.SetActive(false);
                 thumpers[i].isActive = false;

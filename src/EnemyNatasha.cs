@@ -180,7 +180,7 @@ public class EnemyNatasha : Enemy2
         SetBulletHitSize(20, 20, 50, 0, null, 0, false);
         frames2 = gfx.GetLevelGfx("Enemies/EnemyNatasha2");
         laser = new NatashaLaser(main, this);
-        goal = new SpriteObject(main, "goal", frames2[45], 7053f, 216f, null, "Enemies1", 1000, 1f, 1f, false);
+        goal = new SpriteObject(main, "goal", frames2[45], 7053, 216, null, "Enemies1", 1000, 1f, 1f, false);
         bulbSprites = gfx.GetLevelGfxFrames("Enemies/EnemyNatasha2", new int[16]
         {
       41,
@@ -200,15 +200,15 @@ public class EnemyNatasha : Enemy2
       43,
       44
         });
-        background = new SpriteObject(main, "background", frames2[24], 6566f, 0.0f, null, "Level", 0, 1f, 1f, false);
+        background = new SpriteObject(main, "background", frames2[24], 6566, 0, null, "Level", 0, 1f, 1f, false);
         helmetSprites = gfx.GetLevelGfxFrames("Enemies/EnemyNatasha", new int[2] { 29, 30 });
         armorSpritesNr = new int[3] { 31, 32, 33 };
-        door = new SpriteObject(main, "door", null, 6894f, 142f, null, "Level", 10, 1f, 1f, false);
-        window = new SpriteObject(main, "window", null, 6938f, 141f, null, "Level", 10, 1f, 1f, false);
+        door = new SpriteObject(main, "door", null, 6894, 142, null, "Level", 10, 1f, 1f, false);
+        window = new SpriteObject(main, "window", null, 6938, 141, null, "Level", 10, 1f, 1f, false);
         // Parented to the boss health bar background, so it moves with the HUD and not with the
         // level.
-        healthBarBehindArmor = new SpriteObject(main, "healthBarBehindArmor", os.hud.GetHealthbar(8), 6f, 3f, enemyHealthbar.healthbarBg.sprite.transform, "GUI", -19, 139f, 1f, true);
-        healthLine = new SpriteObject(main, "healthBarLine", gfx.blackSprite, 140f, 3f, enemyHealthbar.healthbarBg.sprite.transform, "GUI", -16, 1f, 5f, true);
+        healthBarBehindArmor = new SpriteObject(main, "healthBarBehindArmor", os.hud.GetHealthbar(8), 6, 3, enemyHealthbar.healthbarBg.sprite.transform, "GUI", -19, 139f, 1f, true);
+        healthLine = new SpriteObject(main, "healthBarLine", gfx.blackSprite, 140, 3, enemyHealthbar.healthbarBg.sprite.transform, "GUI", -16, 1f, 5f, true);
     }
 
     public override bool FrameEvent()
@@ -816,7 +816,7 @@ public class EnemyNatasha : Enemy2
                 os.flyingObjects.StartDebris(3, x + dir * 6f + Random.value * 4f, y - 38f - Random.value * 4f, (float)(-(double)dir * 2.0 - (double)Random.value * 2.0), (float)(-2.0 + (double)Random.value * 2.0), 0, 0, 480);
                 os.flyingObjects.StartDebris(2, x + dir * 6f + Random.value * 4f, y - 38f - Random.value * 4f, (float)(-(double)dir * 2.0 - (double)Random.value * 2.0), (float)(-2.0 + (double)Random.value * 2.0), 0, 0, 480);
             }
-            os.StartBlood(x, y - 30f, (float)-dir, 100, 1000, false);
+            os.StartBlood(x, y - 30f, -dir, 100, 1000, false);
         }
         return result;
     }

@@ -144,7 +144,7 @@ public class EnemyNinja : EnemyBase
 	{
 		if (appearVersion == 1)
 		{
-			SetAnim("ninja_rappell", inDoReset: false);
+			SetAnim("ninja_rappell", inForce: false);
 			status = "rappell";
 			EnemySetPos(x, -1000f);
 			gfx.SetAppearColor(enemy.renderer);
@@ -155,7 +155,7 @@ public class EnemyNinja : EnemyBase
 		}
 		else if (appearVersion == 2)
 		{
-			SetAnim("ninja_puffappear", inDoReset: false);
+			SetAnim("ninja_puffappear", inForce: false);
 			status = "puff";
 			EnemySetPos(x, -1000f);
 			os.effects.AddEffect(gfx.GetSpriteFrames(frames, 33, 34, 35, 36, 37, 38, 39, 40, 41), 4, (int)x, (int)y);
@@ -177,12 +177,12 @@ public class EnemyNinja : EnemyBase
 		{
 			if (playStatus == "disappear")
 			{
-				enemy.SetActive(inActive: false);
+				enemy.SetActive(false);
 				playStatus = "";
 			}
 			else
 			{
-				SetAnimPlayStatus("ninja_disappear", "disappear", inDoReset: false);
+				SetAnimPlayStatus("ninja_disappear", "disappear", inForce: false);
 				toPuff = false;
 			}
 			// Any later disappearance becomes final instead of a reappearance near the player.
@@ -242,11 +242,11 @@ public class EnemyNinja : EnemyBase
 		groundY = y;
 		if (backFall)
 		{
-			SetAnimPlayStatus("ninja_fall_back", "fall", inDoReset: false);
+			SetAnimPlayStatus("ninja_fall_back", "fall", inForce: false);
 		}
 		else
 		{
-			SetAnimPlayStatus("ninja_fall", "fall", inDoReset: false);
+			SetAnimPlayStatus("ninja_fall", "fall", inForce: false);
 		}
 	}
 
@@ -287,7 +287,7 @@ public class EnemyNinja : EnemyBase
 		else if (time == 101)
 		{
 			SetNormalColor();
-			SetAnim("ninja_land", inDoReset: false);
+			SetAnim("ninja_land", inForce: false);
 			EnemySetPos(x, y);
 			SetCanBeHurt(inCanBeHurt: true);
 		}
@@ -429,7 +429,7 @@ public class EnemyNinja : EnemyBase
 				// walls.
 				if (time < 3 || turnTimes > 1)
 				{
-					SetAnimPlayStatus("ninja_disappear", "disappear", inDoReset: false);
+					SetAnimPlayStatus("ninja_disappear", "disappear", inForce: false);
 					toPuff = false;
 				}
 				else
@@ -443,7 +443,7 @@ public class EnemyNinja : EnemyBase
 			x = startX;
 			if (!CheckJumpOverGap())
 			{
-				SetAnimPlayStatus("ninja_disappear", "disappear", inDoReset: false);
+				SetAnimPlayStatus("ninja_disappear", "disappear", inForce: false);
 				toPuff = false;
 			}
 		}
@@ -468,7 +468,7 @@ public class EnemyNinja : EnemyBase
 				{
 					if (Mathf.Abs(player.locY - y) > 70f || Mathf.Abs(player.locX - x) > 290f || turnTimes > 1)
 					{
-						SetAnimPlayStatus("ninja_disappear", "disappear", inDoReset: false);
+						SetAnimPlayStatus("ninja_disappear", "disappear", inForce: false);
 						toPuff = false;
 					}
 					else
@@ -517,7 +517,7 @@ public class EnemyNinja : EnemyBase
 		// between. It slides the 180 px over 50 frames (3.6 px per frame, frames 31 to 79).
 		if (Mathf.Abs(player.locY - y) < 32f && ((dir == 1 && player.locX > x) || (dir == -1 && player.locX < x)) && Mathf.Abs(player.locX - x) <= 120f && os.IsLocGround((int)x + 180 * dir, (int)y + 8) && !os.IsLocGround((int)x + 180 * dir, (int)y - 8) && !os.CheckWallBetweenPoints(x, y, x + (float)(180 * dir), y))
 		{
-			SetAnimPlayStatus("ninja_attack2", "swoshattack", inDoReset: false);
+			SetAnimPlayStatus("ninja_attack2", "swoshattack", inForce: false);
 			toX = x + (float)(180 * dir);
 			speedX = (toX - x) / 50f;
 			if (inQuick)
@@ -539,7 +539,7 @@ public class EnemyNinja : EnemyBase
 		}
 		if (time == 31)
 		{
-			SetAnim("ninja_swosh", inDoReset: false);
+			SetAnim("ninja_swosh", inForce: false);
 			snd.PlayLevelGameSound("NinjaAttack6", x - os.GetPlayerCenterX());
 		}
 		if (time > 30 && time < 80)
@@ -547,16 +547,16 @@ public class EnemyNinja : EnemyBase
 			x += speedX;
 			EnemySetPos(x, y);
 			// The dash can land a hit on every frame of the slide while the player stays in reach.
-			if (CheckCloseAttack(50, 30, -15, 32 * dir) && os.player.InPlay(inOnGround: false, inCheckFreeze: false))
+			if (CheckCloseAttack(50, 30, -15, 32 * dir) && os.player.InPlay())
 			{
-				player.SetHit(dir, 3f, -3f, 20, inKill: false, Hurt.Source.hostile);
+				player.SetHit(dir, 3f, -3f, 20, false, Hurt.Source.hostile);
 				player.ApplyEffectBzz(60, 0);
 				snd.PlayLevelGameSound("MonoKatanaHit", x - os.GetPlayerCenterX());
 			}
 		}
 		if (time == 80)
 		{
-			SetAnim("ninja_endattack2", inDoReset: false);
+			SetAnim("ninja_endattack2", inForce: false);
 		}
 		if (time >= 100 + pause)
 		{
@@ -572,7 +572,7 @@ public class EnemyNinja : EnemyBase
 		{
 			speedX = 0f - speedX;
 		}
-		SetAnimPlayStatus("ninja_attack1", "swordattack", inDoReset: false);
+		SetAnimPlayStatus("ninja_attack1", "swordattack", inForce: false);
 	}
 
 	private void SlowDown()
@@ -630,7 +630,7 @@ public class EnemyNinja : EnemyBase
 		}
 		if (time == 30)
 		{
-			if (CheckCloseAttack(50, 30, -15, 32 * dir) && os.player.InPlay(inOnGround: false, inCheckFreeze: false))
+			if (CheckCloseAttack(50, 30, -15, 32 * dir) && os.player.InPlay())
 			{
 				int damage = 20;
 				if (version == 0)
@@ -643,7 +643,7 @@ public class EnemyNinja : EnemyBase
 				{
 					snd.PlayLevelGameSound("KatanaHitEnemies", x - os.GetPlayerCenterX());
 				}
-				player.SetHit(dir, 3f, -3f, damage, inKill: false, Hurt.Source.hostile);
+				player.SetHit(dir, 3f, -3f, damage, false, Hurt.Source.hostile);
 			}
 			else if (version == 0)
 			{
@@ -705,14 +705,14 @@ public class EnemyNinja : EnemyBase
 		if (time == (int)jumpLength - 8)
 		{
 			x = oldX;
-			SetAnim("ninja_land", inDoReset: false);
+			SetAnim("ninja_land", inForce: false);
 		}
 		if (time == (int)jumpLength)
 		{
 			x = oldX;
 			os.AddLandEffect((int)x, (int)y, dir);
 			speedX = runSpeed;
-			SetAnimPlayStatus("ninja_run", "run", inDoReset: false);
+			SetAnimPlayStatus("ninja_run", "run", inForce: false);
 		}
 		// Kick hits are tested every 10 frames from frame 40 until 7 frames before landing, and
 		// not while the ninja is recovering from a melee hit.
@@ -724,10 +724,10 @@ public class EnemyNinja : EnemyBase
 
 	private bool CheckJumpKickHit()
 	{
-		if (os.player.InPlay(inOnGround: false, inCheckFreeze: false) && CheckPlayerHit(x + (float)(14 * dir), y, 30f, 26f))
+		if (os.player.InPlay() && CheckPlayerHit(x + (float)(14 * dir), y, 30f, 26f))
 		{
 			snd.PlayPunch();
-			player.SetHit(dir, 3f, -3f, 20, inKill: false, Hurt.Source.hostile);
+			player.SetHit(dir, 3f, -3f, 20, false, Hurt.Source.hostile);
 			return true;
 		}
 		return false;
@@ -772,12 +772,12 @@ public class EnemyNinja : EnemyBase
 		}
 		if (time == 4 && rotate)
 		{
-			SetAnim("ninja_rotate", inDoReset: false);
+			SetAnim("ninja_rotate", inForce: false);
 		}
 		else if (time == (int)jumpLength - 14)
 		{
 			x = oldX;
-			SetAnim("ninja_land", inDoReset: false);
+			SetAnim("ninja_land", inForce: false);
 			enemy.SetRotation(0);
 		}
 		if (time == (int)jumpLength)
@@ -790,7 +790,7 @@ public class EnemyNinja : EnemyBase
 			StartRun();
 			if ((dir > 0 && player.locX < x) || (dir < 0 && player.locX > x))
 			{
-				player.InPlay(inOnGround: false, inCheckFreeze: true);
+				player.InPlay();
 			}
 		}
 	}
@@ -824,13 +824,13 @@ public class EnemyNinja : EnemyBase
 		}
 		if (time == 24)
 		{
-			SetDir(-dir, inUpdateAnim: false);
-			SetAnim("ninja_endturn", inDoReset: false);
+			SetDir(-dir, false);
+			SetAnim("ninja_endturn", inForce: false);
 			snd.PlayLevelGameSound("NinjaAttack" + Random.Range(1, 6), x - os.GetPlayerCenterX());
 		}
 		if (time == 32)
 		{
-			SetAnim("ninja_run", inDoReset: false);
+			SetAnim("ninja_run", inForce: false);
 		}
 		if (time == 50)
 		{
@@ -921,7 +921,7 @@ public class EnemyNinja : EnemyBase
 			// 56 frames.
 			jumpLength = inLength + pause;
 			speedY = (float)(toY + inY * 16 - toY) / jumpLength;
-			SetAnimPlayStatus("ninja_startjump", "jump", inDoReset: false);
+			SetAnimPlayStatus("ninja_startjump", "jump", inForce: false);
 			os.effects.AddEffect("smoke2", 4, x - 8f, y - 10f);
 			rotate = inRotate;
 			return true;
@@ -932,7 +932,7 @@ public class EnemyNinja : EnemyBase
 	private void StartTurn()
 	{
 		turnTimes++;
-		SetAnimPlayStatus("ninja_turn", "turn", inDoReset: false);
+		SetAnimPlayStatus("ninja_turn", "turn", inForce: false);
 	}
 
 	private bool CheckJumpBack()
@@ -948,7 +948,7 @@ public class EnemyNinja : EnemyBase
 			toY = y;
 			jumpLength = 36 + pause;
 			speedY = 0f;
-			SetAnimPlayStatus("ninja_backjump", "jump", inDoReset: false);
+			SetAnimPlayStatus("ninja_backjump", "jump", inForce: false);
 			os.effects.AddEffect("smoke2", 4, x - 8f, y - 10f);
 			rotate = true;
 			return true;
@@ -972,7 +972,7 @@ public class EnemyNinja : EnemyBase
 		}
 		if (toPuff)
 		{
-			SetAnimPlayStatus("ninja_disappear", "disappear", inDoReset: false);
+			SetAnimPlayStatus("ninja_disappear", "disappear", inForce: false);
 			toPuff = false;
 		}
 		return false;
@@ -983,7 +983,7 @@ public class EnemyNinja : EnemyBase
 		speedY = 0f;
 		speedX = runSpeed / 5f;
 		LookAtPlayer();
-		SetAnimPlayStatus("ninja_run", "run", inDoReset: false);
+		SetAnimPlayStatus("ninja_run", "run", inForce: false);
 	}
 
 	private void StartJumpKick()
@@ -992,14 +992,14 @@ public class EnemyNinja : EnemyBase
 		toY = y;
 		jumpLength = 60f;
 		speedY = 0f;
-		SetAnimPlayStatus("ninja_jumpkick", "jumpkick", inDoReset: false);
+		SetAnimPlayStatus("ninja_jumpkick", "jumpkick", inForce: false);
 		os.effects.AddEffect("smoke2", 4, x - 8f, y - 10f);
 	}
 
 	private void StartThrow()
 	{
 		LookAtPlayer();
-		SetAnimPlayStatus("ninja_throw", "throw", inDoReset: false);
+		SetAnimPlayStatus("ninja_throw", "throw", inForce: false);
 	}
 
 	private void DoThrow()
@@ -1010,7 +1010,7 @@ public class EnemyNinja : EnemyBase
 		}
 		if (time == 16)
 		{
-			os.flyingObjects.StartEnemyThrowable("shuriken", (int)x, (int)y - 30, 5 * dir);
+			os.flyingObjects.StartEnemyThrowable("shuriken", (int)x, (int)y - 30, 5 * dir, 0f);
 			snd.PlayLevelGameSound("NinjaAttack" + Random.Range(1, 6), x - os.GetPlayerCenterX());
 		}
 		if (time >= 40)
@@ -1027,11 +1027,11 @@ public class EnemyNinja : EnemyBase
 			enemy.SetRotation(0);
 			if (backFall)
 			{
-				SetAnim("ninja_fall_back", inDoReset: false);
+				SetAnim("ninja_fall_back", inForce: false);
 			}
 			else
 			{
-				SetAnim("ninja_fall", inDoReset: false);
+				SetAnim("ninja_fall", inForce: false);
 			}
 			speedY = -3f;
 			y -= 1f;
@@ -1051,11 +1051,11 @@ public class EnemyNinja : EnemyBase
 			backFall = !backFall;
 			if (backFall)
 			{
-				SetAnim("ninja_fall_back", inDoReset: false);
+				SetAnim("ninja_fall_back", inForce: false);
 			}
 			else
 			{
-				SetAnim("ninja_fall", inDoReset: false);
+				SetAnim("ninja_fall", inForce: false);
 			}
 		}
 		y += speedY;
@@ -1082,11 +1082,11 @@ public class EnemyNinja : EnemyBase
 			}
 			if (backFall)
 			{
-				SetAnim("ninja_bounce_back", inDoReset: false);
+				SetAnim("ninja_bounce_back", inForce: false);
 			}
 			else
 			{
-				SetAnim("ninja_bounce", inDoReset: false);
+				SetAnim("ninja_bounce", inForce: false);
 			}
 			os.AddLandEffect((int)x, (int)y, dir);
 			os.AddLandEffect((int)x - 10, (int)y - 1, dir);
@@ -1103,12 +1103,12 @@ public class EnemyNinja : EnemyBase
 			enemy.SetRotation(0);
 			if (backFall)
 			{
-				SetAnim("ninja_dead_back", inDoReset: false);
+				SetAnim("ninja_dead_back", inForce: false);
 				time = 0;
 			}
 			else
 			{
-				SetAnim("ninja_dead", inDoReset: false);
+				SetAnim("ninja_dead", inForce: false);
 				// A front fall starts at -30 so the roll-over (frames -10 to -1) plays before
 				// getting up; afterwards the ninja faces the other way and counts as a back fall.
 				time = -30;
@@ -1133,17 +1133,17 @@ public class EnemyNinja : EnemyBase
 		{
 			if (time == -10)
 			{
-				SetAnim("ninja_rollover", inDoReset: false);
+				SetAnim("ninja_rollover", inForce: false);
 			}
 			if (time == -1)
 			{
-				SetDir(-dir, inUpdateAnim: false);
+				SetDir(-dir, false);
 				backFall = true;
 			}
 		}
 		if (time == 10)
 		{
-			SetAnim("ninja_getup", inDoReset: false);
+			SetAnim("ninja_getup", inForce: false);
 		}
 		// The ninja stays unhurtable from landing until frame 31 of getting up.
 		if (time == 31)
@@ -1171,12 +1171,12 @@ public class EnemyNinja : EnemyBase
 		{
 			snd.PlayLevelGameSound("NinjaDisappear", x - os.GetPlayerCenterX());
 			os.effects.AddEffect(gfx.GetSpriteFrames(frames, 33, 34, 35, 36, 37, 38, 39, 40, 41), 4, (int)x, (int)y);
-			enemy.SetActive(inActive: false);
+			enemy.SetActive(false);
 			// When hunting has stopped, playStatus is cleared, so DoPlay does nothing more and the
 			// ninja stays hidden.
 			if (dontappear)
 			{
-				enemy.SetActive(inActive: false);
+				enemy.SetActive(false);
 				playStatus = "";
 			}
 		}
@@ -1209,7 +1209,7 @@ public class EnemyNinja : EnemyBase
 					return;
 				}
 				os.effects.AddEffect(gfx.GetSpriteFrames(frames, 33, 34, 35, 36, 37, 38, 39, 40, 41), 4, (int)x, (int)y);
-				enemy.SetActive(inActive: false);
+				enemy.SetActive(false);
 				snd.PlayLevelGameSound("NinjaAppear", x - os.GetPlayerCenterX());
 			}
 			else
@@ -1222,9 +1222,9 @@ public class EnemyNinja : EnemyBase
 		// turn count is reset.
 		if (time == 96 + pause)
 		{
-			enemy.SetActive(inActive: true);
+			enemy.SetActive(true);
 			SetCanBeHurt(inCanBeHurt: true);
-			SetAnim("ninja_puffappear", inDoReset: false);
+			SetAnim("ninja_puffappear", inForce: false);
 			status = "puff";
 			time = 0;
 			turnTimes = 0;
@@ -1342,7 +1342,7 @@ public class EnemyNinja : EnemyBase
 		}
 		// The ninja checks for shots in a band 20 to 70 px ahead of it and from 50 px above to 10
 		// px below its feet.
-		if (os.CheckGotShot(1, minX, maxX, y - 50f, y + 10f) != null)
+		if (os.CheckGotShot(1, minX, maxX, y - 50f, y + 10f, false) != null)
 		{
 			if (CheckStartSwoshAttack(inQuick: true))
 			{
@@ -1363,11 +1363,11 @@ public class EnemyNinja : EnemyBase
 		enemy.SetRotation(0);
 		if (backFall)
 		{
-			SetAnim("ninja_dead_back", inDoReset: false);
+			SetAnim("ninja_dead_back", inForce: false);
 		}
 		else
 		{
-			SetAnim("ninja_dead", inDoReset: false);
+			SetAnim("ninja_dead", inForce: false);
 		}
 		status = "dead";
 		UpdateAnim();

@@ -235,7 +235,7 @@ public class EnemyRandy : Enemy2 {
 			Missile tMissile = new Missile ();
 			tMissile.sprite = new SpriteObject (main, "missile", frames [18], 0, 0, null, "Enemies2", 0, 1f, 1f, false);
 			tMissile.flame = new SpriteObject (main, "flame", frames [85], 0, 0, null, "Enemies2", -1, 1f, 1f, false);
-			tMissile.boing = new Boing (.01f);
+			tMissile.boing = new Boing (.01f, 1f);
 			missiles[i] = tMissile;
 		}
 		enemyHealthbar.UpdateHealthbarVersion (6);
@@ -743,7 +743,7 @@ public class EnemyRandy : Enemy2 {
 			shelter.SetSprite(frames[55]); break;
 		case 10:
 			shelter.SetSprite(frames[56]);
-			os.flyingObjects.StartDebrisExplosion(2, x - 20, x + 20, y - 30, y);
+			os.flyingObjects.StartDebrisExplosion(2, x - 20, x + 20, y - 30, y, 2);
 			break;
 		case 20:
 			shelter.SetSprite(frames[57]); break;

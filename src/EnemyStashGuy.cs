@@ -293,7 +293,7 @@ public class EnemyStashGuy : Enemy
 			{
 				this.crawlUp = true;
 				base.StartValue("stash_jumpup", null);
-				this.easing.Start(this.y, (float)((int)this.toY - 10), (float)((float)this.jumpSpeed), false, false, true);
+				this.easing.Start(this.y, (float)((int)this.toY - 10), this.jumpSpeed, false, false, true);
 				this.speedX = (this.toX - this.x) / (float)(this.jumpSpeed + (int)((float)this.jumpSpeed * this.jumpDownPart));
 			}
 			else
@@ -307,7 +307,7 @@ public class EnemyStashGuy : Enemy
 				{
 					num = 30;
 				}
-				this.easing.Start(this.y, (float)((int)this.toY - num), (float)((float)this.jumpSpeed), false, false, true);
+				this.easing.Start(this.y, (float)((int)this.toY - num), this.jumpSpeed, false, false, true);
 				this.speedX = (this.toX - this.x) / (float)(this.jumpSpeed * 2);
 			}
 		}
@@ -315,7 +315,7 @@ public class EnemyStashGuy : Enemy
 		{
 			// A jump to a lower target skips the rise and falls the whole way in jumpSpeed frames.
 			base.StartValue("stash_jumpdown", null);
-			this.easing.Start(this.y, (float)((int)this.toY), (float)((float)this.jumpSpeed), false, true, false);
+			this.easing.Start(this.y, (float)((int)this.toY), this.jumpSpeed, false, true, false);
 			this.speedX = (this.toX - this.x) / (float)this.jumpSpeed;
 		}
 	}
@@ -570,7 +570,7 @@ public class EnemyStashGuy : Enemy
 		{
 			// A crate or carcrate lifts the courier 40 units over 30 frames. DoJumpCrate then
 			// brings it back down to the same y over 30 more frames.
-			this.easing.Start(this.y, (float)((int)this.y - 40), 30f, false, false, true);
+			this.easing.Start(this.y, (float)((int)this.y - 40), 30, false, false, true);
 			base.StartValue("stash_jumpup", "stash_jumpcrate");
 			this.speedX = (float)this.animDir;
 			this.toY = this.y;
@@ -753,7 +753,7 @@ public class EnemyStashGuy : Enemy
 			{
 				time = (int)((float)this.jumpSpeed * this.jumpDownPart);
 			}
-			this.easing.Start(this.y, (float)((int)this.toY), (float)time, false, true, false);
+			this.easing.Start(this.y, (float)((int)this.toY), time, false, true, false);
 		}
 	}
 
@@ -801,7 +801,7 @@ public class EnemyStashGuy : Enemy
 		this.jumpTime++;
 		if (this.jumpTime == 30)
 		{
-			this.easing.Start(this.y, (float)((int)this.toY), 30f, false, true, false);
+			this.easing.Start(this.y, (float)((int)this.toY), 30, false, true, false);
 		}
 		if (this.jumpTime >= 60)
 		{

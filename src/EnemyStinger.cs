@@ -4,6 +4,17 @@ public class EnemyStinger : EnemyStill
 {
 	private Stinger stinger;
 
+	public EnemyStinger(Main inMain, int inX, int inY, int inVersion = 17, int inAlternative = 0, string inWeapon = null, int inAmmo = 0, bool inWaitDoor = false,
+						int inTriggerX = 0, int inTriggerY = 0, int inAppear = 0, int inAppearX = 0, int inAppearY = 0,
+						int inAppearWidth = 0, int inAppearHeight = 0, int inAppearTime = 0,
+						int inBountyHurt = 0, string inBountyId = null, bool inHealthPickup = false, bool inNoTokenDrop = false, int inArmor = 0)
+		: base(inMain, inX, inY, inVersion, inAlternative, inWeapon, inAmmo, inWaitDoor, inTriggerX, inTriggerY, inAppear, inAppearX, inAppearY,
+						inAppearWidth, inAppearHeight, inAppearTime, inBountyHurt, inBountyId, inHealthPickup, inNoTokenDrop, inArmor)
+	{
+		snd.AddLevelClip("Stinger", "Audio/Enemies/Enemies/StingerFire");
+		stinger = new Stinger(main, gfxArray[24], gfxArray[25], gfxArray[26], gfxArray[27]);
+	}
+
 	public override bool CheckIfShootable()
 	{
 		// Replaces the parent's frame 3 to 5 immunity; this enemy stays hittable except when dead,

@@ -179,7 +179,7 @@ public class EnemyTbird : Enemy2 {
 		// The laser is parented to the enemy transform, so it follows the body without being
 		// repositioned.
 		laserSight.Init(main, enemy.GetTransform(), 33, -28);
-		laserSight.SetLayer("Enemies1");
+		laserSight.SetLayer("Enemies1", 2);
 
 		diePack = new SpriteObject(main, "diepack");
 		packBoingX = new Boing(0.003f, 1f);

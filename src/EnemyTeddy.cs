@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.UI;
 
 public class EnemyTeddy : Enemy2
 {
@@ -108,7 +107,7 @@ public class EnemyTeddy : Enemy2
 
 	private float smoothCamY;
 
-	public EnemyTeddy(Main inMain) : base(inMain)
+	public EnemyTeddy(Main inMain)
 	{
 		this.SetEnemyVars(inMain, 7127, 200, "EnemyTeddy", null, false, 2, 60, 0f);
 		this.SetHurtControl(128f);

@@ -194,7 +194,7 @@ public class EnemyTyler : Enemy2
 
     public EnemyTyler(Main inMain)
     {
-        SetEnemyVars(inMain, 8005, 288);
+        SetEnemyVars(inMain, 8005, 288, "EnemyTyler");
         SetHurtControl(128f);
         SetIntroMoveIn(0, -150);
         heliStartHealth = 200f;
@@ -225,7 +225,7 @@ public class EnemyTyler : Enemy2
         emoPos[77] = emoPos[78] = emoPos[79] = new Vector2(0f, -39f);
         SetPlayerStartPos(7750f, 288f);
         SetEntranceRect(new Rect(7610f, 0f, 1000f, 320f));
-        SetTellEnemiesMyHealth(value: false);
+        SetTellEnemiesMyHealth(false);
         status = "waitEntrance";
         anims.Add("introFreeze", new int[2] { 83, 1000 });
         anims.Add("intro", new int[16]
@@ -386,7 +386,7 @@ public class EnemyTyler : Enemy2
         legs.Start(0f, 21f, 0f, 0f, 0, "Enemies1");
         legs.SetSortingOrder(-1);
         legs.SetSprite(frames[34]);
-        legs.SetActive(inActive: false);
+        legs.SetActive(false);
         bullets = new SpriteObject[50];
         bulletDir = new sbyte[bullets.Length];
         for (int n = 0; n < bullets.Length; n++)
@@ -394,7 +394,7 @@ public class EnemyTyler : Enemy2
             bullets[n] = new SpriteObject(main, "TylerSpecialBullet");
             bullets[n].Start(x, y, 0f, 0f, 0, "Enemies1");
             bullets[n].SetSortingOrder(1);
-            bullets[n].SetActive(inActive: false);
+            bullets[n].SetActive(false);
         }
         cops = new EnemyRun[4]
         {
@@ -432,7 +432,7 @@ public class EnemyTyler : Enemy2
             flyMines[num] = new SpriteObject(main, "flyingMine");
         }
         animate = true;
-        SetDir(1, move: false);
+        SetDir(1, false);
         enemy.SetPos(x, y - yOffset);
         SetPlatformNr(1);
         jumpEase = new Easing(0f);
@@ -440,7 +440,7 @@ public class EnemyTyler : Enemy2
         special = 3;
         specialComment = Random.Range(1, 6);
         playerCommentPlayed = os.levelPersistentFlags.Contains("TylerSpecialComment");
-        SetHitSize(12, 12, 46, 0, reactToHitbox: true);
+        SetHitSize(12, 12, 46, 0, true);
     }
 
     public override void ActivateObject()
@@ -470,7 +470,7 @@ public class EnemyTyler : Enemy2
 
     protected override void SkipIntro()
     {
-        os.SetMoveOK(inMove: false);
+        os.SetMoveOK(false);
         if (os.playerOnA)
         {
             os.player.MovePausedPlayerToPoint(playerStartX + 10f, playerStartY, playerStartDir);
@@ -485,7 +485,7 @@ public class EnemyTyler : Enemy2
         base.SkipIntro();
         SetAnim("idle");
         bodyStatus = "idle";
-        os.SetMoveOK(inMove: true);
+        os.SetMoveOK(true);
     }
 
     protected override void DoIntro()
@@ -752,7 +752,7 @@ public class EnemyTyler : Enemy2
                 // Comments rotate through 8 clips using a level counter, so the order carries on
                 // across restarts.
                 PlayVoice("Comment" + (1 + os.GetLevelPersistentInt("TylerCommentIndex") % 8) + enemyVersion, true);
-                os.AddLevelPersistentInt("TylerCommentIndex");
+                os.AddLevelPersistentInt("TylerCommentIndex", 1);
             }
         }
         if (bodyStatus == "changeStance")
@@ -822,22 +822,22 @@ public class EnemyTyler : Enemy2
                     case 0:
                         os.effects.AddEffect("gunfire1", 3, 22 * dir, -14f, 0f, 0f, dir, enemy.sprite);
                         snd.PlayLevelGameSound("Revolver", x - os.GetPlayerCenterX());
-                        os.AddEnemyBullet(20, x + (float)(21 * dir), y - 34f + 21f - (float)legsY, 10 * dir, 0f, dir, 1005, 20, inFaceDir: false, 3, reflectable: true);
+                        os.AddEnemyBullet(20, x + (float)(21 * dir), y - 34f + 21f - (float)legsY, 10 * dir, 0f, dir, 1005, 20, false, 3);
                         break;
                     case 2:
                         os.effects.AddEffect("gunfire1", 3, 23 * dir, -5f, 0f, 0f, dir, enemy.sprite);
                         snd.PlayLevelGameSound("Revolver", x - os.GetPlayerCenterX());
-                        os.AddEnemyBullet(20, x + (float)(24 * dir), y - 26f + 21f - (float)legsY, 10 * dir, 0f, dir, 1005, 20, inFaceDir: false, 3, reflectable: true);
+                        os.AddEnemyBullet(20, x + (float)(24 * dir), y - 26f + 21f - (float)legsY, 10 * dir, 0f, dir, 1005, 20, false, 3);
                         break;
                     case 4:
                         os.effects.AddEffect("gunfire1", 3, 13 * dir, -7f, 0f, 0f, dir, enemy.sprite);
                         snd.PlayLevelGameSound("Revolver", x - os.GetPlayerCenterX());
-                        os.AddEnemyBullet(20, x + (float)(14 * dir), y - 28f + 21f - (float)legsY, 10 * dir, 0f, dir, 1005, 20, inFaceDir: false, 3, reflectable: true);
+                        os.AddEnemyBullet(20, x + (float)(14 * dir), y - 28f + 21f - (float)legsY, 10 * dir, 0f, dir, 1005, 20, false, 3);
                         break;
                     case 6:
                         os.effects.AddEffect("gunfire1", 3, 23 * dir, -10f, 0f, 0f, dir, enemy.sprite);
                         snd.PlayLevelGameSound("Revolver", x - os.GetPlayerCenterX());
-                        os.AddEnemyBullet(20, x + (float)(24 * dir), y - 31f + 21f - (float)legsY, 10 * dir, 0f, dir, 1005, 20, inFaceDir: false, 3, reflectable: true);
+                        os.AddEnemyBullet(20, x + (float)(24 * dir), y - 31f + 21f - (float)legsY, 10 * dir, 0f, dir, 1005, 20, false, 3);
                         break;
                 }
             }
@@ -878,23 +878,23 @@ public class EnemyTyler : Enemy2
                     case 0:
                         os.effects.AddEffect("gunfire1", 3, 22 * dir, -12f, 0f, 0f, dir, enemy.sprite);
                         snd.PlayLevelGameSound("Revolver", x - os.GetPlayerCenterX());
-                        os.AddEnemyBullet(20, x + (float)(21 * dir), y - 32f + 21f - (float)legsY, 10 * dir, 0f, dir, 1005, 20, inFaceDir: false, 3, reflectable: true);
+                        os.AddEnemyBullet(20, x + (float)(21 * dir), y - 32f + 21f - (float)legsY, 10 * dir, 0f, dir, 1005, 20, false, 3);
                         break;
                     case 2:
                         // Odd frames fire behind the boss, with the direction reversed.
                         os.effects.AddEffect("gunfire1", 3, 28 * -dir, -13f, 0f, 0f, -dir, enemy.sprite);
                         snd.PlayLevelGameSound("Revolver", x - os.GetPlayerCenterX());
-                        os.AddEnemyBullet(20, x + (float)(29 * -dir), y - 34f + 21f - (float)legsY, 10 * -dir, 0f, -dir, 1005, 20, inFaceDir: false, 3, reflectable: true);
+                        os.AddEnemyBullet(20, x + (float)(29 * -dir), y - 34f + 21f - (float)legsY, 10 * -dir, 0f, -dir, 1005, 20, false, 3);
                         break;
                     case 4:
                         os.effects.AddEffect("gunfire1", 3, 23 * dir, -5f, 0f, 0f, dir, enemy.sprite);
                         snd.PlayLevelGameSound("Revolver", x - os.GetPlayerCenterX());
-                        os.AddEnemyBullet(20, x + (float)(24 * dir), y - 26f + 21f - (float)legsY, 10 * dir, 0f, dir, 1005, 20, inFaceDir: false, 3, reflectable: true);
+                        os.AddEnemyBullet(20, x + (float)(24 * dir), y - 26f + 21f - (float)legsY, 10 * dir, 0f, dir, 1005, 20, false, 3);
                         break;
                     case 6:
                         os.effects.AddEffect("gunfire1", 3, 25 * -dir, -6f, 0f, 0f, -dir, enemy.sprite);
                         snd.PlayLevelGameSound("Revolver", x - os.GetPlayerCenterX());
-                        os.AddEnemyBullet(20, x + (float)(26 * -dir), y - 27f + 21f - (float)legsY, 10 * -dir, 0f, -dir, 1005, 20, inFaceDir: false, 3, reflectable: true);
+                        os.AddEnemyBullet(20, x + (float)(26 * -dir), y - 27f + 21f - (float)legsY, 10 * -dir, 0f, -dir, 1005, 20, false, 3);
                         break;
                 }
             }
@@ -1122,7 +1122,7 @@ public class EnemyTyler : Enemy2
             {
                 playerCommentPlayed = true;
                 os.levelPersistentFlags.Add("TylerSpecialComment");
-                snd.PlayPlayerLevelClip(furthestPlayer, "special", inJoinVoice: false, qNext: true, inAllowCommentChance: true, "Tyler1");
+                snd.PlayPlayerLevelClip(furthestPlayer, "special", false, true, true, "Tyler1");
             }
         }
         ActivateLegs();
@@ -1236,7 +1236,7 @@ public class EnemyTyler : Enemy2
             {
                 // Bullets are reused from a 50-slot pool in a ring.
                 int num = bulletshootIndex % bullets.Length;
-                bullets[num].SetActive(inActive: true);
+                bullets[num].SetActive(true);
                 bullets[num].SetRotation(90);
                 bullets[num].SetSprite(frames[65]);
                 bulletDir[num] = -1;
@@ -1472,7 +1472,7 @@ public class EnemyTyler : Enemy2
             snd.ReturnEnemyLoop(specialSource);
         }
         specialSource = snd.StartEnemyLoop("HelicopterIdle", 0f);
-        gfx.levelFrame[3].SetActive(inActive: false);
+        gfx.levelFrame[3].SetActive(false);
         commentBlock = true;
     }
 
@@ -1553,11 +1553,11 @@ public class EnemyTyler : Enemy2
         helicopter[1].SetPos(-27f, -24f);
         helicopter[2].SetSprite(null);
         helicopter[3].SetPos(31f, -170f);
-        helicopter[4].SetActive(inActive: false);
+        helicopter[4].SetActive(false);
         helicopter[9].SetPos(46f, -87f);
         helicopter[9].SetSprite(frames[90]);
         helicopter[9].SetLayer("Enemies1");
-        helicopter[10].SetActive(inActive: false);
+        helicopter[10].SetActive(false);
         helicopter[5].SetPos(-80f, -60f);
         helicopter[5].SetLayer("Enemies1");
         helicopter[6].SetPos(14f, -116f);
@@ -1717,11 +1717,11 @@ public class EnemyTyler : Enemy2
                 }
                 if (time == 40)
                 {
-                    enemy.SetActive(inActive: false);
+                    enemy.SetActive(false);
                 }
                 if (time == 68)
                 {
-                    enemy.SetActive(inActive: true);
+                    enemy.SetActive(true);
                     flyStatus = "toss";
                     SetAnim("throw" + tossStatus + (tossFast ? "Fast" : ""));
                     time = 0;
@@ -1751,7 +1751,7 @@ public class EnemyTyler : Enemy2
                         }
                         else
                         {
-                            crate.SetActive(inActive: true);
+                            crate.SetActive(true);
                             crate.time = 0;
                             crate.SetPos(x - 20f, y - 10f);
                             crateStartX = crate.x;
@@ -1828,7 +1828,7 @@ public class EnemyTyler : Enemy2
                     case 0:
                         // The crate hurts players where it lands. The returned hit result blocks
                         // goodie drops.
-                        bool flag = os.CheckRectHurtPlayers(new Rect(crate.x - 19f, crate.y - 24f, 38f, 26f), -1, 2f, -2f, 20, 3, inWind: false, inBounce: false, inMustFace: false, Hurt.Source.hostile, false);
+                        bool flag = os.CheckRectHurtPlayers(new Rect(crate.x - 19f, crate.y - 24f, 38f, 26f), -1, 2f, -2f, 20, 3, false, false, false, Hurt.Source.hostile, false);
                         os.effects.AddEffect("smoke3", 4, crate.x, crate.y - 9f, 0f, 0f, (Random.value > 0.5) ? 1 : (-1));
                         if (crate.status == "grenades")
                         {
@@ -1843,7 +1843,7 @@ public class EnemyTyler : Enemy2
                             snd.PlayLevelGameSound("RotorHit", crate.x - os.GetPlayerCenterX());
                             for (int i = 0; i < flyMines.Length; i++)
                             {
-                                flyMines[i].SetActive(inActive: true);
+                                flyMines[i].SetActive(true);
                                 flyMines[i].SetPos((int)crate.x, (int)crate.y - 8);
                                 flyMines[i].speedX = (float)(-i) * 1.4f;
                                 flyMines[i].speedY = 0f;
@@ -1904,19 +1904,19 @@ public class EnemyTyler : Enemy2
                         }
                         for (int m = -2; m <= 2; m++)
                         {
-                            os.flyingObjects.StartLargeDebris(new Sprite[5] { frames[41], frames[42], frames[43], frames[44], frames[45] }, crate.x + (float)(m * 4), crate.y - Random.Range(2f, 18f), ((float)m + Random.Range(-1f, 1f)) * 1.5f, ((float)(2 - Mathf.Abs(m)) + Random.Range(-1f, 1f)) * -1.5f, (Random.value > 0.5f) ? 1 : (-1)).SetAnimation(5, inLoop: true, inRotate: true);
-                            os.flyingObjects.StartLargeDebris(new Sprite[5] { frames[47], frames[48], frames[49], frames[50], frames[51] }, crate.x + (float)(m * 4), crate.y - Random.Range(2f, 18f), ((float)m + Random.Range(-1f, 1f)) * 1.5f, ((float)(2 - Mathf.Abs(m)) + Random.Range(-1f, 1f)) * -1.5f, (Random.value > 0.5f) ? 1 : (-1)).SetAnimation(5, inLoop: true, inRotate: true);
+                            os.flyingObjects.StartLargeDebris(new Sprite[5] { frames[41], frames[42], frames[43], frames[44], frames[45] }, crate.x + (float)(m * 4), crate.y - Random.Range(2f, 18f), ((float)m + Random.Range(-1f, 1f)) * 1.5f, ((float)(2 - Mathf.Abs(m)) + Random.Range(-1f, 1f)) * -1.5f, (Random.value > 0.5f) ? 1 : (-1)).SetAnimation(5, inLoop: true);
+                            os.flyingObjects.StartLargeDebris(new Sprite[5] { frames[47], frames[48], frames[49], frames[50], frames[51] }, crate.x + (float)(m * 4), crate.y - Random.Range(2f, 18f), ((float)m + Random.Range(-1f, 1f)) * 1.5f, ((float)(2 - Mathf.Abs(m)) + Random.Range(-1f, 1f)) * -1.5f, (Random.value > 0.5f) ? 1 : (-1)).SetAnimation(5, inLoop: true);
                         }
                         snd.PlayGameSound("DebrisWood", crate.x - os.GetPlayerCenterX());
                         os.BounceCam(2f, 5f);
                         break;
                     case 1:
-                        os.StartBigExplosion(new Hurt.Bomb(crate.x, crate.y, 100, Hurt.Source.hostile, Hurt.Target.everyone, -1f));
+                        os.StartBigExplosion(new Hurt.Bomb(crate.x, crate.y, 100, Hurt.Source.hostile, Hurt.Target.everyone, -1f), 1);
                         break;
                     case 2:
                         // The cage lands the same way the box does. Its case then spawns the dog
                         // chosen by the fetch step.
-                        os.CheckRectHurtPlayers(new Rect(crate.x - 19f, crate.y - 24f, 38f, 26f), -1, 2f, -2f, 20, 3, inWind: false, inBounce: false, inMustFace: false, Hurt.Source.hostile, false);
+                        os.CheckRectHurtPlayers(new Rect(crate.x - 19f, crate.y - 24f, 38f, 26f), -1, 2f, -2f, 20, 3, false, false, false, Hurt.Source.hostile, false);
                         os.effects.AddEffect("smoke3", 4, crate.x, crate.y - 9f, 0f, 0f, (Random.value > 0.5f) ? 1 : (-1));
                         dogs[dogIndex].x = crate.x;
                         // Snaps the dog down to the tile row so it starts standing on the grid.
@@ -1926,13 +1926,13 @@ public class EnemyTyler : Enemy2
                         dogs[dogIndex].StartDown();
                         for (int n = -2; n <= 2; n++)
                         {
-                            os.flyingObjects.StartLargeDebris(new Sprite[5] { frames[59], frames[60], frames[61], frames[62], frames[63] }, crate.x + (float)(n * 4), crate.y - Random.Range(2f, 18f), ((float)n + Random.Range(-1f, 1f)) * 1.5f, ((float)(2 - Mathf.Abs(n)) + Random.Range(-1f, 1f)) * -1.5f, (Random.value > 0.5f) ? 1 : (-1)).SetAnimation(5, inLoop: true, inRotate: true);
-                            os.flyingObjects.StartLargeDebris(new Sprite[5] { frames[54], frames[54], frames[55], frames[56], frames[57] }, crate.x + (float)(n * 4), crate.y - Random.Range(2f, 18f), ((float)n + Random.Range(-1f, 1f)) * 1.5f, ((float)(2 - Mathf.Abs(n)) + Random.Range(-1f, 1f)) * -1.5f, (Random.value > 0.5f) ? 1 : (-1)).SetAnimation(5, inLoop: true, inRotate: true);
+                            os.flyingObjects.StartLargeDebris(new Sprite[5] { frames[59], frames[60], frames[61], frames[62], frames[63] }, crate.x + (float)(n * 4), crate.y - Random.Range(2f, 18f), ((float)n + Random.Range(-1f, 1f)) * 1.5f, ((float)(2 - Mathf.Abs(n)) + Random.Range(-1f, 1f)) * -1.5f, (Random.value > 0.5f) ? 1 : (-1)).SetAnimation(5, inLoop: true);
+                            os.flyingObjects.StartLargeDebris(new Sprite[5] { frames[54], frames[54], frames[55], frames[56], frames[57] }, crate.x + (float)(n * 4), crate.y - Random.Range(2f, 18f), ((float)n + Random.Range(-1f, 1f)) * 1.5f, ((float)(2 - Mathf.Abs(n)) + Random.Range(-1f, 1f)) * -1.5f, (Random.value > 0.5f) ? 1 : (-1)).SetAnimation(5, inLoop: true);
                         }
                         snd.PlayGameSound("DebrisMetal", crate.x - os.GetPlayerCenterX());
                         break;
                 }
-                crate.SetActive(inActive: false);
+                crate.SetActive(false);
             }
         }
         if (num2 == 0 && hoverTime > 150)
@@ -2046,12 +2046,12 @@ public class EnemyTyler : Enemy2
                             speedY = -0.1f;
                             break;
                     }
-                    os.AddEnemyBullet(7 + minigunBV, num10 - 20f, num11 + 12f, -16f, speedY, -1, 1008, gameValues.GetEnemyWeaponPower("minigun"), inFaceDir: true, 1, reflectable: true);
+                    os.AddEnemyBullet(7 + minigunBV, num10 - 20f, num11 + 12f, -16f, speedY, -1, 1008, gameValues.GetEnemyWeaponPower("minigun"), true, 1);
                 }
                 if (minigunTime % 8 == 1)
                 {
                     float num12 = -1f + os.GetRandomNumber() * 2f;
-                    os.AddEnemyBullet(12, num10 - 20f, num11 + 12f + num12 * 4f, -32f, num12, -1, 1008, gameValues.GetEnemyWeaponPower("minigun"), inFaceDir: true, 1, reflectable: true);
+                    os.AddEnemyBullet(12, num10 - 20f, num11 + 12f + num12 * 4f, -32f, num12, -1, 1008, gameValues.GetEnemyWeaponPower("minigun"), true, 1);
                     os.effects.AddEffect("gunfire2", 2, num10 - 15f, num11 + 12f + num12, 0f, 0f, -1);
                 }
                 if (minigunTime % 4 == 0)
@@ -2065,7 +2065,7 @@ public class EnemyTyler : Enemy2
         y = helicopter[0].y - 64f;
         // The hitbox follows the pilot as he leans out: num5 pushes it right and narrows it. num5
         // reaches about 57 by frame 40 of the fetch.
-        SetHitSize(50 + (int)num5, 90 - (int)num5, 60, 46, reactToHitbox: true);
+        SetHitSize(50 + (int)num5, 90 - (int)num5, 60, 46, true);
     }
 
     private void GetHealthPickup()
@@ -2308,16 +2308,16 @@ public class EnemyTyler : Enemy2
     {
         if (time == 1)
         {
-            legs.SetActive(inActive: false);
+            legs.SetActive(false);
             crateStartX = helicopter[0].x + 10f;
             crateStartY = helicopter[0].y - 64f;
             crateTargetX = 8046f;
             crateTargetY = platformYArray[1];
-            os.StartBigExplosion(x, y);
+            os.StartBigExplosion(x, y, 1);
             if (crate.isActive)
             {
                 os.flyingObjects.StartLargeDebris(new Sprite[1] { crate.renderer.sprite }, crate.x, crate.y, -3f);
-                crate.SetActive(inActive: false);
+                crate.SetActive(false);
             }
             if (stage == 2)
             {
@@ -2327,9 +2327,9 @@ public class EnemyTyler : Enemy2
                 }
             }
             PlayVoiceAsync("FlyCommentDeath", false);
-            enemy.SetActive(inActive: true);
-            helicopter[8].SetActive(inActive: false);
-            helicopter[9].SetActive(inActive: false);
+            enemy.SetActive(true);
+            helicopter[8].SetActive(false);
+            helicopter[9].SetActive(false);
             if (specialSource != null)
             {
                 snd.StopEnemyLoopInstant(specialSource, "HelicopterGunsEnd", x - os.GetPlayerCenterX());
@@ -2369,11 +2369,11 @@ public class EnemyTyler : Enemy2
                     os.flyingObjects.StartDebris(2, num, num2, -0.2f - Random.value * 3f, -3f + Random.value * 3f);
                 }
                 helicopter[1].SetSprite(frames[91]);
-                os.StartBigExplosion(num, num2);
+                os.StartBigExplosion(num, num2, 1);
             }
             else
             {
-                os.StartBigExplosion(helicopter[0].x - Random.Range(-110f, 100f), helicopter[0].y - Random.Range(25f, 125f));
+                os.StartBigExplosion(helicopter[0].x - Random.Range(-110f, 100f), helicopter[0].y - Random.Range(25f, 125f), 1);
             }
         }
         // The wreck drifts right and falls faster each frame.
@@ -2466,7 +2466,7 @@ public class EnemyTyler : Enemy2
 
     private void ActivateLegs()
     {
-        legs.SetActive(inActive: true);
+        legs.SetActive(true);
         legsY = 21;
         legs.SetPosY(legsY);
     }
@@ -2474,7 +2474,7 @@ public class EnemyTyler : Enemy2
     private void DisableLegs()
     {
         bodyStatus = "none";
-        legs.SetActive(inActive: false);
+        legs.SetActive(false);
         legsY = 0;
     }
 
@@ -2620,7 +2620,7 @@ public class EnemyTyler : Enemy2
                 bullets[i].SetPosX(bullets[i].x + bullets[i].speedX);
                 if (bullets[i].y > (float)platformYArray[num4] && bullets[i].x > (float)leftXArray[num4] && bullets[i].x < (float)rightXArray[num4])
                 {
-                    bullets[i].SetActive(inActive: false);
+                    bullets[i].SetActive(false);
                     bullets[i].SetDir(1);
                     os.effects.AddEffect(groundHit, 2, bullets[i].x, platformYArray[num4]);
                     snd.PlayRicochet(bullets[i].x - main.game.GetPlayerCenterX());
@@ -2628,16 +2628,16 @@ public class EnemyTyler : Enemy2
                 }
                 else if (bullets[i].y > 600f)
                 {
-                    bullets[i].SetActive(inActive: false);
+                    bullets[i].SetActive(false);
                     bullets[i].SetDir(1);
                 }
             }
             hitRect.x = bullets[i].x - 3f;
             hitRect.y = bullets[i].y - 3f;
-            if (os.CheckRectHurtPlayers(hitRect, dir, 2f, -2f, 20, 2, inWind: false, inBounce: false, inMustFace: false, Hurt.Source.hostile, true))
+            if (os.CheckRectHurtPlayers(hitRect, dir, 2f, -2f, 20, 2, false, false, false, Hurt.Source.hostile, true))
             {
                 os.effects.AddEffect("smoke1", 4, bullets[i].x, bullets[i].y);
-                bullets[i].SetActive(inActive: false);
+                bullets[i].SetActive(false);
             }
         }
     }
@@ -2658,7 +2658,7 @@ public class EnemyTyler : Enemy2
                 flyMines[i].y = (int)(flyMines[i].y / os.tileSize) * os.tileSize;
                 if (flyMines[i].speedY < 0.2f)
                 {
-                    flyMines[i].SetActive(inActive: false);
+                    flyMines[i].SetActive(false);
                     // Only mines.Length real mines exist. They are handed out from the end of the
                     // array, and any extra flyers simply vanish.
                     if (minesLeft > 0)

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.UI;
 
 public class EnemyYuudai : Enemy2
 {
@@ -734,7 +733,7 @@ public class EnemyYuudai : Enemy2
 			// camera and play the landing sound.
 			if(speedY > 0)
 			{
-				os.BounceCam();
+				os.BounceCam(0, 5);
 				snd.PlayLevelNoDuck("BountyLanding");
 			}
 			
@@ -1021,9 +1020,9 @@ public class EnemyYuudai : Enemy2
 		inX = inX + 10;
 		inY = inY + 5;
 		
-		os.AddEnemyBullet(1, x + inX*inDir, y-28 + inY, tX, tY-0.5f,  inDir);
-		os.AddEnemyBullet(1, x + inX*inDir, y-28 + inY, tX, tY,  inDir);
-		os.AddEnemyBullet(1, x + inX*inDir, y-28 + inY, tX, tY+0.5f,  inDir);
+		os.AddEnemyBullet(1, x + inX*inDir, y-28 + inY, tX, tY-0.5f,  inDir, 1001);
+		os.AddEnemyBullet(1, x + inX*inDir, y-28 + inY, tX, tY,  inDir, 1001);
+		os.AddEnemyBullet(1, x + inX*inDir, y-28 + inY, tX, tY+0.5f,  inDir, 1001);
 		
 		os.effects.AddEffect("shotgunfire", 2, x + (1 + inX)*inDir, y - 28 + inY, 0, 0, inDir);
 		

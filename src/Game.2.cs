@@ -1,5 +1,4 @@
 using UnityEngine;
-using Events;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Linq;

@@ -1,12 +1,6 @@
 using System;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.Audio;
-using UnityEngine.UI;
-using Rewired;
-using UnityEngine.SceneManagement;
-using UnityEngine.Video;
-using UnityEngine.Serialization;
 
 public partial class Game : MonoBehaviour {
 

@@ -1,9 +1,7 @@
 using System;
-using Rewired;
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using UnityEngine.Networking;
 
 public partial class Game : MonoBehaviour
 {
@@ -326,13 +324,13 @@ public partial class Game : MonoBehaviour
             if (playerOnA)
             {
                 player.MoveToPoint(x, y, 1);
-                player.GoPlayer();
+                player.GoPlayer(0, 0, playerALimitX, 0);
             }
             if (playerOnB)
             {
                 // Player B is placed 10 to the left so the two players do not overlap.
                 playerB.MoveToPoint(x - 10, y, 1);
-                playerB.GoPlayer();
+                playerB.GoPlayer(0, 0, playerBLimitX, 0);
             }
 
             InstantCam();

@@ -235,14 +235,6 @@ public partial class Game : MonoBehaviour
         return active;
     }
     
-    class KillPoint {
-        public Hurt.Source source;
-        public int time;
-        public string killType;
-        public string killWeapon;
-        public int value;
-    }
-    
     /// <summary>
     /// Sums the kill values from the given source over the last inTime frames of levelTime. It
     /// walks killHistory from newest to oldest and stops at the first entry older than the window,

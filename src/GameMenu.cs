@@ -1,5 +1,4 @@
 using UnityEngine;
-using Rewired;
 
 /// <summary>
 /// Settings page for auto-cover, camera shake, subtitles and gore; each change updates its row text

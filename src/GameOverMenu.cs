@@ -101,8 +101,8 @@ public class GameOverMenu : MenuPage
 
     public override void Kill()
     {
-        Destroy( menuObject );
-        Destroy( gameOverObject );
+        UnityEngine.Object.Destroy( menuObject );
+        UnityEngine.Object.Destroy( gameOverObject );
         menuObject = gameOverObject = null;
         base.Kill();
     }    

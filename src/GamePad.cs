@@ -6,8 +6,8 @@ public class GamePad
   private Main main;
   private Game game;
 
-  private Player player0;
-  private Player player1;
+  private Rewired.Player player0;
+  private Rewired.Player player1;
   private Joystick[] joysticks;
 
 	public void SetGame (Game inGame)

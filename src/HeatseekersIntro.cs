@@ -810,7 +810,7 @@ public class HeatseekersIntro : CineMaticBase {
 
 	public override void Finish() {
 		base.Finish();
-		snd.StartGameMusic();
+		snd.StartGameMusic(false);
 		// A skipped cutscene hides the black bars at once; a played-through one fades them over 30
 		// frames.
 		if (skip) {

@@ -89,17 +89,17 @@ public class Intro : MenuPage
             for ( int i = 0; i < textLength; i++ )
             {
                 textRenderers[i] = null;
-                Destroy( textObjects[i] );
+                UnityEngine.Object.Destroy( textObjects[i] );
             }
             textObjects = null;
             textRenderers = null;
             textAlphas = null;
         }
-        Destroy( scrollText );
+        UnityEngine.Object.Destroy( scrollText );
         scrollText = null;
-        Destroy( background );
+        UnityEngine.Object.Destroy( background );
         background = null;
-        Destroy( image );
+        UnityEngine.Object.Destroy( image );
         image = null;
         imageR = null;
         if (images != null )
@@ -308,13 +308,13 @@ public class Intro : MenuPage
             for ( int i = 0; i < textObjects.Length; i++ )
             {
                 textRenderers[i] = null;
-                Destroy( textObjects[i] );
+                UnityEngine.Object.Destroy( textObjects[i] );
             }
             textObjects = null;
             textRenderers = null;
             textAlphas = null;
         }
-        Destroy( scrollText );
+        UnityEngine.Object.Destroy( scrollText );
         scrollText = null;
         
         string[] txt = new string[]{ 
@@ -391,7 +391,7 @@ public class Intro : MenuPage
         {
             if ( audioSource )
             {
-                Destroy( audioSource );
+                UnityEngine.Object.Destroy( audioSource );
                 audioSource = null;
             }
             main.StartMainMenu();

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System;
 using UnityEngine.Networking;
-using SimpleJSON;
 
 public class Level
 {

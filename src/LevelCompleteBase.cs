@@ -133,14 +133,14 @@ public class LevelCompleteBase : MenuPage
 			// sprite objects for the GUI
 			cars = new SpriteObject(main, "Cars", null, 0, 71, background.transform, "Menu", -1);
 			if (gameData.players==1) {
-				if (player1Char == Character.AnnaConda) {
+				if (player1Char == Character.Mamba) {
 					cars.SetSprite (sprites [3]);
 				} else if (player1Char == Character.SawJaw) {
 					cars.SetSprite (sprites [4]);
 				} else if (player1Char == Character.MowMan) {
 					cars.SetSprite (sprites [5]);
 				}
-			} else if (player1Char == Character.AnnaConda || player2Char == Character.AnnaConda) {
+			} else if (player1Char == Character.Mamba || player2Char == Character.Mamba) {
 				if (player1Char == Character.SawJaw || player2Char == Character.SawJaw) {
 					cars.SetSprite (sprites [6]);
 				} else {
@@ -151,7 +151,7 @@ public class LevelCompleteBase : MenuPage
 			}
 
 			player1 = new SpriteObject(main, "Player1Avatar", null, -256, 0, background.transform, "Menu", 1);
-			if (player1Char == Character.AnnaConda) {
+			if (player1Char == Character.Mamba) {
 				player1.SetSprite (sprites [0]);
 			} else if (player1Char == Character.SawJaw) {
 				player1.SetSprite (sprites [1]);
@@ -160,7 +160,7 @@ public class LevelCompleteBase : MenuPage
 			}
 			player2 = new SpriteObject(main, "Player2Avatar", null, 256, 0, background.transform, "Menu", 1, -1);
 			if (gameData.players > 1) {
-				if (player2Char == Character.AnnaConda) {
+				if (player2Char == Character.Mamba) {
 					player2.SetSprite (sprites [0]);
 				} else if (player2Char == Character.SawJaw) {
 					player2.SetSprite (sprites [1]);
@@ -230,7 +230,7 @@ public class LevelCompleteBase : MenuPage
 
 		if (showKills) {
 			string s;
-			if (player1Char == Character.AnnaConda) {
+			if (player1Char == Character.Mamba) {
 				s = "анна конда:";
 			} else if (player1Char == Character.SawJaw) {
 				s = "джон резчик:";
@@ -256,7 +256,7 @@ public class LevelCompleteBase : MenuPage
 				guiObjects [5].SetPosX (200-size[0]-9);
 				int xStart = size[0] + 13;
 
-				if (player2Char == Character.AnnaConda) {
+				if (player2Char == Character.Mamba) {
 					s = "анна конда:";
 				} else if (player2Char == Character.SawJaw) {
 					s = "джон резчик:";

@@ -52,7 +52,7 @@ public class LevelIntroDefaultCar {
 
         // Each character gets its own sort orders, light position and crate offset. The crate is
         // placed where the car stands, so it can replace the car once play starts.
-        if (character == Character.SmashIng) {
+        if (character == Character.Mamba) {
             car.SetSortingOrder(80);
             lights.SetPos(carX + 1f, carY + 7f);
             door.SetSortingOrder(79);
@@ -107,7 +107,7 @@ public class LevelIntroDefaultCar {
     public bool FrameEvent() {
         if (character == Character.SawJaw) {
             DoCar1();
-        } else if (character == Character.SmashIng) {
+        } else if (character == Character.Mamba) {
             DoCar2();
         } else if (character == Character.MowMan) {
             DoCar3();

@@ -205,7 +205,7 @@ public class LevelObjects : MonoBehaviour
 					yield return null;
 
 					// Wall effect
-					game.AddLevelObject (new WallEffect (main, 3644, 506, "LevelObjects/Anims/level_1-3", new int[] {31, 32, 33, 28, 29, 30, 25, 26}, new Rect (3628, 478, 34, 50)));
+					game.AddLevelObject (new WallEffect (main, 3644, 506, "LevelObjects/Anims/level_1-3", new int[] {31, 32, 33, 28, 29, 30, 25, 26}, new Rect (3628, 478, 34, 50), 1, 528));
 					yield return null;
 				}
 			}

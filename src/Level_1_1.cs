@@ -43,4 +43,9 @@ public partial class Level_1_1 : LevelBase
             171, 23, 172, 23, 173, 23,
             134, 26, 135, 26, 139, 26, 140, 26, 156, 26, 157, 26, 158, 26};
     }
+
+    public override int[] GetTiles()
+    {
+        return Level_Tiles.Make(this);
+    }
 }

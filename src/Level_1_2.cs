@@ -71,4 +71,9 @@ public partial class Level_1_2 : LevelBase
 307, 26,
 308, 26 };
     }
+
+    public override int[] GetTiles()
+    {
+        return Level_Tiles.Make(this);
+    }
 }

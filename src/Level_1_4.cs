@@ -63,4 +63,9 @@ public partial class Level_1_4 : LevelBase
 			54
 		};
 	}
+
+	public override int[] GetTiles()
+	{
+		return Level_Tiles.Make(this);
+	}
 }

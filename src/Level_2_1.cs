@@ -26,4 +26,9 @@ public partial class Level_2_1 : LevelBase
         // inside 416 by 32.
         return new int[]{390,13,391,13,407,13,408,13,26,16,27,16,103,16,104,16,387,17,388,17,409,17,410,17,390,21,391,21,407,21,408,21,192,25,193,25,194,25,317,25,318,25,319,25};
     }
+
+    public override int[] GetTiles()
+    {
+        return Level_Tiles.Make(this);
+    }
 }

@@ -37,4 +37,8 @@ public partial class Level_2_2 : LevelBase
             308, 22, 309, 22, 310, 22, // Cover X: 308 310 Y: 22
         };
     }
+
+    public override int[] GetTiles() {
+        return Level_Tiles.Make(this);
+    }
 }

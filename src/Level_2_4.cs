@@ -35,4 +35,8 @@ public partial class Level_2_4 : LevelBase{
             232, 26, 233, 26, 234, 26
         };
     }
+
+    public override int[] GetTiles() {
+        return Level_Tiles.Make(this);
+    }
 }

@@ -1,5 +1,3 @@
-using Levels;
-using Level_0_2;
 using UnityEngine;
 
 public partial class Level_3_1 : LevelBase

@@ -28,4 +28,9 @@ public partial class Level_3_1 : LevelBase
         // below the height of 32.
         return new int[] { 126, 11, 147, 18, 435, 18, 436, 18, 437, 18, 438, 18, 108, 22, 109, 22, 110, 22, 217, 22, 218, 22, 223, 22, 224, 22, 239, 22, 240, 22, 373, 22, 374, 22 };
     }
+
+    public override int[] GetTiles()
+    {
+        return Level_Tiles.Make(this);
+    }
 }

@@ -22,8 +22,7 @@ public partial class Level_3_2 : LevelBase {
 	}
 	
 	/// <summary>
-	/// Flat pairs of cell index then tile, so length stays even; 115,11 covers cell 115 with tile
-	/// 11.
+	/// Flat x, y tile pairs, so length stays even; 115,11 is a cover at column 115, row 11.
 	/// </summary>
 	public override int[] GetCovers() {
 		return new int[] {115,11
@@ -38,5 +37,9 @@ public partial class Level_3_2 : LevelBase {
 		,80,26
 		,81,26
 		};
+	}
+
+	public override int[] GetTiles() {
+		return Level_Tiles.Make(this);
 	}
 }

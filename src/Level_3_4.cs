@@ -6,7 +6,7 @@ public partial class Level_3_4 : LevelBase {
         return 32;
     }
     /// <summary>
-    /// Start position is in the same units as GetWidth and GetHeight.
+    /// Start position is in pixels; GetWidth and GetHeight are in 16 px tiles.
     /// </summary>
     public override int GetStartX() {
         return 120;
@@ -19,5 +19,9 @@ public partial class Level_3_4 : LevelBase {
     /// </summary>
     public override int[] GetCovers() {
         return new int[]{121, 18, 122, 18, 123, 18, 124, 18, 133, 18};
+    }
+
+    public override int[] GetTiles() {
+        return Level_Tiles.Make(this);
     }
 }

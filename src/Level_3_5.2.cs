@@ -1,10 +1,4 @@
-using Anima2D;
-using DarkTonic.MasterAudio;
-using com.ootii.Helpers;
 using UnityEngine;
-using UnityEngine.Assertions;
-using UnityEngine.Events;
-using Yarn;
 
 public partial class Level_3_5 :LevelBase
 {

@@ -6,6 +6,7 @@ public partial class Level_3_5 : LevelBase
   public override int GetHeight() => 32;
   public override int GetStartX() => 680;
   public override int GetStartY() => 32;
+  public override int[] GetTiles() => Level_Tiles.Make(this);
 
 
   /// <summary>

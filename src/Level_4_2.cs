@@ -48,4 +48,8 @@ public partial class Level_4_2 : LevelBase
 			79,24
 		};
 	}
+
+  public override int[] GetTiles() {
+    return Level_Tiles.Make(this);
+  }
 }

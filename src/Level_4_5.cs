@@ -33,4 +33,9 @@ public partial class Level_4_5 : LevelBase
 			322, 25, 323, 25, 342, 25, 343, 25
 		};
 	}
+
+	public override int[] GetTiles()
+	{
+		return Level_Tiles.Make(this);
+	}
 }

@@ -109,31 +109,31 @@ public class LoadLevel : MenuPage
     {
         if (levelName != null)
         {
-            Destroy(levelName);
+            UnityEngine.Object.Destroy(levelName);
             levelName = null;
         }
 
         if (background != null)
         {
-            Destroy(background);
+            UnityEngine.Object.Destroy(background);
             background = null;
         }
 
         if (title != null)
         {
-            Destroy(title);
+            UnityEngine.Object.Destroy(title);
             title = null;
         }
 
         if (loadbar != null)
         {
-            Destroy(loadbar);
+            UnityEngine.Object.Destroy(loadbar);
             loadbar = null;
         }
 
         if (startButton != null)
         {
-            Destroy(startButton);
+            UnityEngine.Object.Destroy(startButton);
             startButton = null;
         }
 
@@ -370,17 +370,17 @@ public class LoadLevel : MenuPage
     {
         if (levelName != null)
         {
-            Destroy(levelName);
+            UnityEngine.Object.Destroy(levelName);
             levelName = null;
         }
 
         snd.PlayMenuSound(snd.audioClips["StartMission"], 1);
         snd.SetMuteEffects(false);
 
-        Destroy(background);
-        Destroy(title);
-        Destroy(loadbar);
-        Destroy(startButton);
+        UnityEngine.Object.Destroy(background);
+        UnityEngine.Object.Destroy(title);
+        UnityEngine.Object.Destroy(loadbar);
+        UnityEngine.Object.Destroy(startButton);
 
         main.game.StartPlayGame();
 
@@ -407,7 +407,7 @@ public class LoadLevel : MenuPage
 
             // In ClassicGame, the music is not continued for level 1 of areas 2, 3 and 4. Every
             // other case continues it.
-            if(main.gameData.gameMode != GameData.GameMode.ClassicGame || 
+            if(main.gameData.gameMode != GameMode.Story || 
                 (currentArea != 2 || currentLevel != 1 ) && 
                 (currentArea != 3 || currentLevel != 1 ) && 
                 (currentArea != 4 || currentLevel != 1)) snd.ContinueMusic();

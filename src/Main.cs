@@ -458,7 +458,7 @@ public class Main : MonoBehaviour {
 				// Contains is a substring test, so a callback holding several names takes the
 				// first branch that matches.
 				if(s.Contains("Level")) {
-					gameData.CheckUnlockingLevel();
+					gameData.CheckUnlockingLevel(gameData.levelNr);
 					mainMenu.StartLoadLevel(gameData.areaNr, gameData.levelNr); return true;
 				}
 				if(s.Contains("ComputerMap")) {

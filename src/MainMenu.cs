@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using UnityEngine;
-using UnityEngine.UI;
 
 public class MainMenu : MonoBehaviour
 {
@@ -448,10 +447,10 @@ public class MainMenu : MonoBehaviour
 
             // Confirm plays the sound only if the page accepts the click. Shoot and throw send the
             // same click with variants 1 and 2.
-            if (active != null && GetKeysDown(keyboard.JumpKey_p0, KeyCode.Return) && active.ClickStart(1))
+            if (active != null && GetKeysDown(keyboard.JumpKey_p0, KeyCode.Return) && active.ClickStart(1, 0))
                 main.snd.PlayMenuSound(startSound);
             if (active != null && GetKeysUp(keyboard.JumpKey_p0, KeyCode.Return) )
-                active.ClickStartRelease(1);
+                active.ClickStartRelease(1, 0);
             if (active != null && Input.GetKeyDown(keyboard.ShootKey_p0))
                 active.ClickStart(1, 1);
             if (active != null && Input.GetKeyUp(keyboard.ShootKey_p0))
@@ -489,10 +488,10 @@ public class MainMenu : MonoBehaviour
             if (active != null && Input.GetKeyUp(keyboard.LeftKey_p1))
                 active.ClickLeftRelease(2);
 
-            if (active != null && Input.GetKeyDown(keyboard.JumpKey_p1) && active.ClickStart(2))
+            if (active != null && Input.GetKeyDown(keyboard.JumpKey_p1) && active.ClickStart(2, 0))
                 main.snd.PlayMenuSound(startSound);
             if (active != null && Input.GetKeyUp(keyboard.JumpKey_p1))
-                active.ClickStartRelease(2);
+                active.ClickStartRelease(2, 0);
             if (active != null && Input.GetKeyDown(keyboard.ShootKey_p1))
                 active.ClickStart(2, 1);
             if (active != null && Input.GetKeyUp(keyboard.ShootKey_p1))
@@ -548,7 +547,7 @@ public class MainMenu : MonoBehaviour
                 main.gfx.SetUsesIconography(2, IconographyType.Keyboard);
 
                 active.SetSelection(2);
-                active.ClickStart(2);
+                active.ClickStart(2, 0);
                 return false;
             }
         }
@@ -562,7 +561,7 @@ public class MainMenu : MonoBehaviour
                 {
                     PauseMenu pause = (PauseMenu)active;
                     active.SetSelection(pause.GetChangePlayerButton());
-                    active.ClickStart(1);
+                    active.ClickStart(1, 0);
                 }
             }
         }
@@ -663,12 +662,12 @@ public class MainMenu : MonoBehaviour
             gamepadPressed[inPlayer - 1, GamepadButton.Start] = buttonPressed;
             if (buttonPressed)
             {
-                if (active.ClickStart(inPlayer))
+                if (active.ClickStart(inPlayer, 0))
                     main.snd.PlayMenuSound(startSound);
                 hasPressed = true;
             }
             else
-                active.ClickStartRelease(inPlayer);
+                active.ClickStartRelease(inPlayer, 0);
         }
 
         buttonPressed = gamepad.DoAction1(isPlayerOne);

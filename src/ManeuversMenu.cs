@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Rewired;
 
 /// <summary>
 /// Twelve-page illustrated guide to character moves. Each page swaps the background, the text
@@ -108,7 +107,7 @@ public class ManeuversMenu : MenuPage
 		frame = inFrame;
 		background.SetSprite(backgrounds[frame]);
 		// Pages 6 and 7 show their background rotated by 270 degrees.
-		background.SetRotation(frame == 5 || frame == 6 ? 270.0f : 0.0f);
+		background.SetRotation(frame == 5 || frame == 6 ? 270 : 0);
 		// Slots 4-6 are hidden first, so a page only shows the illustrations its case turns back
 		// on.
 		for (int i = 4; i < objects.Length; i ++)

@@ -1,4 +1,3 @@
-using UnityEngine.Playables;
 
 public class MiniGamePickup : GeneralObject
 {

@@ -156,7 +156,7 @@ public class Monstertruck : GeneralObject
 		}
 		else 
 		{
-			if (speedY > 0f && os.IsLocGround((int)x, (int)y, checkExtraHeight:false))
+			if (speedY > 0f && os.IsLocGround((int)x, (int)y))
 			{
 				// On landing, y is snapped down to the top of its tile so the truck rests on the
 				// tile edge rather than slightly inside it.
@@ -175,7 +175,7 @@ public class Monstertruck : GeneralObject
 			} 
 			else 
 			{
-				if (!os.IsLocGround((int)x, (int)y + 1, checkExtraHeight:false))
+				if (!os.IsLocGround((int)x, (int)y + 1))
 				{
 					speedY = speedY + 0.1f;
 					onGround = false;
@@ -247,7 +247,7 @@ public class Monstertruck : GeneralObject
 		{
 			// Wheels that touch ground are pinned at 28 minus the body dip so they stay on the
 			// floor while the body sinks; wheels in the air hang at their pose position.
-			if (os.IsLocGround((int)body.x + wheelXPos[i], (int)body.y + wheelYPos[i] + wheelYOffset[i], checkExtraHeight:false))
+			if (os.IsLocGround((int)body.x + wheelXPos[i], (int)body.y + wheelYPos[i] + wheelYOffset[i]))
 				wheels[i].SetPosY(28 - bodyYOffset);
 			else
 				wheels[i].SetPosY(Mathf.CeilToInt(wheelYPos[i] + wheelYOffset[i] - bodyYOffset));
@@ -260,7 +260,7 @@ public class Monstertruck : GeneralObject
 		wheelTime += wheelSpeed;
 		// Shots only ricochet; the truck has no health, and the first hit always triggers a hint
 		// line, later hits only one time in ten.
-		int[] shotResult = os.CheckGotShot(1, body.x - 50, body.x + 50, body.y - 70, body.y);
+		int[] shotResult = os.CheckGotShot(1, body.x - 50, body.x + 50, body.y - 70, body.y, true);
 		if (shotResult != null)
 		{
 			snd.PlayHitMetal(x - os.GetPlayerCenterX());
@@ -326,7 +326,7 @@ public class Monstertruck : GeneralObject
 			debris.speedX *= 0.955f;
 			debris.speedY += 0.1f;
 			debris.SetPos(debris.x + debris.speedX, debris.y + debris.speedY);
-			if (os.IsLocGround((int)debris.x, (int)debris.y, checkExtraHeight:false))
+			if (os.IsLocGround((int)debris.x, (int)debris.y))
 			{
 				debris.SetPosY((int)(debris.y / 16)*16f);
 				debrisAirborne = false;

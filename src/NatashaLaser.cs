@@ -99,10 +99,10 @@ public class NatashaLaser
 		natasha = inNatasha;
 		frames = natasha.frames2;
 		x = 6950f;
-		arm = new SpriteObject(main, "arm", frames[25], (int)x - 18, 0, null, "Enemies1", 1000, 1f, 1f, hasCol: false);
-		cannon = new SpriteObject(main, "cannon", frames[27], (int)x, 0, null, "Enemies1", 1001, 1f, 1f, hasCol: false);
-		cannon2 = new SpriteObject(main, "cannon2", frames[34], (int)x, 0, null, "Enemies1", 1002, 1f, 1f, hasCol: false);
-		aim = new SpriteObject(main, "aim", null, 0, 112, null, "Enemies1", 999, 1f, 1f, hasCol: false);
+		arm = new SpriteObject(main, "arm", frames[25], (int)x - 18, 0, null, "Enemies1", 1000, 1f, 1f, false);
+		cannon = new SpriteObject(main, "cannon", frames[27], (int)x, 0, null, "Enemies1", 1001, 1f, 1f, false);
+		cannon2 = new SpriteObject(main, "cannon2", frames[34], (int)x, 0, null, "Enemies1", 1002, 1f, 1f, false);
+		aim = new SpriteObject(main, "aim", null, 0, 112, null, "Enemies1", 999, 1f, 1f, false);
 		aim.SetAlpha(0.8f);
 		easeX = new Easing(0f);
 		easeY = new Easing(0f);
@@ -111,7 +111,7 @@ public class NatashaLaser
 
 	public void ActivateObject()
 	{
-		arm.SetActive(active: true);
+		arm.SetActive(true);
 		status = "idle";
 	}
 
@@ -177,9 +177,9 @@ public class NatashaLaser
 		if (time == 1)
 		{
 			arm.SetSprite(frames[26]);
-			cannon.SetActive(active: true);
+			cannon.SetActive(true);
 			easeY.Start(78f, 80f, 4);
-			aim.SetActive(active: true);
+			aim.SetActive(true);
 		}
 		cannonY = easeY.FrameEvent();
 		if (time > 4)
@@ -205,7 +205,7 @@ public class NatashaLaser
 		if (shootTime == 6)
 		{
 			cannon.SetSprite(frames[29]);
-			cannon2.SetActive(active: true);
+			cannon2.SetActive(true);
 		}
 		// A cannon2 frame shows every 4 frames from shootTime 6. Index 10 is at 46, 11 hides it at
 		// 50, and 13 ends the shot at 58.
@@ -218,7 +218,7 @@ public class NatashaLaser
 			}
 			else if (num == 11)
 			{
-				cannon2.SetActive(active: false);
+				cannon2.SetActive(false);
 				cannon.SetSprite(frames[28]);
 			}
 			else if (num == 13)

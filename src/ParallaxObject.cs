@@ -48,7 +48,7 @@ public class ParallaxObject : GeneralObject
         skipTouch = inSkipTouch;
 
         sprite = new SpriteObject(main, "ParallaxObject");
-        sprite.Start(inX, inY, 0, 0, 0, inLayerName, 0, 0, 0, 4, false, 1f, 1f, inZSort:480);
+        sprite.Start(inX, inY, 0, 0, 0, inLayerName, 0, 0, 0, 4, false, 1f, 1f, 480);
         // Adding the raw parallax value to the sort order makes layers with stronger parallax draw
         // in front.
         sprite.SetSortingOrder(inSortOrder + (int)inParallaxX);

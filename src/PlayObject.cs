@@ -1,5 +1,4 @@
 using UnityEngine;
-using Rewired;
 
 /// <summary>
 /// Base for per-frame objects; FrameEvent returning false ends the object's updates.

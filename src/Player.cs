@@ -8,7 +8,7 @@ public class Player {
     private float GRAVITY_UP = 0.11f;
     private float GRAVITY_DOWN = 0.29f;
 	public string gameStatus = PLAY;
-    private static string PLAY = "play";
+    public static string PLAY = "play";
     private string deathStatus = "none";
 
 	private Main main;
@@ -795,7 +795,7 @@ public class Player {
 
         if(inVer == 0) {
 	        // Legs sprite 44 is used as the falling body.
-	        Debris debris = game.flyingObjects.StartLargeDebris(new Sprite[] { avatar.legsSprites[44] }, locX, locY, speedX, speedY, playerDir, 1, 20);
+	        FlyingObjects.LargeDebris debris = game.flyingObjects.StartLargeDebris(new Sprite[] { avatar.legsSprites[44] }, locX, locY, speedX, speedY, playerDir, 1, 20);
             debris.SetLayer(avatar.legsRenderer.sortingLayerName, avatar.legsRenderer.sortingLayerID);
          }
 
@@ -1912,7 +1912,7 @@ public class Player {
 		                        game.BounceCam(0, shakeValueY);
 		                    }
 		                    Bullet newBullet = gfx.GetBullet();
-		                    newBullet.Start(0 , locX + 14 * playerDir, avatar.GetPlayerTopY() + 12, 10 * playerDir, game.randomAimArray[randomAimNr], playerDir, 0, weaponDamage, this);
+		                    newBullet.Start(0 , locX + 14 * playerDir, avatar.GetPlayerTopY() + 12, 10 * playerDir, game.randomAimArray[randomAimNr], playerDir, 0, weaponDamage, this, weaponId);
 		                    game.bulletArray.Add(newBullet);
 		                    game.bulletLength++;
 					    	game.flyingObjects.StartShell(0, locX + (12 * playerDir), avatar.GetPlayerTopY() + 14, -(1.5f + UnityEngine.Random.value * 1f) * playerDir + speedX * 0.4f, -2f + (speedY * 0.5f) - UnityEngine.Random.value * 1.5f);
@@ -2396,7 +2396,7 @@ public class Player {
         // The camera target follows only when the player is 5+ px below it or 80+ px above it, so
         // small jumps do not move the camera.
         if (locY - toCamY > 5 || toCamY - locY > 80) {
-			toCamY = game.SmoothTo(toCamY, locY);
+			toCamY = game.SmoothTo(toCamY, locY, 8);
         }
 
         if (toCamY > inMax) {
@@ -3291,7 +3291,7 @@ public class Player {
         
         // Slide speed eases down to a floor of 1.872.
         if (slideSpeed > 1.873f) {
-            slideSpeed = game.SmoothTo(slideSpeed, 1.872f);
+            slideSpeed = game.SmoothTo(slideSpeed, 1.872f, 8);
         }
         if (speedX > 2.3f) {
             speedX = 2.3f;

@@ -117,15 +117,15 @@ public class PlayerAvatar
 		SetSortingLayer("Player");
 		SetLayerNr(0);
 		emoticon = new Emoticon(main, null, 2);
-		healthBg = new SpriteObject(main, "healthbg", null, 0, 0, gfx.levelSprite.transform, "GUI", 10, 1f, 1f, has_collider: false);
+		healthBg = new SpriteObject(main, "healthbg", null, 0, 0, gfx.levelSprite.transform, "GUI", 10, 1f, 1f, false);
 		// Eight point sprites are made up front; StartHealthbar only toggles them, so any start
 		// health above eight can't be shown.
 		healthPoint = new SpriteObject[8];
 		for (int i = 0; i < healthPoint.Length; i++)
 		{
-			healthPoint[i] = new SpriteObject(main, "healthpoint" + i, null, 0, 0, healthBg.GetTransform(), "GUI", 11, 1f, 1f, has_collider: false);
+			healthPoint[i] = new SpriteObject(main, "healthpoint" + i, null, 0, 0, healthBg.GetTransform(), "GUI", 11, 1f, 1f, false);
 		}
-		if (player.character == Player.Character.PaulCZ)
+		if (player.character == Character.Mamba)
 		{
 			startEmoY = 3;
 		}
@@ -662,7 +662,7 @@ public class PlayerAvatar
 		healthBg.SetActive(false);
 		for (int i = 0; i < healthPoint.Length; i++)
 		{
-			healthPoint[i].SetActive(inActive: false);
+			healthPoint[i].SetActive(false);
 		}
 		healthbarOn = false;
 	}

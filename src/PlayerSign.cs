@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Rewired;
 
 /// <summary>
 /// Pop-up sign above one player, showing a weapon pickup or a held remote action, driven by a
@@ -71,7 +70,7 @@ public class PlayerSign
 		SetScale(0f);
 		player.playerSignOn = true;
 		sign.SetActive(true);
-		sizeBoing.Start();
+		sizeBoing.Start(100f);
 		status = "fadeIn";
 		if (!inShow)
 		{
@@ -101,7 +100,7 @@ public class PlayerSign
 		SetScale(0f);
 		player.playerSignOn = true;
 		sign.SetActive(true);
-		sizeBoing.Start();
+		sizeBoing.Start(100f);
 		status = "fadeIn";
 	}
 
@@ -110,7 +109,7 @@ public class PlayerSign
 		remoteShow = false;
 		pickup = inPickup;
 		renderer.sprite = gfx.GetWeaponSign(pickup.version, player.playerNr);
-		sizeBoing.Start();
+		sizeBoing.Start(100f);
 		status = "fadeIn";
 	}
 

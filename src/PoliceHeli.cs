@@ -589,7 +589,7 @@ public class PoliceHeli : GeneralObject
                                 }
                                 else
                                 {
-                                    ricochet.Start(4, safeZones[i].x + safeZones[i].width, Random.Range(floor - 50, floor - 10));
+                                    ricochet.Start(4, safeZones[i].x + safeZones[i].width, Random.Range(floor - 50, floor - 10), 0);
                                 }
 
                                 snd.PlayHitConcrete(x - os.GetPlayerCenterX());
@@ -611,7 +611,7 @@ public class PoliceHeli : GeneralObject
                                 }
                                 else
                                 {
-                                    ricochet.Start(4, covers[i].x + 84, Random.Range(floor - 50, floor - 10));
+                                    ricochet.Start(4, covers[i].x + 84, Random.Range(floor - 50, floor - 10), 0);
                                 }
 
                                 // The first hit on an intact cover scatters debris. Later hits
@@ -680,7 +680,7 @@ public class PoliceHeli : GeneralObject
                 {
                     // Hurting a player sometimes (30% chance per hit) clears HeliHint, so the hint
                     // can play again later.
-                    if (os.CheckRectHurtPlayers(new Rect(targetX - 12, 0, 12, 400), 1, 2, -2) && Random.value < 0.3f)
+                    if (os.CheckRectHurtPlayers(new Rect(targetX - 12, 0, 12, 400), 1, 2, -2, 20) && Random.value < 0.3f)
                     {
                         os.levelPersistentFlags.Remove("HeliHint");
                         exposedTime = os.gameTime;

@@ -69,7 +69,7 @@ public class PreLoader : MenuPage {
 
 	public override void Kill()
 	{
-		Destroy(poster);
+		UnityEngine.Object.Destroy(poster);
 		posterR = null;
 
 		base.Kill();

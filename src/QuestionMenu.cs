@@ -45,14 +45,14 @@ public class QuestionMenu : MenuPage
 			// page has closed itself.
 			MainMenu mm2 = mainMenu;
 			Resume();
-			mm2.AnswerQuestion(callback, inState: true);
+			mm2.AnswerQuestion(callback, inAnswer: true);
 			return true;
 		}
 		if (sf == 1)
 		{
 			MainMenu mm = mainMenu;
 			Resume();
-			mm.AnswerQuestion(callback, inState: false);
+			mm.AnswerQuestion(callback, inAnswer: false);
 			return true;
 		}
 		// Any selection other than 0 or 1 is ignored.
@@ -67,7 +67,7 @@ public class QuestionMenu : MenuPage
 		}
 		MainMenu mm = mainMenu;
 		Resume();
-		mm.AnswerQuestion(callback, inState: false);
+		mm.AnswerQuestion(callback, inAnswer: false);
 		return true;
 	}
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Rewired;
 
 public class RevivePlayer : PlayObject {
 

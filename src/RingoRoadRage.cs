@@ -1,5 +1,4 @@
 using UnityEngine;
-using Rewired;
 
 /// <summary>
 /// Final boss with three stages kept in `stage`. Stage 0 is the cannon truck with Jeff reloading,
@@ -148,8 +147,8 @@ public class RingoRoadRage : Enemy2 {
 
 		if(main.gameData.players==2)
 		{
-			gfx.GetPickup("ak47", 2943, 180, Pickup.ScoreType.None, "", 90);
-			gfx.GetPickup("uzi", 3095, 240, Pickup.ScoreType.None, "", 150);
+			gfx.GetPickup("ak47", 2943, 180, ScoreType.None, "", 90);
+			gfx.GetPickup("uzi", 3095, 240, ScoreType.None, "", 150);
 		}
 		
 		snd.AddLevelClip("Intro2"+enemyVersion, voiceAddress + "Intro2");
@@ -744,7 +743,7 @@ public class RingoRoadRage : Enemy2 {
 						jeff.SetActive(false);
 
 						stage ++;
-						os.StartBigExplosion(x - 95, y);
+						os.StartBigExplosion(x - 95, y, 1);
 						os.StartBigExplosion(x - 60, y, 2);
 						SetHitSize(50, 15, 42, 22);
 						if(laser != null)
@@ -1790,7 +1789,7 @@ public class RingoRoadRage : Enemy2 {
 			os.flyingObjects.StartLargeDebris(new Sprite[] { frames[60] }, exhaust2.x, exhaust2.y, -4, -2);
 			os.flyingObjects.StartLargeDebris(new Sprite[] { frames[75] }, x, y, -3, -1).SetLayer("Walls");
 			os.flyingObjects.StartLargeDebris(new Sprite[] { frames[76] }, x, y - 10, -3, -4).SetLayer("Walls");
-			os.StartBigExplosion(x, y);
+			os.StartBigExplosion(x, y, 1);
 			for(int i = 0; i < bulletHoles.Length; i ++)
 			{
 				bulletHoles[i].SetActive(false);

@@ -384,7 +384,7 @@ public class RingoSystem : GeneralObject
 		}
 		else
 		{
-			PlayerObject singleActivePlayer = this.os.GetSingleActivePlayer();
+			Player singleActivePlayer = this.os.GetSingleActivePlayer();
 			return singleActivePlayer.locX > (float)this.cartsLocations[this.cartIndex] + 300f;
 		}
 		return false;
@@ -401,7 +401,7 @@ public class RingoSystem : GeneralObject
 		}
 		else
 		{
-			PlayerObject singleActivePlayer = this.os.GetSingleActivePlayer();
+			Player singleActivePlayer = this.os.GetSingleActivePlayer();
 			return singleActivePlayer.locX > (float)this.finishX;
 		}
 		return false;

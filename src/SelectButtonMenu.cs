@@ -1,5 +1,4 @@
 using UnityEngine;
-using Rewired;
 
 /// <summary>
 /// Modal page that waits for one gamepad button and hands it to the owning GamePadMenu, then closes

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Rewired;
 
 /// <summary>
 /// Modal page that captures one keyboard key for the HotkeysMenu.

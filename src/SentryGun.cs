@@ -133,7 +133,7 @@ public class SentryGun : GeneralObject {
 				}
 			} else if (status != "dead") {
 				// The hit box is 32 wide centred on x and 27 tall above the base y.
-				int[] damageArray = os.CheckGotShot(3, x - 16, x + 16, y - 27, y);
+				int[] damageArray = os.CheckGotShot(3, x - 16, x + 16, y - 27, y, true);
 				if (damageArray != null) {
 					GetHurt(10, damageArray[1]);
 				}

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.UI;
 #pragma warning disable 0618
 
 public class ShogunEndFight : Enemy2 {
@@ -113,7 +112,7 @@ public class ShogunEndFight : Enemy2 {
 
 	public ShogunEndFight (Main inMain, ShogunEndFightSystem inSystem) {
 		SetHurtControl(160);
-		SetEnemyVars(inMain, 8.5f*40, 6.8f*40, "EnemyShogunEndFight", null, true, 4, 60);
+		SetEnemyVars(inMain, (int)(8.5f*40), (int)(6.8f*40), "EnemyShogunEndFight", null, true, 4, 60);
 		SetTellEnemiesMyHealth(false);
 		gfx.GetLevelGfx("LevelObjects/Anims/Ending");
 		

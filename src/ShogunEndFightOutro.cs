@@ -78,7 +78,7 @@ public class ShogunEndFightOutro {
     /// head frames from offset 8.
     /// </summary>
     private int GetPlayerFrameStart(Character inChar){
-        if (inChar == Character.Lumberjack){
+        if (inChar == Character.Mamba){
             return 0;
         }else if (inChar == Character.SawJaw){
             return 14;
@@ -393,7 +393,7 @@ public class ShogunEndFightOutro {
                         game.objectMoveCam = false;
                         main.gameData.ReportScore();
                         if (main.gameData.gameMode == GameMode.Arcade){
-                            main.mainMenu.StartSubmitHighscore(null);
+                            main.mainMenu.StartSubmitHighscore();
                         }else{
                             main.mainMenu.StartComputerMap(true);
                         }
@@ -567,7 +567,7 @@ public class ShogunEndFightOutro {
     }
 
     private int GetSitFrame(Character inChar){
-        if (inChar == Character.Lumberjack){
+        if (inChar == Character.Mamba){
             return 45;
         }else if (inChar == Character.SawJaw){
             return 49;

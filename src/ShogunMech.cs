@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
-using Rewired.ControllerExtensions;
 
 public class ShogunMech : Enemy2
 {
@@ -1195,7 +1194,7 @@ public class ShogunMech : Enemy2
 			idleLoop = snd.StartEnemyLoop("ShogunChainswordIdle", x-os.GetPlayerCenterX(), "level", 0);
 			idleLoop.volume = 0;
 			idleEase = new Easing(0);
-			idleEase.Start(0,0);
+			idleEase.Start(0,0,0);
 		}
 	}
 	

@@ -71,7 +71,7 @@ public class ShogunMechIntro
         if (main.gameData.canSkipCutscenes && game.hud.skipButton.FrameEvent(false))
         {
             game.CheckpointFullHealth();
-            game.StorePlayersData(true);
+            game.StorePlayersData(true, true);
 
             main.GetFade().FadeOut(null, 40);
 
@@ -133,7 +133,7 @@ public class ShogunMechIntro
         {
             game.hud.skipButton.Disable();
             game.CheckpointFullHealth();
-            game.StorePlayersData(true);
+            game.StorePlayersData(true, true);
 
             status = "gameon";
             time = 0;

@@ -128,7 +128,7 @@ public class Shoot
 						}
 						snd.PlayShoot(player);
 						rumbleLow = 0.4f; rumbleHigh = 0.2f;
-					} else if (player.character == Character.JohnnyKilo) {
+					} else if (player.character == Character.Mamba) {
 						x += 8 * dir;
 						bullet.Start(0, x, y, xSpeed, (addSpeed + randomAim), dir, 0, player.weaponDamage, player, player.weaponId);
 						if (!cover) {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Rewired;
 
 /// <summary>
 /// Sliding banner with a stripe across the screen; messages requested while one is on screen are

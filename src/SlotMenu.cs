@@ -658,7 +658,7 @@ public class SlotMenu : MenuPage
 			this.levelText.SetSprite(this.levelSprites[inSelected ? 1 : 0]);
 			if (this.player1Avatar != null)
 			{
-				if (this.player1 == Character.Spinner)
+				if (this.player1 == Character.Mamba)
 				{
 					this.player1Avatar.SetSprite(this.main.mainMenu.sprites[inSelected ? 64 : 65]);
 				}
@@ -692,7 +692,7 @@ public class SlotMenu : MenuPage
 			{
 				if (inPlayers == 2)
 				{
-					if (this.player2 == Character.Spinner)
+					if (this.player2 == Character.Mamba)
 					{
 						this.player2Avatar.SetSprite(this.main.mainMenu.sprites[inSelected ? 64 : 65]);
 					}

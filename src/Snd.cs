@@ -661,7 +661,7 @@ public class Snd : MonoBehaviour
     }
 
     public void InitCharacterSound() {
-        if (main.gameData.player1Character == Character.Tomahawk || main.gameData.player2Character == Character.Tomahawk) {
+        if (main.gameData.player1Character == Character.Mamba || main.gameData.player2Character == Character.Mamba) {
             AddLevelClipsFromId("tomahawk");
         }
         if (main.gameData.player1Character == Character.SawJaw || main.gameData.player2Character == Character.SawJaw) {

@@ -33,7 +33,7 @@ public class StartControllerMenu : MenuPage
 			host.Update(inUpdateControls);
 		}
 		// Closes automatically only once controls are being updated and a controller is available.
-		if (inUpdateControls && main.gamepad.AvailableControllerCount(allDevices: false) > 0)
+		if (inUpdateControls && main.gamepad.AvailableControllerCount(false) > 0)
 		{
 			Resume();
 		}
@@ -44,7 +44,7 @@ public class StartControllerMenu : MenuPage
 		host = null;
 		if (reactivateSkull && mainMenu.selectorSkull != null)
 		{
-			mainMenu.selectorSkull.SetActive(inActive: true);
+			mainMenu.selectorSkull.SetActive(true);
 		}
 		base.Kill();
 	}

@@ -55,7 +55,7 @@ public class StashIntro1_2 : GeneralObject
 		easeY = new Easing(0);
 
 		emoticon = new Emoticon(main, os.hud.GetPortrait("StashGuy"), 2);
-		emoticon2 = new Emoticon(main, os.hud.GetPortrait(PortraitType.HOODLUM), 2);
+		emoticon2 = new Emoticon(main, os.hud.GetPortrait("2"), 2);
 
 		// If the flag was already set by an earlier pass, the table is shown at its end frame and
 		// the scene never triggers again.

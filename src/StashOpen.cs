@@ -41,7 +41,7 @@ public class StashOpen : PlayObject {
         }
 
         sframes = inFrames;
-        easeY.Start(inY - 20, inY - 11, inReset:false);
+        easeY.Start(inY - 20, inY - 11, 28);
         suitcase.SetSprite(sframes[4]);
         suitcase.SetPos(inX, inY - 20);
         suitcase.SetActive(true);

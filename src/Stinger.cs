@@ -183,7 +183,7 @@ class Stinger {
             smokeTime = 0;
         }
 
-        var hit = game.CheckGotShot(1, x - 12, x + 12, y - 12, y + 12);
+        var hit = game.CheckGotShot(1, x - 12, x + 12, y - 12, y + 12, true);
         var moveObjectType = game.GetMoveObjectType(x, y);
         bool hitMovingObject = (moveObjectType != "PlatformBounce" && moveObjectType != null);
         // Hitting players, shots, walls or moving objects other than bounce pads, or the

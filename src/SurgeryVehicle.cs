@@ -145,7 +145,7 @@ public class SurgeryVehicle : PlayObject
 		voice.keepOnKill = true;
 		easeX = new Easing();
 		easeY = new Easing();
-		boing = new Boing();
+		boing = new Boing(0.15f, 0.7f);
 		kickPlayer1 = new SurgeryKick(main, 1);
 		kickPlayer2 = new SurgeryKick(main, 2);
 		cans = new SpriteObject[10];
@@ -188,24 +188,24 @@ public class SurgeryVehicle : PlayObject
 	{
 		voice.Stop();
 		vehicle.SetSprite(null);
-		vehicle.SetActive(value: false);
+		vehicle.SetActive(false);
 		door.SetSprite(null);
-		door.SetActive(value: false);
+		door.SetActive(false);
 		wheels.SetSprite(null);
-		wheels.SetActive(value: false);
+		wheels.SetActive(false);
 		lightsBack.SetSprite(null);
-		lightsBack.SetActive(value: false);
+		lightsBack.SetActive(false);
 		lightBlue.SetSprite(null);
-		lightBlue.SetActive(value: false);
+		lightBlue.SetActive(false);
 		lightRed.SetSprite(null);
-		lightRed.SetActive(value: false);
+		lightRed.SetActive(false);
 		kickPlayer1.Reset();
 		kickPlayer2.Reset();
 		kickPlayer1on = false;
 		kickPlayer2on = false;
 		for (int i = 0; i < cans.Length; i++)
 		{
-			cans[i].SetActive(value: false);
+			cans[i].SetActive(false);
 		}
 		vehicleFrame = 0;
 		isActive = false;
@@ -275,7 +275,7 @@ public class SurgeryVehicle : PlayObject
 		}
 		if (areaLevel == 42 && x > 4096f)
 		{
-			snd.SetPlayingSpecialMusic(inOn: false);
+			snd.SetPlayingSpecialMusic(false);
 		}
 	}
 
@@ -321,11 +321,11 @@ public class SurgeryVehicle : PlayObject
 	{
 		// Frame 6 is frame 5 mirrored by flipX, used when the vehicle faces left.
 		SetFrameNr((dir == 1) ? 5 : 6);
-		lightsBack.SetActive(value: true);
-		lightRed.SetActive(value: true);
-		lightBlue.SetActive(value: true);
-		vehicle.SetActive(value: true);
-		door.SetActive(value: false);
+		lightsBack.SetActive(true);
+		lightRed.SetActive(true);
+		lightBlue.SetActive(true);
+		vehicle.SetActive(true);
+		door.SetActive(false);
 		UpdatePos();
 		vehicle.SetDir(dir);
 		ActivateObject();
@@ -351,12 +351,12 @@ public class SurgeryVehicle : PlayObject
 		easeY.Start(y, (int)toY, 170, false, true, false);
 		vehicle.SetDir(dir);
 		SetFrameNr(1);
-		vehicle.SetActive(value: true);
-		wheels.SetActive(value: false);
-		door.SetActive(value: false);
-		lightsBack.SetActive(value: true);
-		lightRed.SetActive(value: true);
-		lightBlue.SetActive(value: true);
+		vehicle.SetActive(true);
+		wheels.SetActive(false);
+		door.SetActive(false);
+		lightsBack.SetActive(true);
+		lightRed.SetActive(true);
+		lightBlue.SetActive(true);
 		UpdatePos();
 		status = "movein";
 		time = 0;
@@ -703,7 +703,7 @@ public class SurgeryVehicle : PlayObject
 			lightBlue.SetPos(6f, -50f);
 			lightRed.SetPos(-9f, -50f);
 			wheels.SetSprite(frames[16]);
-			wheels.SetActive(value: true);
+			wheels.SetActive(true);
 			vehicle.renderer.flipX = (inNr == 6);
 			wheels.SetDir((inNr == 6) ? (-1) : 1);
 			break;
@@ -752,7 +752,7 @@ public class SurgeryVehicle : PlayObject
 		{
 		case 1:
 			door.SetSprite(frames[9]);
-			door.SetActive(value: true);
+			door.SetActive(true);
 			door.SetDir(dir);
 			break;
 		case 6:
@@ -794,7 +794,7 @@ public class SurgeryVehicle : PlayObject
 			break;
 		case 127:
 			door.SetSprite(null);
-			door.SetActive(value: false);
+			door.SetActive(false);
 			status = "show";
 			hailPlayer = false;
 			playIdle = true;
@@ -883,7 +883,7 @@ public class SurgeryVehicle : PlayObject
 			{
 				if (time % 480 == 0 && CloseToCamera())
 				{
-					game.AddLevelPersistentInt("TonyLast");
+					game.AddLevelPersistentInt("TonyLast", 1);
 					PlayVoiceAsync("TonyLast" + game.GetLevelPersistentInt("TonyLast"));
 				}
 			}
@@ -914,7 +914,7 @@ public class SurgeryVehicle : PlayObject
 			if (canTime == 385)
 			{
 				cans[canIndex].SetSprite(frames[25]);
-				cans[canIndex].SetActive(value: true);
+				cans[canIndex].SetActive(true);
 				cans[canIndex].SetPos(x - 21 * dir, y - 35f);
 				cans[canIndex].speedX = (0f - UnityEngine.Random.Range(0.4f, 1.1f)) * (float)dir;
 			}

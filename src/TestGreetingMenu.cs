@@ -1,6 +1,5 @@
 using System;
 using System.Runtime.CompilerServices;
-using Rewired;
 using UnityEngine;
 
 public class TestGreetingMenu : MenuPage

@@ -1,5 +1,4 @@
 using System.Runtime.CompilerServices;
-using Rewired;
 
 public class TestPathMenu : MenuPage
 {

@@ -1041,7 +1041,7 @@ public class ThrowableBase
         if (this.version == "grenade" || this.version == "cluster" || this.version == "clusterpart")
         {
             // A bullet hitting a grenade sets its timer to detonation.
-            if (this.game.CheckGotShot(1, this.x - 10, this.x + 10, this.y - ((this.size * 2) + 5), this.y + 5) != null)
+            if (this.game.CheckGotShot(1, this.x - 10, this.x + 10, this.y - ((this.size * 2) + 5), this.y + 5, true) != null)
             {
                 this.time = ThrowableBase.detonationTime;
             }

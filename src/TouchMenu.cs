@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Rewired;
 
 /// <summary>
 /// Editor for the on-screen touch layout: buttons are dragged, tapped to resize, pushed apart and

@@ -122,13 +122,13 @@ public class Trigger : GeneralObject
 		{
 			Game game = inTrigger.main.game;
 			Player player = null;
-			// Only a PHAZER player can speak the line, player A first; with none present it
+			// Only a Mamba player can speak the line, player A first; with none present it
 			// returns false and the element waits.
-			if (game.playerOnA == true && game.player.character == PlayerCharacter.PHAZER)
+			if (game.playerOnA == true && game.player.character == Character.Mamba)
 			{
 				player = game.player;
 			}
-			else if (game.playerOnB == true && game.playerB.character == PlayerCharacter.PHAZER)
+			else if (game.playerOnB == true && game.playerB.character == Character.Mamba)
 			{
 				player = game.playerB;
 			}

@@ -15,7 +15,7 @@ public class UnholySystem : GeneralObject {
 	private int time;
 	
 	public UnholySystem(Main inMain) {
-		SetGeneralVars(inMain);
+		SetGeneralVars(inMain, 0, 0);
 		
 		keepActive = true;
 		

@@ -1,7 +1,4 @@
 using UnityEngine;
-using UnityEngine.UI;
-using UnityEngine.EventSystems;
-using Rewired;
 
 public class VideoMenu : MenuPage
 {
@@ -161,7 +158,7 @@ public class VideoMenu : MenuPage
 		SetCRT (!CRT.enabled);
 		// A warning is shown only when the filter was just switched on.
 		if (CRT.enabled) {
-			mainMenu.AddSubMenu (new MessageMenu (main.gameText.GetString ("performanceWarning"), null, Menutype.InGame));
+			mainMenu.AddSubMenu (new MessageMenu (main.gameText.GetString ("performanceWarning"), null, controller));
 		}
 	}
 

@@ -109,7 +109,7 @@ public class Vignettes : MenuPage {
             if (videoSource.isPlaying) {
                 videoSource.Stop();
             }
-            Destroy(videoSource);
+            UnityEngine.Object.Destroy(videoSource);
             videoSource = null;
         }
         PlayerPrefs.SetInt("VideoOK", 1);
@@ -128,7 +128,7 @@ public class Vignettes : MenuPage {
             // through ReturnMenuLoop.
             videoSource.EnableAudioTrack(0, false);
             videoSource.SetTargetAudioSource(0, null);
-            Destroy(videoSource);
+            UnityEngine.Object.Destroy(videoSource);
             videoSource = null;
         }
         

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.UI;
 
 /// <summary>
 /// Controller overview with button names laid over the gamepad picture, plus a link to the button

@@ -850,7 +850,7 @@ public class GameData
 				// An unknown stored character is replaced: player 1 falls back to Trick when
 				// player 2 is empty, otherwise to None; this check runs before player 2 is
 				// corrected.
-				if (!Enum.IsDefined (typeof(Character), slot.player1Character)) { slot.player1Character = slot.player2Character == Character.None ? Character.Trick : Character.None; }
+				if (!Enum.IsDefined (typeof(Character), slot.player1Character)) { slot.player1Character = slot.player2Character == Character.None ? Character.Mamba : Character.None; }
 				if (!Enum.IsDefined (typeof(Character), slot.player2Character)) { slot.player2Character = Character.None; }
 
 				slot.area = buffer[offset]; offset += 1;

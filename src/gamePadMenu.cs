@@ -1,5 +1,4 @@
 using UnityEngine;
-using Rewired;
 
 /// <summary>
 /// Per-player gamepad page: button rows first, then vibration, default, assign and back rows.

@@ -47,4 +47,8 @@ public partial class Level_2_3 : LevelBase {
             360,22
         };
     }
+
+    public override int[] GetTiles() {
+        return Level_Tiles.Make(this);
+    }
 }

@@ -4,7 +4,7 @@
 /// sprite sheet, in pixels. The small, normal and title tables each return a new dictionary on
 /// every call. Callers can therefore change what they get back without affecting later calls.
 /// </summary>
-public class Language_ja : LanguageBase {
+public class Language_japanese : LanguageBase {
     /// <summary>
     /// Builds the small-text glyph table. All glyphs are 11 pixels tall and packed left to right in
     /// rows. Rows start at y = 0, 11, 22 and so on, 11 pixels apart, so rows never overlap. Inside

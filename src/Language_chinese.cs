@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using System.Collections.Generic;
-using UnityEngine.UI;
-using Kalagaan;
 
-public class Language_zh :LanguageBase {
+public class Language_chinese :LanguageBase {
 /// <summary>
 /// Small glyph table. Each entry is {x, y, width, height, spacing}, in units of the font image.
 /// Glyphs are 11 units tall and packed left to right in rows at y = 0, 11, 22 and so on. For

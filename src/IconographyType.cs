@@ -1,0 +1,10 @@
+/// <summary>
+/// Which button glyphs a player's prompts show.
+/// </summary>
+public enum IconographyType
+{
+	Keyboard,
+	KeyboardAndMouse,
+	Gamepad,
+	Touch
+}

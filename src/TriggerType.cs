@@ -1,0 +1,11 @@
+/// <summary>
+/// Condition of a Trigger.Element.
+/// </summary>
+public enum TriggerType
+{
+	PlayerEnter,
+	EnemiesDead,
+	Delay,
+	Action,
+	WaitNoTalk
+}
