@@ -12,7 +12,7 @@ using UnityEngine.Networking;
 /// </summary>
 public class Analytics : MonoBehaviour {
 
-	private string serverAddress = "https://stats.game.example/";
+	private string serverAddress = System.Environment.GetEnvironmentVariable("GAME_ANALYTICS_URL") ?? "https://stats.game.example/";
 	private Main main;
 	public AnalyticsLogin login;
 	private string ticket;

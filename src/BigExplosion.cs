@@ -8,11 +8,6 @@ using UnityEngine;
 public class BigExplosion {
 	private Main main;
 
-	public float x;
-	public float y;
-	public int version;
-	public bool isOn;
-
 	public BigExplosion(Main inMain) {
 		main = inMain;
 	}
@@ -23,10 +18,8 @@ public class BigExplosion {
 	/// </summary>
 	public void Start(float inX, float inY, int inVer, float inSpeedX, float inSpeedY, string inLayer, bool inDebris, bool inSound, int inRotation, int inWaitTime, float inBouncePower) {
 		Game os = main.game;
-		x = inX;
-		y = inY;
-		version = inVer;
-		isOn = true;
+		float x = inX;
+		float y = inY;
 		int dir = inSpeedX < 0 ? -1 : 1;
 		string blast = inVer == 2 ? "explosion2" : "explosion1";
 		float blastY = inVer == 3 ? y - 24 : y;
@@ -50,7 +43,10 @@ public class BigExplosion {
 		}
 	}
 
+	/// <summary>
+	/// Nothing of a blast stays here: its sprites are Effects' (reset with the level) and its
+	/// debris FlyingObjects'.
+	/// </summary>
 	public void Clear() {
-		isOn = false;
 	}
 }

@@ -1,8 +1,7 @@
 /// <summary>
 /// Playable character. Saves store it as a byte and Snd indexes its per-character clip counts by
-/// it, so the three playable hunters come first in the order ChoosePlayerMenu uses (0 Mamba,
-/// 1 SawJaw, 2 MowMan); None follows them so it also fits in a byte. The remaining names are
-/// only compared against and never picked.
+/// it, so the three hunters come first in the order ChoosePlayerMenu uses (0 Mamba, 1 SawJaw,
+/// 2 MowMan); None follows them so it also fits in a byte.
 /// </summary>
 public enum Character
 {
@@ -10,13 +9,5 @@ public enum Character
 	SawJaw,
 	MowMan,
 	None,
-	AnnaConda,
-	Tomahawk,
-	Spinner,
-	SmashIng,
-	Panda,
-	Lumberjack,
-	Trick,
-	SawBlade,
-	JohnnyKilo
+	SawBlade
 }

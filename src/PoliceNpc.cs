@@ -88,7 +88,6 @@ public class PoliceNpc : Hurtable {
 
 	public override void DoFrameEvent() {
 		time++;
-		voice.FrameEvent();
 		if (status == "exitCar") {
 			DoExitCar();
 		} else if (status == "idle" || status == "firstguard") {

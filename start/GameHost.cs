@@ -1,5 +1,5 @@
 // The host's part of Unity's player, and no more: it builds the first scene (a camera object holding
-// Camera and Main), runs frames through the engine stand-in's loop and feeds it keys.
+// Camera, the CRT effect that Preferences and VideoMenu find on it, and Main), runs frames through the engine stand-in's loop and feeds it keys.
 using System;
 using System.IO;
 using UnityEngine;
@@ -21,6 +21,7 @@ public static class GameHost
 	{
 		GameObject camera = new GameObject("Main Camera");
 		camera.AddComponent<Camera>();
+		camera.AddComponent<StandaloneCRTEffect>();
 		main = camera.AddComponent<Main>();
 	}
 

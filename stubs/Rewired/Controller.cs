@@ -13,7 +13,7 @@ namespace Rewired
 
 	public class Controller
 	{
-		public const int buttonCount = 16;
+		internal const int buttonCount = 16;
 
 		public readonly int id;
 		public readonly string name;
@@ -73,8 +73,8 @@ namespace Rewired
 
 	public class Joystick : Controller
 	{
-		public const int axisCount = 4;
-		public const int motorCount = 2;
+		internal const int axisCount = 4;
+		internal const int motorCount = 2;
 
 		readonly float[] axes = new float[axisCount];
 		readonly float[] motorLevels = new float[motorCount];

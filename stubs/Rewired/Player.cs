@@ -6,12 +6,10 @@ namespace Rewired
 {
 	public class Player
 	{
-		public readonly int id;
 		public readonly ControllerHelper controllers = new ControllerHelper();
 
-		internal Player(int inId)
+		internal Player()
 		{
-			id = inId;
 		}
 
 		public bool GetButton(string actionName)

@@ -55,7 +55,7 @@ namespace Rewired
 			public Player GetPlayer(int playerId)
 			{
 				while (list.Count <= playerId)
-					list.Add(new Player(list.Count));
+					list.Add(new Player());
 				return list[playerId];
 			}
 		}
