@@ -328,10 +328,11 @@ public partial class Gfx {
 
 	/// <summary>
 	/// Small text in rows split at line breaks, inRowSpace pixels apart. inAlignRows lines the rows
-	/// up left, center or right; inPivotH ("default" is left) and inPivotV place the pivot.
+	/// up left, center or right; inPivotH ("default" follows the rows) and inPivotV place the pivot.
 	/// </summary>
 	public Sprite GetSmallTextSpriteSplit(string inText, int inPrintVer, string inAlignRows, string inPivotH, string inPivotV, bool inTrim, int inRowSpace = 0) {
-		return GetRowsSprite(smallFont, inText, inPrintVer, inAlignRows, inTrim, inRowSpace, new Vector2(GetPivot(inPivotH, 0), GetPivot(inPivotV, 1)));
+		float pivotX = GetPivot(inPivotH == "default" ? inAlignRows : inPivotH, 0);
+		return GetRowsSprite(smallFont, inText, inPrintVer, inAlignRows, inTrim, inRowSpace, new Vector2(pivotX, GetPivot(inPivotV, 1)));
 	}
 
 	public Sprite GetSubtitleSprite(GameText.Subtitle inSubtitle, string inAlignH, string inAlignV) {

@@ -54,8 +54,7 @@ public partial class Gfx : MonoBehaviour {
 	Sprite[] ashSheet;
 	Sprite[] bulletSheet;
 	Sprite[] shellSheet;
-	Sprite[] scoreSheet;
-	Dictionary<string, Sprite> scoreGfx = new Dictionary<string, Sprite>();
+	Dictionary<string, Dictionary<string, Sprite>> scoreGfx = new Dictionary<string, Dictionary<string, Sprite>>();
 	Dictionary<string, Sprite[]> gameSheets = new Dictionary<string, Sprite[]>();
 	Dictionary<string, Sprite[]> levelSheets = new Dictionary<string, Sprite[]>();
 	List<string> levelSheetsInUse = new List<string>();
@@ -223,8 +222,8 @@ public partial class Gfx : MonoBehaviour {
 	/// <summary>
 	/// Sets up the level layers for area inNr before the level objects are added: the roots go back
 	/// to the origin and the level pictures are built, from the textures DevLoader fetched when
-	/// levels load online, else from Resources (LevelGfx/&lt;level&gt;/Level, Mid and Bg, and the
-	/// area's fixed background).
+	/// levels load online, else from Resources (the pictures LevelGfx/&lt;level&gt;/Level, Mid and
+	/// Bg, and the area's fixed background LevelGfx/Area&lt;n&gt;/BgFixed).
 	/// </summary>
 	public void StartLevelGfx(int inNr) {
 		ClearLevelGfx();
@@ -246,26 +245,18 @@ public partial class Gfx : MonoBehaviour {
 				AddLevelImage(s.name, s, i * 1024, 0, levelGfx.transform, "Level", 0);
 			}
 		} else {
-			AddLevelImages(Resources.LoadAll<Sprite>(path + "Level"), levelGfx.transform, "Level", 0);
+			AddLevelImage("LevelGfx", Resources.Load<Sprite>(path + "Level"), 0, 0, levelGfx.transform, "Level", 0);
 		}
 
-		useMidLevel = AddLevelImages(Resources.LoadAll<Sprite>(path + "Mid"), midSprite.transform, "MidGround", 0) > 0;
-		AddLevelImages(Resources.LoadAll<Sprite>(path + "Bg"), bgSprite.transform, "Background", 0);
+		Sprite mid = Resources.Load<Sprite>(path + "Mid");
+		useMidLevel = mid != null;
+		if (useMidLevel) AddLevelImage("MidGfx", mid, 0, 0, midSprite.transform, "MidGround", 0);
+		AddLevelImage("BgGfx", Resources.Load<Sprite>(path + "Bg"), 0, 0, bgSprite.transform, "Background", 0);
 
 		SpriteRenderer r = bgFixedSprite.GetComponent<SpriteRenderer>();
 		r.sprite = Resources.Load<Sprite>("LevelGfx/Area" + inNr + "/BgFixed");
 		r.sortingLayerName = "Background";
 		r.sortingOrder = -100;
-	}
-
-	int AddLevelImages(Sprite[] inSprites, Transform inParent, string inLayer, int inSortingOrder) {
-		if (inSprites == null) return 0;
-		float x = 0;
-		for (int i = 0; i < inSprites.Length; i++) {
-			AddLevelImage(inSprites[i].name, inSprites[i], x, 0, inParent, inLayer, inSortingOrder);
-			x += inSprites[i].rect.width;
-		}
-		return inSprites.Length;
 	}
 
 	void AddLevelImage(string inName, Sprite inSprite, float inX, float inY, Transform inParent, string inLayer, int inSortingOrder) {
@@ -347,32 +338,33 @@ public partial class Gfx : MonoBehaviour {
 		ashSheet = Resources.LoadAll<Sprite>("Effects/Ash");
 		bulletSheet = Resources.LoadAll<Sprite>("Effects/Bullets");
 		shellSheet = Resources.LoadAll<Sprite>("Effects/Shells");
-		LoadScoreGfx();
+		GetScoreGfxTable();
 
 		gameGfxInitiated = true;
 	}
 
 	/// <summary>
-	/// Arcade pickups and score popups show points, so their sheets are swapped once the game mode
-	/// has turned to arcade.
+	/// Arcade pickups and score popups show points, from sheets of their own: once the game mode
+	/// has turned to arcade they are loaded here, so the first level does not wait for them.
 	/// </summary>
 	public void StartArcadeGfx() {
-		List<string> tToRemove = new List<string>();
-		foreach (string tKey in gameSheets.Keys) {
-			if (tKey.StartsWith("Score")) tToRemove.Add(tKey);
-		}
-		foreach (string tKey in tToRemove) {
-			gameSheets.Remove(tKey);
-		}
-		LoadScoreGfx();
+		GetScoreGfxTable();
 	}
 
-	void LoadScoreGfx() {
-		scoreSheet = Resources.LoadAll<Sprite>(IsArcade() ? "GUI/ScorePopupsArcade" : "GUI/ScorePopups");
-		scoreGfx.Clear();
-		for (int i = 0; i < scoreValues.Length && i < scoreSheet.Length; i++) {
-			scoreGfx.Add(scoreValues[i], scoreSheet[i]);
+	/// <summary>
+	/// The score values drawn as one graphic, for the current game mode.
+	/// </summary>
+	Dictionary<string, Sprite> GetScoreGfxTable() {
+		string tPath = IsArcade() ? "GUI/Arcade/ScorePopups" : "GUI/ScorePopups";
+		if (!scoreGfx.ContainsKey(tPath)) {
+			Sprite[] tSheet = Resources.LoadAll<Sprite>(tPath);
+			Dictionary<string, Sprite> tTable = new Dictionary<string, Sprite>();
+			for (int i = 0; i < scoreValues.Length && i < tSheet.Length; i++) {
+				tTable.Add(scoreValues[i], tSheet[i]);
+			}
+			scoreGfx.Add(tPath, tTable);
 		}
+		return scoreGfx[tPath];
 	}
 
 	bool IsArcade() {
@@ -496,13 +488,14 @@ public partial class Gfx : MonoBehaviour {
 
 	/// <summary>
 	/// A sheet of game graphics (signs, numbers, pickups) from Resources GUI/, cached for the run.
+	/// Score pickups have arcade versions in GUI/Arcade/.
 	/// </summary>
 	public Sprite[] GetGameGfx(string inName) {
-		if (!gameSheets.ContainsKey(inName)) {
-			string tPath = (inName.StartsWith("Score") && IsArcade()) ? "GUI/Arcade/" + inName : "GUI/" + inName;
-			gameSheets.Add(inName, Resources.LoadAll<Sprite>(tPath));
+		string tPath = (inName.StartsWith("Score") && IsArcade()) ? "GUI/Arcade/" + inName : "GUI/" + inName;
+		if (!gameSheets.ContainsKey(tPath)) {
+			gameSheets.Add(tPath, Resources.LoadAll<Sprite>(tPath));
 		}
-		return gameSheets[inName];
+		return gameSheets[tPath];
 	}
 
 	public Sprite GetGameGfxFrame(string inName, int inFrame) {
@@ -529,11 +522,11 @@ public partial class Gfx : MonoBehaviour {
 	}
 
 	public bool GetScoreGfxContains(string inVal) {
-		return scoreGfx.ContainsKey(inVal);
+		return GetScoreGfxTable().ContainsKey(inVal);
 	}
 
 	public Sprite GetScoreGfx(string inVal) {
-		return scoreGfx[inVal];
+		return GetScoreGfxTable()[inVal];
 	}
 
 	// #####################
@@ -813,7 +806,8 @@ public partial class Gfx : MonoBehaviour {
 
 	/// <summary>
 	/// Which glyphs player inPlayerNr's prompts show. Touch shows the touch buttons; going back to
-	/// a gamepad brings back that pad's icons. The signs are drawn again when this changes.
+	/// a gamepad brings back that pad's icons. The signs and open menus are drawn again when this
+	/// changes.
 	/// </summary>
 	public void SetUsesIconography(int inPlayerNr, IconographyType inType) {
 		int i = inPlayerNr - 1;
@@ -828,6 +822,8 @@ public partial class Gfx : MonoBehaviour {
 		if (last != inType || lastButtons != controllerButtonsVersion[i]) {
 			buttonSprites[i] = null;
 			ReGenerateSigns();
+			// Open menus redraw their prompts (MainMenu exists once Main has made it).
+			if (main.mainMenu != null) main.mainMenu.IconographyUpdated(inPlayerNr);
 		}
 	}
 
@@ -841,6 +837,7 @@ public partial class Gfx : MonoBehaviour {
 			controllerButtonsVersion[inPlayer] = inButtons;
 			buttonSprites[inPlayer] = null;
 			ReGenerateSigns();
+			if (main.mainMenu != null) main.mainMenu.IconographyUpdated(inPlayer + 1);
 		}
 	}
 
@@ -864,12 +861,19 @@ public partial class Gfx : MonoBehaviour {
 		buttonTexturePlayer = 1;
 	}
 
+	/// <summary>
+	/// How far the action prompt has faded in, 0 to 1.
+	/// </summary>
 	public void SetActionButtonVal(float inVal) {
 		actionButtonVal = inVal;
 	}
 
+	/// <summary>
+	/// 1 while player one has a throwable, else 0; the touch throw button shows that version.
+	/// </summary>
 	public void SetThrowButtonVal(int inVal) {
 		throwButtonVal = inVal;
+		main.touchButtons.SetThrowVersion(inVal);
 	}
 
 	public void SetPlayer(Player inPlayer) {
