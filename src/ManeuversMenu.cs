@@ -264,7 +264,7 @@ public class ManeuversMenu : MenuPage
 		}
 		else if (gfx.GetUsesIconography(1) == IconographyType.Touch)
 		{
-			return inString.Replace("#U#", "#b↑#").Replace("#N#", "#b↓#").Replace("#R#", "#b→#").Replace("#L#", "#b←#").Replace("#A#", "#bA#").Replace("#B#", "#bD#").Replace("#C#", "#bB#").Replace("#E#", "#bE#").Replace("#D#", main.gameData.player1Character == Character.SawBlade ? "#bH#" : main.gameData.player1Character == Character.MowMan ? "#bG#" : "#bC#");
+			return inString.Replace("#U#", "#b↑#").Replace("#N#", "#b↓#").Replace("#R#", "#b→#").Replace("#L#", "#b←#").Replace("#A#", "#bA#").Replace("#B#", "#bD#").Replace("#C#", "#bB#").Replace("#E#", "#bE#").Replace("#D#", main.gameData.player1Character == Character.SawJaw ? "#bH#" : main.gameData.player1Character == Character.MowMan ? "#bG#" : "#bC#");
 		}
 		else
 		{

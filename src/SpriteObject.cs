@@ -42,7 +42,7 @@ public class SpriteObject {
         SpriteObjectStart(inMain, inType);
     }
     
-    public SpriteObject(Main inMain, string inType, Sprite inSprite, int inX, int inY, Transform inParent = null, string inLayer = null, int inSortingOrder = 0, float inScaleX = 1, float inScaleY = 1, bool inActive = false) {
+    public SpriteObject(Main inMain, string inType, Sprite inSprite, int inX, int inY, Transform inParent = null, string inLayer = null, int inSortingOrder = 0, float inScaleX = 1, float inScaleY = 1, bool inActive = true) {
         SpriteObjectStart(inMain, inType);
         
         if (inSprite != null) SetSprite(inSprite);
