@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Runtime.CompilerServices;
 using UnityEngine;
 
 /// <summary>Starts the game the way start/ does, in a fresh saves folder, and drives it by frames and keys.</summary>
@@ -9,8 +10,10 @@ public class GameRun
 	public Main main => GameHost.main;
 	public string MenuId => main.mainMenu?.active?.menuId;
 
-	public GameRun(string saveDir = null)
+	public GameRun(string saveDir = null, [CallerFilePath] string here = "")
 	{
+		// The project's StreamingAssets/, wherever the build's output lies.
+		Application.streamingAssetsPath = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(here), "..", "StreamingAssets"));
 		// Analytics goes to this machine, where no server answers: the code's own error path runs.
 		Environment.SetEnvironmentVariable("GAME_ANALYTICS_URL", "http://127.0.0.1:9/");
 		saves = saveDir ?? Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
