@@ -10,12 +10,12 @@ public class GameRun
 	public Main main => GameHost.main;
 	public string MenuId => main.mainMenu?.active?.menuId;
 
-	public GameRun(string saveDir = null, [CallerFilePath] string here = "")
+	public GameRun(string saveDir = null, string analyticsUrl = "http://127.0.0.1:9/", [CallerFilePath] string here = "")
 	{
 		// The project's StreamingAssets/, wherever the build's output lies.
 		Application.streamingAssetsPath = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(here), "..", "StreamingAssets"));
-		// Analytics goes to this machine, where no server answers: the code's own error path runs.
-		Environment.SetEnvironmentVariable("GAME_ANALYTICS_URL", "http://127.0.0.1:9/");
+		// Analytics goes to this machine: by default where no server answers, so the code's own error path runs.
+		Environment.SetEnvironmentVariable("GAME_ANALYTICS_URL", analyticsUrl);
 		saves = saveDir ?? Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(saves);
 		GameHost.Boot(saves);
