@@ -190,6 +190,7 @@ public class Enemy : Hurtable
 		SetGeneralVars(inMain, inX, inY);
 		gameValues = os.gameValues;
 		tileSize = os.tileSize;
+		player = os.GetClosestPlayer(x, y, true);
 
 		gfxArray = gfx.GetLevelGfx("Enemies/Enemy" + enemyAlternative);
 		body = new SpriteObject(main, "Enemy" + enemyAlternative, gfxArray[0], inX, inY, null, "Enemies2", 0);

@@ -138,8 +138,10 @@ public class Fade : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Runs a fade callback by name: the Game methods ResetGame, ForceResetGame and RestartGame,
-	/// and DemoSelectStart, which starts the demo select menu.
+	/// Runs a fade callback by name: the Game methods ResetGame and ForceResetGame; RestartGame
+	/// (the pause menu's restart) reloads the level through ResetGame("reloadlevel"), since
+	/// Game.RestartGame alone needs a running DevLoader; and DemoSelectStart and DevLevelListStart,
+	/// which start the demo select menu and the dev level list.
 	/// </summary>
 	public static void Callback(Main inMain, string inCallback)
 	{
@@ -152,10 +154,13 @@ public class Fade : MonoBehaviour
 				inMain.game.ForceResetGame();
 				break;
 			case "RestartGame":
-				inMain.game.RestartGame();
+				inMain.game.ResetGame("reloadlevel");
 				break;
 			case "DemoSelectStart":
 				inMain.demoSelect.StartMenu();
+				break;
+			case "DevLevelListStart":
+				inMain.devLevelList.StartMenu();
 				break;
 		}
 	}

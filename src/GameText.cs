@@ -100,7 +100,7 @@ public class GameText
 			{"selectSlot", "select slot"},
 			{"newGame", "new game"},
 			{"delete", "delete"},
-			{"deleteSlot", "delete slot"},
+			{"deleteSlot", "press #0# to delete slot"},
 			{"deleteSlotMessage", "delete this slot?"},
 			{"lostProgressMessage", "all progress in it will be lost."},
 			{"selectDifficulty", "select difficulty"},

@@ -461,7 +461,7 @@ public partial class Gfx : MonoBehaviour {
 	public Sprite[] GetSpriteFrames(Sprite[] inSprites, params int[] inFrames) {
 		Sprite[] tFrames = new Sprite[inFrames.Length];
 		for (int i = 0; i < inFrames.Length; i++) {
-			tFrames[i] = inSprites[inFrames[i]];
+			tFrames[i] = inFrames[i] < 0 ? null : inSprites[inFrames[i]];
 		}
 		return tFrames;
 	}

@@ -296,7 +296,7 @@ public class LevelCompleteArcade : LevelCompleteBase
             // A row worth zero skips the count-up: it is drawn as 0 at once and the next row
             // starts on the following frame. Row 7 is excluded so ShowFinish is never skipped this
             // way.
-            if(rowScore == 0 && displayLine != 7)
+            if(rowScore == 0 && displayLine < 7)
             {
                 base.DoShow();
 

@@ -71,10 +71,14 @@ public class LocalStorage
 		gameData.CompleteSaveInfo(success, returnCode);
 	}
 
+	/// <summary>
+	/// The info holds each slot's summary (completion, characters, area, last play) and
+	/// gameCompletion, which StartSaveSlot's callers change, so it is written with the slot.
+	/// </summary>
 	public void StartSaveSlot()
 	{
 		AsyncReturnCode returnCode;
-		bool success = Write(GetSlotName(gameData.slotId), gameData.BufferSlot(), out returnCode);
+		bool success = Write(GetSlotName(gameData.slotId), gameData.BufferSlot(), out returnCode) && Write("info", gameData.BufferInfo(), out returnCode);
 		gameData.CompleteSaveSlot(success, returnCode);
 	}
 

@@ -15,7 +15,7 @@ public class ReplayMenu : MenuPage
 		{
 			// Removes the folder path, separators and the .hrec extension and lowercases the rest,
 			// so a saved replay shows as its bare name.
-			this.se[i] = files[i].Replace(Application.persistentDataPath, "").Replace("\\", "").Replace('I', 'i').ToLower().Replace(".hrec", "");
+			this.se[i] = files[i].Replace(Application.persistentDataPath, "").Replace(Path.DirectorySeparatorChar.ToString(), "").Replace('I', 'i').ToLower().Replace(".hrec", "");
 		}
 		// The last row is always back, even when no replay files exist.
 		this.se[this.se.Length - 1] = "back";

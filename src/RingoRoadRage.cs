@@ -261,12 +261,12 @@ public class RingoRoadRage : Enemy2 {
 		carFrames[1] = gfx.GetLevelGfx("LevelObjects/CarCrate_1");
 		carFrames[2] = gfx.GetLevelGfx("LevelObjects/CarCrate_2");
 		car = new SpriteObject[6];
-		car[0] = new SpriteObject(main, "car", carFrames[0][8], (int)x - 45, 256, gfx.levelSprite.transform, "Enemies2", 1);
-		car[1] = new SpriteObject(main, "car", carFrames[0][8], (int)x - 45, 256, gfx.levelSprite.transform, "Enemies2", 1);
-		car[2] = new SpriteObject(main, "car", carFrames[0][8], (int)x - 45, 256, gfx.levelSprite.transform, "Enemies2", 1);
-		car[3] = new SpriteObject(main, "wheel", carFrames[0][19], 0, 0, gfx.levelSprite.transform, "Enemies2", 1);
-		car[4] = new SpriteObject(main, "wheel", carFrames[0][19], 0, 0, gfx.levelSprite.transform, "Enemies2", 1);
-		car[5] = new SpriteObject(main, "wheel", carFrames[0][19], 0, 0, gfx.levelSprite.transform, "Enemies2", 1);
+		car[0] = new SpriteObject(main, "car", carFrames[0][8], (int)x - 45, 256, gfx.levelSprite.transform, "Enemies2", 1, 1f, 1f, false);
+		car[1] = new SpriteObject(main, "car", carFrames[0][8], (int)x - 45, 256, gfx.levelSprite.transform, "Enemies2", 1, 1f, 1f, false);
+		car[2] = new SpriteObject(main, "car", carFrames[0][8], (int)x - 45, 256, gfx.levelSprite.transform, "Enemies2", 1, 1f, 1f, false);
+		car[3] = new SpriteObject(main, "wheel", carFrames[0][19], 0, 0, gfx.levelSprite.transform, "Enemies2", 1, 1f, 1f, false);
+		car[4] = new SpriteObject(main, "wheel", carFrames[0][19], 0, 0, gfx.levelSprite.transform, "Enemies2", 1, 1f, 1f, false);
+		car[5] = new SpriteObject(main, "wheel", carFrames[0][19], 0, 0, gfx.levelSprite.transform, "Enemies2", 1, 1f, 1f, false);
 		carCollider = new Rect(0, 0, 18, 28);
 		carEaseY = new Easing[6] { new Easing(0), new Easing(0), new Easing(0), new Easing(0), new Easing(0), new Easing(0) };
 		

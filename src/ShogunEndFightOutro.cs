@@ -363,7 +363,7 @@ public class ShogunEndFightOutro {
                     emoticon.Start("P!", tony.sprite, 90, 3, (int) (snd.levelClips["TonyFlyBy"].length * 60) - 102, main.gameText.GetSubtitle("outro4-5Tony"));
                 }
                 if (time == 100){
-                    snd.StartMusic("Audio/Music/TonyRescue");
+                    snd.StartMusic("Audio/Music/TonyRescue", 1f, false);
                 }
                 if (time == 1140){
                     main.GetFade().FadeIn();

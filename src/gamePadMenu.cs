@@ -262,13 +262,13 @@ public class GamePadMenu : MenuPage
 
         switch (inIndex)
         {
-            case 0: gp.AssignJumpButton  (player == 1, inButton); break;
-            case 1: gp.AssignFireButton  (player == 1, inButton); break;
-            case 2: gp.AssignActionButton(player == 1, inButton); break;
-            case 3: gp.AssignThrowButton (player == 1, inButton); break;
-            case 4: gp.AssignDashButton (player == 1, inButton); break;
-            case 5: gp.AssignStartButton(player == 1, inButton); break;
-            case 6: gp.AssignBackButton(player == 1, inButton); break;
+            case 0: gp.AssignJumpButton  (player == 1, inButton, true); break;
+            case 1: gp.AssignFireButton  (player == 1, inButton, true); break;
+            case 2: gp.AssignActionButton(player == 1, inButton, true); break;
+            case 3: gp.AssignThrowButton (player == 1, inButton, true); break;
+            case 4: gp.AssignDashButton (player == 1, inButton, true); break;
+            case 5: gp.AssignStartButton(player == 1, inButton, true); break;
+            case 6: gp.AssignBackButton(player == 1, inButton, true); break;
         }
 		// Both rows are redrawn so a swap shows on screen at once.
 		SetButton(inIndex, inButton);

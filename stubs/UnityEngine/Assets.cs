@@ -26,8 +26,8 @@ namespace UnityEngine
 
 	public static class Resources
 	{
-		/// <summary>Blank frames given for a sprite sheet: more than the highest frame index the game uses (321, the computer map).</summary>
-		internal const int SheetFrames = 512;
+		/// <summary>Blank frames given for a sprite sheet: more than the highest frame index the game uses (773, the effects sheet).</summary>
+		internal const int SheetFrames = 1024;
 
 		static readonly Dictionary<string, Object> cache = new Dictionary<string, Object>();
 		static readonly Dictionary<string, Sprite[]> sheets = new Dictionary<string, Sprite[]>();

@@ -1,0 +1,303 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Playing a level from the start program's keys: load and start, move and fight, HUD and score.</summary>
+public class PlayTests
+{
+	/// <summary>Return through 1 player, Story, difficulty, hunter, car intro, area 1, brief, level 1-1 Engage, until the
+	/// loading screen waits for its key; the menus seen on the way.</summary>
+	static List<string> ToLoadedLevel(GameRun g)
+	{
+		List<string> seen = new List<string>();
+		g.ToStartMenu();
+		for (int i = 0; i < 80 && g.main.game?.gameStatus != "waitplay"; i++)
+		{
+			if (g.MenuId == "LoadLevel") { g.RunUntil(() => g.main.game?.gameStatus == "waitplay", 60); continue; }
+			g.Press(KeyCode.Return, 20);
+			if (seen.Count == 0 || seen[seen.Count - 1] != g.MenuId) seen.Add(g.MenuId);
+		}
+		return seen;
+	}
+
+	/// <summary>Level 1-1 in play, the player standing at its start after the walk-in.</summary>
+	static GameRun InLevel()
+	{
+		GameRun g = new GameRun();
+		ToLoadedLevel(g);
+		g.RunUntil(() => false, 100);
+		g.Press(KeyCode.Return);
+		Assert.True(g.RunUntil(() => g.main.game.player.gameStatus == "play", 400));
+		return g;
+	}
+
+	/// <summary>A level of area inArea (0-based) begun from the computer map the way Engage begins it (a new story only
+	/// has 1-1 open), in play after its intro.</summary>
+	static GameRun InLevel(int inArea, int inLevel)
+	{
+		GameRun g = new GameRun();
+		g.ToStartMenu();
+		for (int i = 0; i < 40 && g.MenuId != "ComputerMap"; i++) g.Press(KeyCode.Return, 20);
+		g.RunUntil(() => false, 60);
+		g.main.mainMenu.StartLoadLevel(inArea, inLevel);
+		for (int i = 0; i < 40 && g.main.game?.gameStatus != "play"; i++) g.Press(KeyCode.Return, 20);
+		Assert.True(g.RunUntil(() => g.main.game.player.gameStatus == "play", 600));
+		return g;
+	}
+
+	/// <summary>Good play on the way right: run, fire every few frames, jump what stops the run.</summary>
+	static bool Advance(GameRun g, Func<bool> inUntil, int inMaxFrames)
+	{
+		Game game = g.main.game;
+		float lastX = 0;
+		int stuck = 0, jump = 0;
+		Down(KeyCode.RightArrow);
+		for (int f = 0; f < inMaxFrames && !inUntil(); f++)
+		{
+			if (f % 8 == 0) Down(KeyCode.C); else if (f % 8 == 4) Up(KeyCode.C);
+			stuck = game.player.gameStatus == "play" && Math.Abs(game.player.locX - lastX) < 0.5f ? stuck + 1 : 0;
+			lastX = game.player.locX;
+			if (stuck > 10 && jump == 0) { jump = 25; Down(KeyCode.V); }
+			if (jump > 0 && --jump == 0) Up(KeyCode.V);
+			Host.Frame();
+		}
+		Up(KeyCode.RightArrow); Up(KeyCode.C); Up(KeyCode.V);
+		return inUntil();
+	}
+
+	/// <summary>Good play against a boss: face it and fire, throw now and then, jump over it when it comes close.</summary>
+	static bool FightBoss(GameRun g, Func<bool> inUntil, int inMaxFrames)
+	{
+		Game game = g.main.game;
+		int jump = 0;
+		KeyCode jumpDir = KeyCode.None;
+		for (int f = 0; f < inMaxFrames && !inUntil(); f++)
+		{
+			Player p = game.player;
+			GeneralObject boss = game.objectArray.Find(o => o is Enemy2);
+			Up(KeyCode.LeftArrow); Up(KeyCode.RightArrow);
+			if (jump > 0)
+			{
+				Down(jumpDir);
+				if (--jump == 0) Up(KeyCode.V);
+				Host.Frame();
+				continue;
+			}
+			if (boss != null && p.gameStatus == "play")
+			{
+				int want = boss.x > p.locX ? 1 : -1;
+				KeyCode toBoss = want == 1 ? KeyCode.RightArrow : KeyCode.LeftArrow;
+				if (Math.Abs(boss.x - p.locX) < 50 && Math.Abs(boss.y - p.locY) < 30) { jumpDir = toBoss; Down(KeyCode.V); Down(toBoss); jump = 30; }
+				else if (p.playerDir != want) Down(toBoss);
+			}
+			if (f % 8 == 0) Down(KeyCode.C); else if (f % 8 == 4) Up(KeyCode.C);
+			if (f % 40 == 0) Down(KeyCode.Z); else if (f % 40 == 2) Up(KeyCode.Z);
+			Host.Frame();
+		}
+		Up(KeyCode.C); Up(KeyCode.V); Up(KeyCode.Z); Up(KeyCode.LeftArrow); Up(KeyCode.RightArrow);
+		return inUntil();
+	}
+
+	static void Down(KeyCode k) { Input.HostKeyDown(k); }
+	static void Up(KeyCode k) { Input.HostKeyUp(k); }
+	static void Frames(int n) { for (int i = 0; i < n; i++) Host.Frame(); }
+	static bool OnGround(Game game, Player p) => game.IsLocGround((int)p.locX, (int)p.locY + 1) && p.speedY == 0;
+
+	[Fact]
+	public void Job10_EngageLoadsLevelThatStartsOnAKey()
+	{
+		GameRun g = new GameRun();
+		List<string> seen = ToLoadedLevel(g);
+		Assert.Equal(new[] { "GameModeMenu", "DifficultyMenu", "ChoosePlayerMenu", "CarIntro", "ComputerMap", "LoadLevel" }, seen.FindAll(s => s != null && s != "StartMenu").ToArray());
+		Assert.Equal("1-1_hoodlum", g.main.devLevelName);
+		Game game = g.main.game;
+		Assert.True(game.objectsLoaded);
+		// The loading screen holds the level until a key is pressed.
+		g.RunUntil(() => false, 200);
+		Assert.Equal("waitplay", game.gameStatus);
+		g.Press(KeyCode.V);
+		Assert.Equal("play", game.gameStatus);
+		Assert.True(g.RunUntil(() => game.player.gameStatus == "play", 400));
+		Assert.Null(g.MenuId);
+		Player p = game.player;
+		Assert.Equal(104, (int)p.locX);
+		Assert.Equal(368, (int)p.locY);
+		Assert.True(OnGround(game, p));
+		Assert.Equal(5, p.health);
+	}
+
+	[Fact]
+	public void Job11_RunJumpDuckSlideDashShoot()
+	{
+		GameRun g = InLevel();
+		Game game = g.main.game;
+		Player p = game.player;
+		float x0 = p.locX;
+
+		Down(KeyCode.RightArrow); Frames(40); Up(KeyCode.RightArrow); Frames(20);
+		Assert.True(p.locX > x0 + 40, "runs right: " + p.locX);
+		Assert.Equal(1, p.playerDir);
+
+		float y0 = p.locY;
+		Down(KeyCode.V); Frames(6);
+		Assert.True(p.locY < y0 - 8, "jumps: " + p.locY);
+		Assert.False(OnGround(game, p));
+		Up(KeyCode.V);
+		Assert.True(g.RunUntil(() => OnGround(game, p), 120), "lands");
+		Assert.Equal("play", p.gameStatus);
+
+		Down(KeyCode.DownArrow); Frames(5);
+		Assert.True(p.duck);
+		Up(KeyCode.DownArrow); Frames(5);
+		Assert.False(p.duck);
+
+		Down(KeyCode.RightArrow); Frames(30); Down(KeyCode.DownArrow); Frames(3);
+		Assert.Equal("slide", p.gameStatus);
+		Up(KeyCode.DownArrow); Up(KeyCode.RightArrow);
+		Assert.True(g.RunUntil(() => p.gameStatus == "play", 120));
+
+		Frames(30);
+		float x1 = p.locX;
+		Down(KeyCode.B); Frames(1);
+		Assert.Equal("dash", p.gameStatus);
+		Up(KeyCode.B);
+		Assert.True(g.RunUntil(() => p.gameStatus == "play", 60));
+		Assert.True(p.locX > x1 + 4, "dashes forward: " + (p.locX - x1));
+
+		Frames(30);
+		Down(KeyCode.C); Frames(1); Up(KeyCode.C);
+		Assert.True(p.playerShootTime > 0 || p.shootTime > 0, "fires");
+	}
+
+	[Fact]
+	public void Job12_PickUpSwapDropWeaponThrowAndTakeStash()
+	{
+		GameRun g = InLevel();
+		Game game = g.main.game;
+		Player p = game.player;
+		// A shotgun lies at x 440: X picks it up, a tap of X swaps back and forth, holding X drops it.
+		Down(KeyCode.RightArrow); Assert.True(g.RunUntil(() => p.locX > 418, 300)); Up(KeyCode.RightArrow); Frames(20);
+		g.Press(KeyCode.X);
+		Assert.Equal(1, p.weaponId);
+		Assert.Equal(20, p.weaponAmmo);
+		Frames(70);
+		g.Press(KeyCode.X);
+		Assert.Equal(0, p.weaponId);
+		Assert.Equal(1, p.swapWeaponId);
+		Frames(70);
+		g.Press(KeyCode.X);
+		Assert.Equal(1, p.weaponId);
+		Frames(70);
+		GameHost.Hold(KeyCode.X, 40);
+		Assert.Equal(0, p.weaponId);
+		Assert.Equal(0, p.swapWeaponId);
+		// Mamba's tomahawks (endless) kill the first goon.
+		Assert.Equal(8, p.throwId);
+		Down(KeyCode.RightArrow); Assert.True(g.RunUntil(() => p.locX > 790, 300)); Up(KeyCode.RightArrow);
+		g.Press(KeyCode.Z, 2);
+		Assert.True(p.throwing > 0);
+		for (int i = 0; i < 40 && game.player1Kills == 0; i++) g.Press(KeyCode.Z, 10);
+		Assert.Equal(1, game.player1Kills);
+		// The first stash case (x 1512) is taken by walking over it.
+		Assert.False(game.stashTaken[0]);
+		Down(KeyCode.RightArrow); Assert.True(g.RunUntil(() => game.stashTaken[0], 500)); Up(KeyCode.RightArrow);
+		Assert.InRange(p.locX, 1440, 1530);
+	}
+
+	[Fact]
+	public void Job13_AngelBountyFightEndsLevel1_1()
+	{
+		GameRun g = InLevel();
+		Game game = g.main.game;
+		// Past x 7520 the bounty starts; Angel (1200 health) fights until she falls, and her death ends the level.
+		Assert.True(Advance(g, () => game.player.locX >= 7600, 6000), "at " + game.player.locX);
+		Assert.True(g.RunUntil(() => game.atBounty, 1500));
+		EnemyAngel angel = (EnemyAngel)game.objectArray.Find(o => o is EnemyAngel);
+		Assert.Equal(1200, angel.health);
+		Assert.True(FightBoss(g, () => game.gameStatus == "levelDone", 9000), "Angel health " + angel.health);
+		Assert.Equal(0, angel.health);
+		Assert.Equal("victory", game.player.gameStatus);
+		Assert.True(g.RunUntil(() => g.MenuId == "LevelCompleteStory", 600));
+	}
+
+	[Fact]
+	public void Job13_TroyToRiotGoesToBossPart1_5a()
+	{
+		GameRun g = InLevel(0, 4);
+		Game game = g.main.game;
+		Assert.Equal("1-5_hoodlum", g.main.devLevelName);
+		// Past x 8100 TroyToRiot calls GoToBoss: the boss part 1-5a loads with Troy's system and play goes on.
+		Assert.True(Advance(g, () => game.gameStatus == "gotoboss", 5000), "at " + game.player.locX);
+		Assert.True(game.player.locX > 8100);
+		Assert.True(g.RunUntil(() => game.gameStatus == "play", 300));
+		Assert.Equal("1-5a_hoodlum", g.main.devLevelName);
+		Assert.True(g.RunUntil(() => game.player.gameStatus == "play", 300));
+		Assert.True(game.IsLocGround((int)game.player.locX, (int)game.player.locY + 1));
+		Assert.Equal(0, game.deaths);
+	}
+
+	[Fact]
+	public void Job15_SecondPlayerJoinsRevivesPartnerAndLeaves()
+	{
+		GameRun g = InLevel();
+		Game game = g.main.game;
+		Player p = game.player;
+		// R asks to join (once the level intro has let go), R says yes, R takes the hunter shown.
+		Assert.True(g.RunUntil(() => g.main.mainMenu.canChangePlayers, 200));
+		g.Press(KeyCode.R, 60);
+		Assert.Equal("QuestionMenu", g.MenuId);
+		g.Press(KeyCode.R, 60);
+		Assert.Equal("SubChoosePlayerMenu", g.MenuId);
+		g.Press(KeyCode.R, 60);
+		Assert.Null(g.MenuId);
+		Assert.Equal(2, g.main.gameData.players);
+		Assert.Equal(Character.SawJaw, g.main.gameData.player2Character);
+		Assert.True(game.playerOnB);
+		Player b = game.playerB;
+		Assert.Equal("play", b.gameStatus);
+		// P2 (J/L) waits back while P1 walks unarmed into the first goon's fire and goes down.
+		Down(KeyCode.L); Assert.True(g.RunUntil(() => b.locX > 385, 300)); Up(KeyCode.L);
+		Down(KeyCode.RightArrow); Assert.True(g.RunUntil(() => p.locX > 790, 400)); Up(KeyCode.RightArrow);
+		Assert.True(g.RunUntil(() => p.gameStatus == "dead", 1500));
+		Assert.False(game.playerOnA);
+		Assert.Equal("play", game.gameStatus);
+		// P2 shoots (E) the goon, walks to the body and taps its action key (W) to revive.
+		Down(KeyCode.L);
+		for (int i = 0; i < 120 && b.locX < p.locX - 4; i++) g.Press(KeyCode.E, 4);
+		Up(KeyCode.L);
+		for (int i = 0; i < 30 && !game.playerOnA; i++) g.Press(KeyCode.W, 5);
+		// The revived hunter comes back as a new player object.
+		Assert.True(g.RunUntil(() => game.playerOnA && game.player.gameStatus == "play", 300), $"P2 {b.gameStatus} at {b.locX}, hp {b.health}; P1 {p.gameStatus} at {p.locX}; revive time left {game.revivePlayer.reviveTime}, kills {game.player2Kills}");
+		Assert.True(game.playerOnB);
+		// Leaving: pause, the third row (kick player 2), yes.
+		int kills = game.player1Kills + game.player2Kills;
+		g.Press(KeyCode.Escape, 60);
+		Assert.Equal("PauseMenu", g.MenuId);
+		g.Press(KeyCode.DownArrow);
+		g.Press(KeyCode.DownArrow);
+		g.Press(KeyCode.Return, 60);
+		Assert.Equal("QuestionMenu", g.MenuId);
+		g.Press(KeyCode.Return, 60);
+		Assert.Equal(1, g.main.gameData.players);
+		Assert.False(game.playerOnB);
+		Assert.Equal(kills, game.player1Kills);
+		Assert.Equal("play", game.gameStatus);
+	}
+
+	[Fact]
+	public void Job16_KillAndSkullPickupScoreOnHud()
+	{
+		GameRun g = InLevel();
+		Game game = g.main.game;
+		Player p = game.player;
+		// The first goon (x 952) comes on screen once the player is near x 800.
+		Down(KeyCode.RightArrow); Assert.True(g.RunUntil(() => p.locX > 790, 600)); Up(KeyCode.RightArrow);
+		for (int i = 0; i < 60 && game.player1Kills == 0; i++) g.Press(KeyCode.C, 8);
+		Assert.Equal(1, game.player1Kills);
+		Assert.Equal(0, game.player1Score);
+		// Its bounty skull pays out when walked over.
+		Down(KeyCode.RightArrow); Assert.True(g.RunUntil(() => game.player1Score > 0, 300)); Up(KeyCode.RightArrow);
+		Assert.Equal(250, game.player1Score);
+	}
+}
