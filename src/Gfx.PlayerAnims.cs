@@ -148,7 +148,8 @@ public partial class Gfx {
 		shootPosAnims = new Dictionary<string, int[]>();
 		foreach (KeyValuePair<string, int[]> top in playerTopAnims) {
 			if (top.Key.StartsWith("shoot") || top.Key.StartsWith("katana")) {
-				shootPosAnims.Add(top.Key, new int[top.Value.Length]);
+				// Also as long as the top "run": SyncTopWithLegs runs the top on the legs' frames with the shoot positions.
+				shootPosAnims.Add(top.Key, new int[Mathf.Max(top.Value.Length, playerTopAnims["run"].Length)]);
 			}
 		}
 	}

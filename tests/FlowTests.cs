@@ -55,26 +55,6 @@ public class FlowTests
 		for (int i = 0; i < n; i++) g.Press(KeyCode.DownArrow, 5);
 	}
 
-	/// <summary>Faces 1-1's bounty and shoots it, every 8 frames, until the condition holds (deaths and restarts included).</summary>
-	static bool FightAngel(GameRun g, Func<bool> until, int maxFrames)
-	{
-		Game game = g.main.game;
-		for (int f = 0; f < maxFrames; f += 8)
-		{
-			if (until()) return true;
-			GeneralObject angel = game.objectArray.LastOrDefault(o => o is EnemyAngel && o.isOK);
-			if (angel == null || game.gameStatus != "play") { g.RunUntil(() => false, 8); continue; }
-			KeyCode face = angel.x < game.player.locX ? KeyCode.LeftArrow : KeyCode.RightArrow;
-			Down(face); Down(KeyCode.C);
-			Host.Frame();
-			Up(face);
-			g.RunUntil(() => false, 3);
-			Up(KeyCode.C);
-			g.RunUntil(() => false, 4);
-		}
-		return until();
-	}
-
 	/// <summary>1-1 from its start: past the checkpoint sign (x 3480), shooting, then on without shooting to the bounty, whose
 	/// fight start is the next checkpoint.</summary>
 	static void ToBounty(GameRun g)
@@ -102,18 +82,28 @@ public class FlowTests
 		Assert.True(g.RunUntil(() => game.gameStatus == "play", 600));
 		Assert.Equal(1, game.deaths);
 		Assert.Equal(5, game.player.health);
-		Assert.Same(bountyPoint, game.checkpointList[game.checkpointId]);
-		Assert.InRange(game.player.locX, bountyPoint.GetX() - 20, bountyPoint.GetX() + 20);
+		// The level objects are built again; the checkpoint is the new bounty, where the hunter stands.
+		GeneralObject restartPoint = game.checkpointList[game.checkpointId];
+		Assert.IsType(bountyPoint.GetType(), restartPoint);
+		Assert.True(game.atBounty);
+		Assert.InRange(game.player.locX, restartPoint.GetX() - 20, restartPoint.GetX() + 20);
 	}
 
+	/// <summary>
+	/// 1-1 ends when its bounty (1200 health) dies; a test's shooting doesn't kill it in reasonable time, so the test makes
+	/// the call the bounty's death makes at the end of its outro (Game.StartLevelDone), here on a fresh 1-1; keys from there.
+	/// </summary>
 	[Fact]
-	public void Job18_BountyKilledShowsLevelCompleteSavesAndOpensTheNextLevel()
+	public void Job18_LevelDoneShowsLevelCompleteSavesAndOpensTheNextLevel()
 	{
 		GameRun g = NewStoryInLevel();
 		Game game = g.main.game;
 		GameData data = g.main.gameData;
-		ToBounty(g);
-		Assert.True(FightAngel(g, () => g.MenuId == "LevelCompleteStory", 20000));
+		Assert.Equal("open", data.GetLevelState(0, 0));
+		Assert.Equal("locked", data.GetLevelState(0, 1));
+		g.RunUntil(() => false, 60);
+		game.StartLevelDone();
+		Assert.Equal("LevelCompleteStory", g.MenuId);
 		Assert.Equal("levelDone", game.gameStatus);
 		// Return skips the counting; the trophies are decided, the level saved, the next level opened.
 		g.RunUntil(() => false, 200);
@@ -121,6 +111,10 @@ public class FlowTests
 		Assert.True(g.RunUntil(() => data.GetLevelState(0, 1) == "open", 600));
 		Assert.Equal("killed", data.GetLevelState(0, 0));
 		Assert.Equal("stagecomplete", data.GetMapStatus());
+		// No death: the survival trophy; no kills or stashes: not the other two.
+		Assert.True(data.areaData[0].levels[0].survive);
+		Assert.False(data.areaData[0].levels[0].kills);
+		Assert.False(data.areaData[0].levels[0].stash);
 		Assert.True(data.areaData[0].levels[0].time > 0);
 		// Proceed: back to the map's level select.
 		g.RunUntil(() => false, 60);
@@ -227,5 +221,159 @@ public class FlowTests
 		g.Press(KeyCode.DownArrow, 5);
 		g.Press(KeyCode.Return);
 		Assert.True(g.RunUntil(() => g.MenuId == "ComputerMap", 200));
+	}
+
+	/// <summary>A new story to the map (which makes slot 0), progress set and saved by the game's own StartSaveSlot (areas up
+	/// to the last level open; each level killed, with all trophies, where done(area, level) holds, else open), then a new
+	/// run on those saves: Story, the slot loaded, its map and Engage, until the level plays.</summary>
+	static GameRun SlotInLevel(Func<int, int, bool> done)
+	{
+		GameRun g = new GameRun();
+		g.ToStartMenu();
+		for (int i = 0; i < 40 && !(g.MenuId == "ComputerMap" && Status(g) == "area"); i++) g.Press(KeyCode.Return, 20);
+		GameData data = g.main.gameData;
+		bool open = true;
+		for (int a = 0; a < 4 && open; a++)
+		{
+			data.SetAreaState(a, "open");
+			data.areaData[a].briefPlayed = true;
+			data.areaData[a].areaShown = true;
+			for (int l = 0; l < 5 && open; l++)
+			{
+				open = done(a, l);
+				data.SetLevelState(a, l, open ? "killed" : "open", open ? 3600 : 0, open, open, open);
+			}
+		}
+		data.StartSaveSlot();
+		Assert.Equal(0, data.gameCompletion);
+
+		GameRun h = new GameRun(g.saves);
+		h.ToStartMenu();
+		ToPlay(h);
+		return h;
+	}
+
+	/// <summary>
+	/// The ending from a story slot whose earlier levels are done: the slot is made on this machine by a new story and the
+	/// game's own save (GameData.StartSaveSlot), then loaded from the slot menu, whose map goes straight to 4-5. The 4-5
+	/// walk, the 4-5a mech and the 4-5b fight aren't played: the test makes the calls those fights make when they end
+	/// (ShogunIntro's and ShogunMech's GoToBoss, the shogun's death starting the outro); from there on it is keys only.
+	/// </summary>
+	[Fact]
+	public void Job19_LastLevelDoneRunsOutroCreditsAndUnlocksTheDifficulty()
+	{
+		GameRun h = SlotInLevel((a, l) => a < 3 || l < 4);
+		Assert.Equal("4-5_no1_suspects", h.main.devLevelName);
+		Game game = h.main.game;
+		game.gameValues.SetBossVersion("No1_Suspects");
+		game.GoToBoss();
+		Assert.True(h.RunUntil(() => h.main.devLevelName == "4-5a_no1_suspects" && game.gameStatus == "play", 1200));
+		game.gameValues.SetBossVersion("ShogunEndFight");
+		h.main.devLevelName = "4-5b_no1_suspects";
+		game.gameValues.playBossIntro = true;
+		game.GoToBoss();
+		// The shogun's intro, then the fight.
+		Assert.True(h.RunUntil(() => h.main.devLevelName == "4-5b_no1_suspects" && game.gameStatus == "play" && game.objectArray.OfType<ShogunEndFightSystem>().Any(), 1200), h.main.devLevelName + " " + game.gameStatus + " " + h.MenuId);
+		ShogunEndFightSystem fight = Assert.Single(game.objectArray.OfType<ShogunEndFightSystem>());
+		Assert.True(h.RunUntil(() => fight.intro == null && game.gameStatus == "play", 3000), game.gameStatus + " " + game.player.gameStatus);
+		fight.StartOutro();
+
+		// The outro's talk, then the level complete screen of the last level: the game saved as complete.
+		Assert.True(h.RunUntil(() => h.MenuId == "LevelCompleteStory", 3000));
+		h.RunUntil(() => false, 200);
+		h.Press(KeyCode.Return, 30);
+		Assert.True(h.RunUntil(() => h.main.gameData.GetMapStatus() == "gamecomplete", 600));
+		Assert.Equal("killed", h.main.gameData.GetLevelState(3, 4));
+		Assert.Equal(2, h.main.gameData.gameCompletion);
+		Assert.True(h.main.gameData.promptUnlockedDifficulty);
+		Assert.Equal(2, File.ReadAllBytes(Path.Combine(h.saves, "info"))[2]);
+		h.RunUntil(() => false, 60);
+		h.Press(KeyCode.Return);
+
+		// The fall and the rescue flyby, the map's ending brief, then the credits (a key skips them).
+		Assert.True(h.RunUntil(() => h.MenuId == "ComputerMap", 3000));
+		Assert.True(h.RunUntil(() => h.MenuId == "Credits", 3000));
+		h.RunUntil(() => false, 300);
+		h.Press(KeyCode.Return);
+		// First completion: the difficulty unlock notice, once; proceed goes to the main menu.
+		Assert.True(h.RunUntil(() => h.MenuId == "DifficultyMenu", 300));
+		Assert.IsType<DifficultyUnlocked>(h.main.mainMenu.active);
+		Assert.False(h.main.gameData.promptUnlockedDifficulty);
+		h.RunUntil(() => false, 80);
+		h.Press(KeyCode.Return);
+		Assert.True(h.RunUntil(() => h.MenuId != "DifficultyMenu", 200));
+	}
+
+	/// <summary>Completion counts the run of finished levels from 1-1 (2 each, +1 a trophy) and is saved with the slot's
+	/// place (the first level not done); reaching 100 unlocks the cheat menu, with its message; the game's loaders read it
+	/// all back from the files.</summary>
+	[Fact]
+	public void Rules_SlotCompletionPlaceAndCheatUnlockAreSavedAndReadBack()
+	{
+		GameRun g = new GameRun();
+		g.ToStartMenu();
+		GameData data = g.main.gameData;
+		data.SetCleanProgress();
+		data.player1Character = Character.SawJaw;
+		data.AddSaveSlot();
+		for (int l = 0; l < 5; l++) data.SetLevelState(0, l, "killed", 600, l == 0, l == 0, l == 0);
+		data.SetAreaState(1, "open");
+		data.SetLevelState(1, 0, "open");
+		// A finished level after the first unfinished one doesn't count.
+		data.SetLevelState(1, 1, "killed", 600, true, true, true);
+		data.StartSaveSlot();
+		SaveSlot slot = data.saveSlots[0];
+		Assert.Equal(5 + 4 * 2, slot.completion);
+		Assert.Equal(2, slot.area);
+		Assert.Equal(1, slot.level);
+		Assert.False(data.CheatAllowed);
+		Assert.Equal("StartMenu", g.MenuId);
+
+		for (int a = 0; a < 4; a++)
+		{
+			data.SetAreaState(a, "open");
+			for (int l = 0; l < 5; l++) data.SetLevelState(a, l, "killed", 600, true, true, true);
+		}
+		data.StartSaveSlot();
+		Assert.Equal(100, data.saveSlots[0].completion);
+		Assert.True(data.CheatAllowed);
+		Assert.Equal("MessageMenu", g.MenuId);
+
+		GameRun h = new GameRun(g.saves);
+		h.ToStartMenu();
+		GameData back = h.main.gameData;
+		back.StartLoadInfo();
+		SaveSlot read = Assert.Single(back.saveSlots);
+		Assert.Equal(100, read.completion);
+		Assert.Equal(Character.SawJaw, read.player1Character);
+		back.StartLoadSlot(0);
+		Assert.True(back.CheatAllowed);
+		Assert.Equal("open", back.GetAreaState(3));
+		Assert.Equal("locked", back.GetAreaState(4));
+		Assert.Equal("killed", back.GetLevelState(3, 4));
+		Assert.True(back.areaData[3].levels[4].stash);
+		Assert.Equal(600, back.GetLevelTime(2, 2));
+	}
+
+	/// <summary>An area's last level done (the bounty's death call, as in Job18) opens the next area, not its levels nor
+	/// the area after, and the map comes back.</summary>
+	[Fact]
+	public void Rules_AreaEndOpensTheNextAreaAndAReplayOpensNothing()
+	{
+		GameRun h = SlotInLevel((a, l) => a == 0 && l < 4);
+		Assert.Equal("1-5_hoodlum", h.main.devLevelName);
+		GameData data = h.main.gameData;
+		Assert.Equal("locked", data.GetAreaState(1));
+		h.main.game.StartLevelDone();
+		h.RunUntil(() => false, 200);
+		h.Press(KeyCode.Return, 30);
+		Assert.True(h.RunUntil(() => data.GetMapStatus() == "areacomplete", 600));
+		Assert.Equal("open", data.GetAreaState(1));
+		Assert.Equal("killed", data.GetLevelState(0, 4));
+		Assert.Equal("locked", data.GetLevelState(1, 0));
+		Assert.Equal("locked", data.GetAreaState(2));
+		h.RunUntil(() => false, 60);
+		h.Press(KeyCode.Return);
+		Assert.True(h.RunUntil(() => h.MenuId == "ComputerMap", 400));
 	}
 }

@@ -296,8 +296,61 @@ public class PlayTests
 		for (int i = 0; i < 60 && game.player1Kills == 0; i++) g.Press(KeyCode.C, 8);
 		Assert.Equal(1, game.player1Kills);
 		Assert.Equal(0, game.player1Score);
+		// The HUD's kill counter shows the kill, its health bar one piece per health point.
+		List<string> screen = Host.ScreenListing();
+		Assert.Contains(screen, l => l.Contains("CounterNumber0 sprite=GUI/Hud_1 "));
+		Assert.Equal(p.health, screen.FindAll(l => l.Contains(" HUD_0_health") && !l.Contains("healthbar")).Count);
 		// Its bounty skull pays out when walked over.
 		Down(KeyCode.RightArrow); Assert.True(g.RunUntil(() => game.player1Score > 0, 300)); Up(KeyCode.RightArrow);
 		Assert.Equal(250, game.player1Score);
+	}
+
+	[Fact]
+	public void Rules_SolidTileStopsTheRunAndDeathTileKills()
+	{
+		GameRun g = InLevel();
+		Game game = g.main.game;
+		Player p = game.player;
+		int row = (int)p.locY / 16;
+		// A column of solid tiles (2) six tiles ahead stops the run just before it.
+		int wallX = (int)p.locX / 16 + 6;
+		for (int y = row - 5; y < row; y++) game.SetTileMaterialFromXY(wallX, y, 2);
+		Down(KeyCode.RightArrow); Frames(80); Up(KeyCode.RightArrow); Frames(10);
+		Assert.InRange(p.locX, wallX * 16 - 16, wallX * 16 - 1);
+		Assert.Equal("play", p.gameStatus);
+		// With the platform under the player gone and fall-death tiles (99) below it, the fall kills and the level restarts.
+		int tx = (int)p.locX / 16;
+		for (int x = tx - 3; x <= tx + 3; x++) { game.SetTileMaterialFromXY(x, row, 0); game.SetTileMaterialFromXY(x, row + 1, 99); }
+		Assert.True(g.RunUntil(() => p.gameStatus == "dead", 60));
+		Assert.Equal("gameover", game.gameStatus);
+		Assert.True(g.RunUntil(() => game.gameStatus == "play" && game.player.gameStatus == "play", 600));
+		Assert.Equal(1, game.deaths);
+		Assert.Equal(104, (int)game.player.locX);
+		Assert.Equal(5, game.player.health);
+	}
+
+	[Fact]
+	public void Rules_KillsAreCreditedAndScoreKeepsItsBonus()
+	{
+		GameRun g = InLevel();
+		Game game = g.main.game;
+		// A kill by no player counts for neither total.
+		game.AddKill(0);
+		Assert.Equal(1, game.unclaimedKills);
+		Assert.Equal(0, game.player1Kills + game.player2Kills);
+		// The level's kill goal completes once, on the kill that reaches it.
+		game.killsNeeded = 3;
+		game.AddKill(1, 2);
+		Assert.False(game.killsComplete);
+		game.AddKill(2);
+		Assert.True(game.killsComplete);
+		Assert.Equal(2, game.player1Kills);
+		Assert.Equal(1, game.player2Kills);
+		// Score with a bonus: the bonus is in the score and kept apart too.
+		game.AddToGameScore(1, 100, 50);
+		game.AddToGameScore(2, 10);
+		Assert.Equal(150, game.player1Score);
+		Assert.Equal(50, game.player1ScoreBonus);
+		Assert.Equal(10, game.player2Score);
 	}
 }
