@@ -111,8 +111,10 @@ public class ExtrasTests
 			GameRun g = ToComputerMap(new GameRun());
 			GameData data = g.main.gameData;
 			Assert.Equal(GameData.Normal, data.Difficulty);
-			// Entering the area screen uploads the total score to the board of the area (area 1: "easy").
-			Assert.True(Steamworks.SteamUserStats.GetLocalLeaderboardScore("easy", out int best));
+			// Entering the area screen uploads the total score to the board of the area (area 1: "easy"); Steam keeps
+			// the best score of the account, and answers the upload a frame later.
+			int best = -1;
+			Assert.True(g.RunUntil(() => Steamworks.SteamUserStats.GetLocalLeaderboardScore("easy", out best), 60));
 			Assert.True(best >= data.totalScore);
 
 			for (int a = 0; a < 4; a++) data.SetAreaState(a, "open");
