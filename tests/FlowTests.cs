@@ -267,7 +267,8 @@ public class FlowTests
 		Game game = h.main.game;
 		game.gameValues.SetBossVersion("No1_Suspects");
 		game.GoToBoss();
-		Assert.True(h.RunUntil(() => h.main.devLevelName == "4-5a_no1_suspects" && game.gameStatus == "play", 1200));
+		// 4-5a: the mech's fight starts (its start is a checkpoint); the mech's death then loads 4-5b.
+		Assert.True(h.RunUntil(() => h.main.devLevelName == "4-5a_no1_suspects" && game.gameStatus == "play" && game.atBounty, 1200));
 		game.gameValues.SetBossVersion("ShogunEndFight");
 		h.main.devLevelName = "4-5b_no1_suspects";
 		game.gameValues.playBossIntro = true;
@@ -301,7 +302,12 @@ public class FlowTests
 		Assert.False(h.main.gameData.promptUnlockedDifficulty);
 		h.RunUntil(() => false, 80);
 		h.Press(KeyCode.Return);
-		Assert.True(h.RunUntil(() => h.MenuId != "DifficultyMenu", 200));
+		Assert.True(h.RunUntil(() => h.MenuId == "LogoMenu", 200));
+		// The completion is kept with the saves info: read back on the next start, it unlocks Badass.
+		GameRun k = new GameRun(h.saves);
+		k.ToStartMenu();
+		k.main.gameData.StartLoadInfo();
+		Assert.Equal(2, k.main.gameData.gameCompletion);
 	}
 
 	/// <summary>Completion counts the run of finished levels from 1-1 (2 each, +1 a trophy) and is saved with the slot's
@@ -358,7 +364,7 @@ public class FlowTests
 	/// <summary>An area's last level done (the bounty's death call, as in Job18) opens the next area, not its levels nor
 	/// the area after, and the map comes back.</summary>
 	[Fact]
-	public void Rules_AreaEndOpensTheNextAreaAndAReplayOpensNothing()
+	public void Rules_AreaEndOpensTheNextArea()
 	{
 		GameRun h = SlotInLevel((a, l) => a == 0 && l < 4);
 		Assert.Equal("1-5_hoodlum", h.main.devLevelName);
