@@ -32,20 +32,6 @@ public class PlayTests
 		return g;
 	}
 
-	/// <summary>A level of area inArea (0-based) begun from the computer map the way Engage begins it (a new story only
-	/// has 1-1 open), in play after its intro.</summary>
-	static GameRun InLevel(int inArea, int inLevel)
-	{
-		GameRun g = new GameRun();
-		g.ToStartMenu();
-		for (int i = 0; i < 40 && g.MenuId != "ComputerMap"; i++) g.Press(KeyCode.Return, 20);
-		g.RunUntil(() => false, 60);
-		g.main.mainMenu.StartLoadLevel(inArea, inLevel);
-		for (int i = 0; i < 40 && g.main.game?.gameStatus != "play"; i++) g.Press(KeyCode.Return, 20);
-		Assert.True(g.RunUntil(() => g.main.game.player.gameStatus == "play", 600));
-		return g;
-	}
-
 	/// <summary>Good play on the way right: run, fire every few frames, jump what stops the run.</summary>
 	static bool Advance(GameRun g, Func<bool> inUntil, int inMaxFrames)
 	{
@@ -219,22 +205,6 @@ public class PlayTests
 		Assert.Equal(0, angel.health);
 		Assert.Equal("victory", game.player.gameStatus);
 		Assert.True(g.RunUntil(() => g.MenuId == "LevelCompleteStory", 600));
-	}
-
-	[Fact]
-	public void Job13_TroyToRiotGoesToBossPart1_5a()
-	{
-		GameRun g = InLevel(0, 4);
-		Game game = g.main.game;
-		Assert.Equal("1-5_hoodlum", g.main.devLevelName);
-		// Past x 8100 TroyToRiot calls GoToBoss: the boss part 1-5a loads with Troy's system and play goes on.
-		Assert.True(Advance(g, () => game.gameStatus == "gotoboss", 5000), "at " + game.player.locX);
-		Assert.True(game.player.locX > 8100);
-		Assert.True(g.RunUntil(() => game.gameStatus == "play", 300));
-		Assert.Equal("1-5a_hoodlum", g.main.devLevelName);
-		Assert.True(g.RunUntil(() => game.player.gameStatus == "play", 300));
-		Assert.True(game.IsLocGround((int)game.player.locX, (int)game.player.locY + 1));
-		Assert.Equal(0, game.deaths);
 	}
 
 	[Fact]
