@@ -108,6 +108,7 @@ public class ExtrasTests
 		List<string> log = CaptureLog();
 		try
 		{
+			Steamworks.SteamUserStats.GetAchievement("mercenary", out bool earnedBefore);
 			GameRun g = ToComputerMap(new GameRun());
 			GameData data = g.main.gameData;
 			Assert.Equal(GameData.Normal, data.Difficulty);
@@ -123,7 +124,8 @@ public class ExtrasTests
 			Assert.True(g.RunUntil(() => !g.main.mainMenu.GetSaveActive(), 300));
 			lock (log) Assert.Contains("Trace:Unlock Achievement: NormalMaxed: 95", log);
 			Steamworks.SteamUserStats.GetAchievement("mercenary", out bool achieved);
-			Assert.False(achieved);
+			// The Steam stand-in is one account for the whole test process: another test's ending may have earned it.
+			Assert.Equal(earnedBefore, achieved);
 
 			data.SetLevelState(3, 4, "killed", 3000, true, true, true);
 			data.StartSaveSlot();
