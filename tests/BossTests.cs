@@ -4,11 +4,11 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>Bounty bosses (job 13): the boss part changes (GoToBoss) that lead into the fights.</summary>
-public class BossTests
+public partial class BossTests
 {
 	static string Status(GameRun g) => g.main.mainMenu.active?.GetStatus();
-	static void Down(KeyCode k) { Input.HostKeyDown(k); }
-	static void Up(KeyCode k) { Input.HostKeyUp(k); }
+	static void Down(KeyCode k) => GameRun.Down(k);
+	static void Up(KeyCode k) => GameRun.Up(k);
 
 	/// <summary>A story slot with every level before area inArea's fifth done, made by a new story and the game's own
 	/// save (GameData.StartSaveSlot); loaded from the slot menu in a fresh start, its map engages that fifth level.</summary>
@@ -39,25 +39,6 @@ public class BossTests
 		return h;
 	}
 
-	/// <summary>Good play on the way right: run, fire every few frames, jump what stops the run.</summary>
-	static bool Advance(GameRun g, Func<bool> inUntil, int inMaxFrames)
-	{
-		Game game = g.main.game;
-		float lastX = 0;
-		int stuck = 0, jump = 0;
-		Down(KeyCode.RightArrow);
-		for (int f = 0; f < inMaxFrames && !inUntil(); f++)
-		{
-			if (f % 8 == 0) Down(KeyCode.C); else if (f % 8 == 4) Up(KeyCode.C);
-			stuck = game.player.gameStatus == "play" && Math.Abs(game.player.locX - lastX) < 0.5f ? stuck + 1 : 0;
-			lastX = game.player.locX;
-			if (stuck > 10 && jump == 0) { jump = 25; Down(KeyCode.V); }
-			if (jump > 0 && --jump == 0) Up(KeyCode.V);
-			Host.Frame();
-		}
-		Up(KeyCode.RightArrow); Up(KeyCode.C); Up(KeyCode.V);
-		return inUntil();
-	}
 
 	/// <summary>Down and jump drop through the platforms below until the player stands at inY or lower.</summary>
 	static void DropTo(GameRun g, float inY)
@@ -84,9 +65,9 @@ public class BossTests
 		GameRun g = AtLastLevelOf(1);
 		Game game = g.main.game;
 		Assert.Equal("2-5_misconducts", g.main.devLevelName);
-		Assert.True(Advance(g, () => game.player.locX >= 2470, 2000), "at " + game.player.locX);
+		Assert.True(g.Advance(() => game.player.locX >= 2470, 2000), "at " + game.player.locX);
 		DropTo(g, 900);
-		Assert.True(Advance(g, () => game.player.locX >= 3880, 1500), "at " + game.player.locX);
+		Assert.True(g.Advance(() => game.player.locX >= 3880, 1500), "at " + game.player.locX);
 		DropTo(g, 940);
 		Assert.Equal(944, (int)game.player.locY);
 		Assert.Single(game.objectArray.OfType<UnholyToElevator>());

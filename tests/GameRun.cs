@@ -47,4 +47,27 @@ public class GameRun
 			if (MenuId != "StartMenu") GameHost.Press(KeyCode.Return);
 		}
 	}
+
+	/// <summary>Good play on the way right: run, fire every few frames, jump what stops the run.</summary>
+	public bool Advance(Func<bool> inUntil, int inMaxFrames)
+	{
+		Game game = main.game;
+		float lastX = 0;
+		int stuck = 0, jump = 0;
+		Down(KeyCode.RightArrow);
+		for (int f = 0; f < inMaxFrames && !inUntil(); f++)
+		{
+			if (f % 8 == 0) Down(KeyCode.C); else if (f % 8 == 4) Up(KeyCode.C);
+			stuck = game.player.gameStatus == "play" && Math.Abs(game.player.locX - lastX) < 0.5f ? stuck + 1 : 0;
+			lastX = game.player.locX;
+			if (stuck > 10 && jump == 0) { jump = 25; Down(KeyCode.V); }
+			if (jump > 0 && --jump == 0) Up(KeyCode.V);
+			Host.Frame();
+		}
+		Up(KeyCode.RightArrow); Up(KeyCode.C); Up(KeyCode.V);
+		return inUntil();
+	}
+
+	public static void Down(KeyCode k) { Input.HostKeyDown(k); }
+	public static void Up(KeyCode k) { Input.HostKeyUp(k); }
 }

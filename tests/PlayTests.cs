@@ -32,25 +32,6 @@ public class PlayTests
 		return g;
 	}
 
-	/// <summary>Good play on the way right: run, fire every few frames, jump what stops the run.</summary>
-	static bool Advance(GameRun g, Func<bool> inUntil, int inMaxFrames)
-	{
-		Game game = g.main.game;
-		float lastX = 0;
-		int stuck = 0, jump = 0;
-		Down(KeyCode.RightArrow);
-		for (int f = 0; f < inMaxFrames && !inUntil(); f++)
-		{
-			if (f % 8 == 0) Down(KeyCode.C); else if (f % 8 == 4) Up(KeyCode.C);
-			stuck = game.player.gameStatus == "play" && Math.Abs(game.player.locX - lastX) < 0.5f ? stuck + 1 : 0;
-			lastX = game.player.locX;
-			if (stuck > 10 && jump == 0) { jump = 25; Down(KeyCode.V); }
-			if (jump > 0 && --jump == 0) Up(KeyCode.V);
-			Host.Frame();
-		}
-		Up(KeyCode.RightArrow); Up(KeyCode.C); Up(KeyCode.V);
-		return inUntil();
-	}
 
 	/// <summary>Good play against a boss: face it and fire, throw now and then, jump over it when it comes close.</summary>
 	static bool FightBoss(GameRun g, Func<bool> inUntil, int inMaxFrames)
@@ -85,8 +66,8 @@ public class PlayTests
 		return inUntil();
 	}
 
-	static void Down(KeyCode k) { Input.HostKeyDown(k); }
-	static void Up(KeyCode k) { Input.HostKeyUp(k); }
+	static void Down(KeyCode k) => GameRun.Down(k);
+	static void Up(KeyCode k) => GameRun.Up(k);
 	static void Frames(int n) { for (int i = 0; i < n; i++) Host.Frame(); }
 	static bool OnGround(Game game, Player p) => game.IsLocGround((int)p.locX, (int)p.locY + 1) && p.speedY == 0;
 
@@ -197,7 +178,7 @@ public class PlayTests
 		GameRun g = InLevel();
 		Game game = g.main.game;
 		// Past x 7520 the bounty starts; Angel (1200 health) fights until she falls, and her death ends the level.
-		Assert.True(Advance(g, () => game.player.locX >= 7600, 6000), "at " + game.player.locX);
+		Assert.True(g.Advance(() => game.player.locX >= 7600, 6000), "at " + game.player.locX);
 		Assert.True(g.RunUntil(() => game.atBounty, 1500));
 		EnemyAngel angel = (EnemyAngel)game.objectArray.Find(o => o is EnemyAngel);
 		Assert.Equal(1200, angel.health);
