@@ -10,9 +10,10 @@ public partial class BossTests
 	static void Down(KeyCode k) => GameRun.Down(k);
 	static void Up(KeyCode k) => GameRun.Up(k);
 
-	/// <summary>A story slot with every level before area inArea's fifth done, made by a new story and the game's own
-	/// save (GameData.StartSaveSlot); loaded from the slot menu in a fresh start, its map engages that fifth level.</summary>
-	static GameRun AtLastLevelOf(int inArea)
+	/// <summary>A story slot with every level before level inLevel (0-4) of area inArea done and the rest locked, made by a
+	/// new story and the game's own save (GameData.StartSaveSlot); loaded from the slot menu in a fresh start, its map
+	/// engages that level.</summary>
+	internal static GameRun AtLevel(int inArea, int inLevel = 4)
 	{
 		GameRun g = new GameRun();
 		g.ToStartMenu();
@@ -23,7 +24,7 @@ public partial class BossTests
 			data.SetAreaState(a, "open");
 			data.areaData[a].briefPlayed = true;
 			data.areaData[a].areaShown = true;
-			for (int l = 0; l < 5; l++) data.SetLevelState(a, l, a == inArea && l == 4 ? "open" : "killed", 3600, true, true, true);
+			for (int l = 0; l < 5; l++) data.SetLevelState(a, l, a < inArea || l < inLevel ? "killed" : l == inLevel ? "open" : "locked", 3600, true, true, true);
 		}
 		data.StartSaveSlot();
 		GameRun h = new GameRun(g.saves);
@@ -62,7 +63,7 @@ public partial class BossTests
 	[Fact]
 	public void Job13_ElevatorRideTakesUnholyBossPartChange()
 	{
-		GameRun g = AtLastLevelOf(1);
+		GameRun g = AtLevel(1);
 		Game game = g.main.game;
 		Assert.Equal("2-5_misconducts", g.main.devLevelName);
 		Assert.True(g.Advance(() => game.player.locX >= 2470, 2000), "at " + game.player.locX);
