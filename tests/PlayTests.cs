@@ -137,6 +137,46 @@ public class PlayTests
 		Assert.True(p.playerShootTime > 0 || p.shootTime > 0, "fires");
 	}
 
+	/// <summary>
+	/// 1-1's covers at tiles 171-173, row 23 stand at y 384 on their own row, one under the walk row (y 368). A drop through
+	/// the floor (duck + jump) lands on that row while the hunter falls with the start's light gravity (no jump or hit yet),
+	/// else on the next floor (y 416); from there a jump held 5 frames rises ~39 px, short of the walk row, and lands on
+	/// the cover's row. Up there takes the cover (hideVal 3); both ways are played.
+	/// </summary>
+	[Fact]
+	public void Job11_ReachesCoverUnderTheWalkRowAndTakesIt()
+	{
+		GameRun g = InLevel();
+		Game game = g.main.game;
+		Player p = game.player;
+		Assert.True(g.Advance(() => p.locX >= 2752, 3000), "at " + p.locX);
+		Assert.True(g.RunUntil(() => OnGround(game, p), 120));
+		for (int i = 0; i < 4 && (int)p.locY != 384; i++)
+		{
+			if (p.locY < 384) { Down(KeyCode.DownArrow); Frames(5); Down(KeyCode.V); Frames(3); Up(KeyCode.V); Up(KeyCode.DownArrow); }
+			else { Down(KeyCode.V); Frames(5); Up(KeyCode.V); }
+			Frames(2);
+			Assert.True(g.RunUntil(() => OnGround(game, p), 120), "lands: " + p.locY);
+		}
+		Assert.Equal(384, (int)p.locY);
+		Assert.Equal(0, p.hideVal);
+		Down(KeyCode.UpArrow); Frames(10);
+		Assert.Equal(3, p.hideVal);
+		Assert.Equal("play", p.gameStatus);
+		Up(KeyCode.UpArrow); Frames(2);
+		Assert.Equal(0, p.hideVal);
+		// From the floor below (drop again) the same jump comes back up to the cover.
+		Down(KeyCode.DownArrow); Frames(5); Down(KeyCode.V); Frames(3); Up(KeyCode.V); Up(KeyCode.DownArrow); Frames(2);
+		Assert.True(g.RunUntil(() => OnGround(game, p), 120));
+		Assert.Equal(416, (int)p.locY);
+		Down(KeyCode.V); Frames(5); Up(KeyCode.V); Frames(2);
+		Assert.True(g.RunUntil(() => OnGround(game, p), 120));
+		Assert.Equal(384, (int)p.locY);
+		Down(KeyCode.UpArrow); Frames(10);
+		Assert.Equal(3, p.hideVal);
+		Up(KeyCode.UpArrow);
+	}
+
 	[Fact]
 	public void Job12_PickUpSwapDropWeaponThrowAndTakeStash()
 	{
