@@ -520,6 +520,12 @@ public class SubmitScoreMenu : MenuPage
 		if(writtenTag[player - 1].Length < 3)
 		{
 			UpdateTag(player, writtenTag[player - 1] + selectedChar[player - 1].ToString());
+			// A blocked tag is refused: its last character is taken back and entry stays open.
+			if(System.Array.IndexOf(blocked, writtenTag[player - 1]) != -1)
+			{
+				UpdateTag(player, writtenTag[player - 1].Substring(0, 2));
+				return true;
+			}
 			if(this.writtenTag[player - 1].Length >= 3)
 			{
 				SetComplete(player, true);

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -49,6 +50,39 @@ public class ArcadeTests
 		Assert.True(died);
 	}
 
+	/// <summary>PlayTests.FightBoss's good play against a boss: face it and fire, throw now and then, jump over it when it comes close.</summary>
+	static bool FightBoss(GameRun g, Func<bool> inUntil, int inMaxFrames)
+	{
+		Game game = g.main.game;
+		int jump = 0;
+		KeyCode jumpDir = KeyCode.None;
+		for (int f = 0; f < inMaxFrames && !inUntil(); f++)
+		{
+			Player p = game.player;
+			GeneralObject boss = game.objectArray.Find(o => o is Enemy2);
+			GameRun.Up(KeyCode.LeftArrow); GameRun.Up(KeyCode.RightArrow);
+			if (jump > 0)
+			{
+				GameRun.Down(jumpDir);
+				if (--jump == 0) GameRun.Up(KeyCode.V);
+				Host.Frame();
+				continue;
+			}
+			if (boss != null && p.gameStatus == "play")
+			{
+				int want = boss.x > p.locX ? 1 : -1;
+				KeyCode toBoss = want == 1 ? KeyCode.RightArrow : KeyCode.LeftArrow;
+				if (Math.Abs(boss.x - p.locX) < 50 && Math.Abs(boss.y - p.locY) < 30) { jumpDir = toBoss; GameRun.Down(KeyCode.V); GameRun.Down(toBoss); jump = 30; }
+				else if (p.playerDir != want) GameRun.Down(toBoss);
+			}
+			if (f % 8 == 0) GameRun.Down(KeyCode.C); else if (f % 8 == 4) GameRun.Up(KeyCode.C);
+			if (f % 40 == 0) GameRun.Down(KeyCode.Z); else if (f % 40 == 2) GameRun.Up(KeyCode.Z);
+			Host.Frame();
+		}
+		foreach (KeyCode k in new[] { KeyCode.C, KeyCode.V, KeyCode.Z, KeyCode.LeftArrow, KeyCode.RightArrow }) GameRun.Up(k);
+		return inUntil();
+	}
+
 	[Fact]
 	public void Job20_ArcadeRunMapHighscoresLevelScoringAndNextLevel()
 	{
@@ -73,8 +107,12 @@ public class ArcadeTests
 
 		EngageLevel(g);
 		Assert.Equal((0, 0), (d.areaNr, d.levelNr));
-		// 1-1's plain level data has no exit or bounty: end it the way its exit (LevelDone) would.
-		g.main.game.StartLevelDone();
+		// 1-1 ends as its script (LevelObjects, both modes) ends it: past x 7520 Angel comes, and her death ends the level.
+		Game game = g.main.game;
+		Assert.True(g.Advance(() => game.atBounty, 6000), "at " + game.player.locX);
+		EnemyAngel angel = (EnemyAngel)game.objectArray.Find(o => o is EnemyAngel);
+		Assert.True(FightBoss(g, () => game.gameStatus == "levelDone", 9000), $"Angel {angel.health} at {angel.x}, player {game.player.locX} {game.player.gameStatus}, continues {d.continues}");
+		Assert.Equal(0, angel.health);
 		Assert.True(g.RunUntil(() => g.MenuId == "LevelCompleteArcade" && Status(g) == "show", 300));
 		g.Press(KeyCode.Return);
 		Assert.True(g.RunUntil(() => d.GetMapStatus() == "stagecomplete", 300));
@@ -116,16 +154,19 @@ public class ArcadeTests
 		Assert.Equal(123450, d.totalScore);
 
 		// Initials: V types the letter shown, Down steps to the next letter; the third letter ends entry, V submits.
+		// A blocked tag ("ass") is refused: its third letter is taken back and entry goes on ("ast").
 		g.Press(KeyCode.V);
-		g.Press(KeyCode.DownArrow);
+		for (int i = 0; i < 18; i++) g.Press(KeyCode.DownArrow, 2);
 		g.Press(KeyCode.V);
+		g.Press(KeyCode.V);
+		Assert.Equal("SubmitScoreMenu", g.MenuId);
 		g.Press(KeyCode.DownArrow);
 		g.Press(KeyCode.V);
 		g.Press(KeyCode.V);
 		Assert.Equal("HighscoreMenu", g.MenuId);
 		string[] table = d.highscoreData.areaHighscore[1].Select(s => s.name1 + s.score).ToArray();
 		Assert.Equal(10, table.Length);
-		Assert.Equal("abc123450", table[9]);
+		Assert.Equal("ast123450", table[9]);
 		Assert.DoesNotContain("wlf50000", table);
 		Assert.True(SteamUserStats.GetLocalLeaderboardScore("medium", out int uploaded));
 		Assert.Equal(123450, uploaded);
