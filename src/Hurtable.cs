@@ -89,14 +89,17 @@ public class Hurtable : GeneralObject {
 	}
 
 	/// <summary>
-	/// Puts the object on (or takes it off) Game's list of objects that hurts are checked against.
+	/// Puts the object on (or takes it off) Game's lists of objects that hurts are checked against and that
+	/// shots aim at (GetAim).
 	/// </summary>
 	public virtual void SetCanBeHurt(bool inCanBeHurt) {
 		canBeHurt = inCanBeHurt;
 		if (canBeHurt) {
 			os.AddCanBeHurt(this);
+			os.AddAimObject(this);
 		} else {
 			os.RemoveCanBeHurt(this);
+			os.RemoveAimObject(this);
 		}
 	}
 

@@ -212,6 +212,35 @@ public class PlayTests
 		Assert.InRange(p.locX, 1440, 1530);
 	}
 
+	/// <summary>
+	/// 1-1's door (x 1808) stands on the walk row: its tiles (3, a wall for people) hold the run at its face, where fire is
+	/// the long door kick (aim 5, StartKick(true)); the kick breaks the door, which opens 60 frames later and lets the run on.
+	/// </summary>
+	[Fact]
+	public void Job12_FireAtTheDoorKicksItOpen()
+	{
+		GameRun g = InLevel();
+		Game game = g.main.game;
+		Player p = game.player;
+		Door door = (Door)game.idleObjectArray.Find(o => o is Door);
+		Func<string> doorStatus = () => (string)typeof(Door).GetField("status", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(door);
+		// The first goon (x 952) is shot on the way; then the run goes on to the door without firing.
+		Assert.True(g.Advance(() => game.player1Kills == 1, 1500), "at " + p.locX);
+		Frames(2);
+		Down(KeyCode.RightArrow); Assert.True(g.RunUntil(() => door.KickAim(p), 900), "at " + p.locX); Frames(30); Up(KeyCode.RightArrow); Frames(5);
+		Assert.InRange(p.locX, 1791, 1808);
+		Assert.Equal("run", doorStatus());
+		Assert.Equal(3, game.GetTileMaterial((1808 + 24) / 16, (368 - 24) / 16));
+		g.Press(KeyCode.C, 2);
+		Assert.Equal("kick", p.gameStatus);
+		Assert.True(p.useSlowkick);
+		Assert.Equal("kill", doorStatus());
+		Assert.True(g.RunUntil(() => game.doorBreached == 5, 90));
+		Assert.Equal(0, game.GetTileMaterial((1808 + 24) / 16, (368 - 24) / 16));
+		Assert.True(g.RunUntil(() => p.gameStatus == "play", 90));
+		Down(KeyCode.RightArrow); Assert.True(g.RunUntil(() => p.locX > 1808 + 80, 120), "at " + p.locX); Up(KeyCode.RightArrow);
+	}
+
 	[Fact]
 	public void Job13_AngelBountyFightEndsLevel1_1()
 	{
