@@ -50,39 +50,6 @@ public class ArcadeTests
 		Assert.True(died);
 	}
 
-	/// <summary>PlayTests.FightBoss's good play against a boss: face it and fire, throw now and then, jump over it when it comes close.</summary>
-	static bool FightBoss(GameRun g, Func<bool> inUntil, int inMaxFrames)
-	{
-		Game game = g.main.game;
-		int jump = 0;
-		KeyCode jumpDir = KeyCode.None;
-		for (int f = 0; f < inMaxFrames && !inUntil(); f++)
-		{
-			Player p = game.player;
-			GeneralObject boss = game.objectArray.Find(o => o is Enemy2);
-			GameRun.Up(KeyCode.LeftArrow); GameRun.Up(KeyCode.RightArrow);
-			if (jump > 0)
-			{
-				GameRun.Down(jumpDir);
-				if (--jump == 0) GameRun.Up(KeyCode.V);
-				Host.Frame();
-				continue;
-			}
-			if (boss != null && p.gameStatus == "play")
-			{
-				int want = boss.x > p.locX ? 1 : -1;
-				KeyCode toBoss = want == 1 ? KeyCode.RightArrow : KeyCode.LeftArrow;
-				if (Math.Abs(boss.x - p.locX) < 50 && Math.Abs(boss.y - p.locY) < 30) { jumpDir = toBoss; GameRun.Down(KeyCode.V); GameRun.Down(toBoss); jump = 30; }
-				else if (p.playerDir != want) GameRun.Down(toBoss);
-			}
-			if (f % 8 == 0) GameRun.Down(KeyCode.C); else if (f % 8 == 4) GameRun.Up(KeyCode.C);
-			if (f % 40 == 0) GameRun.Down(KeyCode.Z); else if (f % 40 == 2) GameRun.Up(KeyCode.Z);
-			Host.Frame();
-		}
-		foreach (KeyCode k in new[] { KeyCode.C, KeyCode.V, KeyCode.Z, KeyCode.LeftArrow, KeyCode.RightArrow }) GameRun.Up(k);
-		return inUntil();
-	}
-
 	[Fact]
 	public void Job20_ArcadeRunMapHighscoresLevelScoringAndNextLevel()
 	{
@@ -111,7 +78,7 @@ public class ArcadeTests
 		Game game = g.main.game;
 		Assert.True(g.Advance(() => game.atBounty, 6000), "at " + game.player.locX);
 		EnemyAngel angel = (EnemyAngel)game.objectArray.Find(o => o is EnemyAngel);
-		Assert.True(FightBoss(g, () => game.gameStatus == "levelDone", 9000), $"Angel {angel.health} at {angel.x}, player {game.player.locX} {game.player.gameStatus}, continues {d.continues}");
+		Assert.True(g.FightBoss(() => game.gameStatus == "levelDone", 9000), $"Angel {angel.health} at {angel.x}, player {game.player.locX} {game.player.gameStatus}, continues {d.continues}");
 		Assert.Equal(0, angel.health);
 		Assert.True(g.RunUntil(() => g.MenuId == "LevelCompleteArcade" && Status(g) == "show", 300));
 		g.Press(KeyCode.Return);

@@ -174,58 +174,6 @@ public class ExtrasTests
 		Assert.True(g.RunUntil(() => g.MenuId == "StartMenu", 60));
 	}
 
-	/// <summary>Play right: run, fire every few frames, jump what stops the run.</summary>
-	static bool Advance(GameRun g, Func<bool> until, int maxFrames)
-	{
-		Game game = g.main.game;
-		float lastX = 0;
-		int stuck = 0, jump = 0;
-		Input.HostKeyDown(KeyCode.RightArrow);
-		for (int f = 0; f < maxFrames && !until(); f++)
-		{
-			if (f % 8 == 0) Input.HostKeyDown(KeyCode.C); else if (f % 8 == 4) Input.HostKeyUp(KeyCode.C);
-			stuck = game.player.gameStatus == "play" && Math.Abs(game.player.locX - lastX) < 0.5f ? stuck + 1 : 0;
-			lastX = game.player.locX;
-			if (stuck > 10 && jump == 0) { jump = 25; Input.HostKeyDown(KeyCode.V); }
-			if (jump > 0 && --jump == 0) Input.HostKeyUp(KeyCode.V);
-			Host.Frame();
-		}
-		foreach (KeyCode k in new[] { KeyCode.RightArrow, KeyCode.C, KeyCode.V }) Input.HostKeyUp(k);
-		return until();
-	}
-
-	/// <summary>Play against the bounty: face it and fire, throw now and then, jump over it when it comes close.</summary>
-	static bool FightBoss(GameRun g, Func<bool> until, int maxFrames)
-	{
-		Game game = g.main.game;
-		int jump = 0;
-		KeyCode jumpDir = KeyCode.None;
-		for (int f = 0; f < maxFrames && !until(); f++)
-		{
-			Player p = game.player;
-			GeneralObject boss = game.objectArray.Find(o => o is Enemy2);
-			Input.HostKeyUp(KeyCode.LeftArrow); Input.HostKeyUp(KeyCode.RightArrow);
-			if (jump > 0)
-			{
-				Input.HostKeyDown(jumpDir);
-				if (--jump == 0) Input.HostKeyUp(KeyCode.V);
-				Host.Frame();
-				continue;
-			}
-			if (boss != null && p.gameStatus == "play")
-			{
-				KeyCode toBoss = boss.x > p.locX ? KeyCode.RightArrow : KeyCode.LeftArrow;
-				if (Math.Abs(boss.x - p.locX) < 50 && Math.Abs(boss.y - p.locY) < 30) { jumpDir = toBoss; Input.HostKeyDown(KeyCode.V); jump = 30; }
-				else if (p.playerDir != (boss.x > p.locX ? 1 : -1)) Input.HostKeyDown(toBoss);
-			}
-			if (f % 8 == 0) Input.HostKeyDown(KeyCode.C); else if (f % 8 == 4) Input.HostKeyUp(KeyCode.C);
-			if (f % 40 == 0) Input.HostKeyDown(KeyCode.Z); else if (f % 40 == 2) Input.HostKeyUp(KeyCode.Z);
-			Host.Frame();
-		}
-		foreach (KeyCode k in new[] { KeyCode.C, KeyCode.V, KeyCode.Z, KeyCode.LeftArrow, KeyCode.RightArrow }) Input.HostKeyUp(k);
-		return until();
-	}
-
 	// 1-1 played to its end, its bounty beaten, without picking up the shotgun on the way.
 	[Fact]
 	public void Job34_FinishingALevelWithoutAPickedWeaponUnlocksItsAchievementAndReportsTheLevel()
@@ -234,9 +182,9 @@ public class ExtrasTests
 		GameRun g = ToComputerMap(new GameRun(null, server.url));
 		PlayFirstLevel(g);
 		Game game = g.main.game;
-		Assert.True(Advance(g, () => game.player.locX >= 7600, 6000), "at " + game.player.locX);
+		Assert.True(g.Advance(() => game.player.locX >= 7600, 6000), "at " + game.player.locX);
 		Assert.True(g.RunUntil(() => game.atBounty, 1500));
-		Assert.True(FightBoss(g, () => game.gameStatus == "levelDone", 12000));
+		Assert.True(g.FightBoss(() => game.gameStatus == "levelDone", 12000));
 		Assert.True(g.RunUntil(() => server.Pages().Contains("setlevelcomplete"), 600));
 		System.Text.Json.JsonElement done = server.Reports().Last().GetProperty("fields");
 		Assert.Equal("1", done.GetProperty("area").GetString());

@@ -68,6 +68,39 @@ public class GameRun
 		return inUntil();
 	}
 
+	/// <summary>Good play against a boss: face it and fire, throw now and then, jump over it when it comes close.</summary>
+	public bool FightBoss(Func<bool> inUntil, int inMaxFrames)
+	{
+		Game game = main.game;
+		int jump = 0;
+		KeyCode jumpDir = KeyCode.None;
+		for (int f = 0; f < inMaxFrames && !inUntil(); f++)
+		{
+			Player p = game.player;
+			GeneralObject boss = game.objectArray.Find(o => o is Enemy2);
+			Up(KeyCode.LeftArrow); Up(KeyCode.RightArrow);
+			if (jump > 0)
+			{
+				Down(jumpDir);
+				if (--jump == 0) Up(KeyCode.V);
+				Host.Frame();
+				continue;
+			}
+			if (boss != null && p.gameStatus == "play")
+			{
+				int want = boss.x > p.locX ? 1 : -1;
+				KeyCode toBoss = want == 1 ? KeyCode.RightArrow : KeyCode.LeftArrow;
+				if (Math.Abs(boss.x - p.locX) < 50 && Math.Abs(boss.y - p.locY) < 30) { jumpDir = toBoss; Down(KeyCode.V); Down(toBoss); jump = 30; }
+				else if (p.playerDir != want) Down(toBoss);
+			}
+			if (f % 8 == 0) Down(KeyCode.C); else if (f % 8 == 4) Up(KeyCode.C);
+			if (f % 40 == 0) Down(KeyCode.Z); else if (f % 40 == 2) Up(KeyCode.Z);
+			Host.Frame();
+		}
+		Up(KeyCode.C); Up(KeyCode.V); Up(KeyCode.Z); Up(KeyCode.LeftArrow); Up(KeyCode.RightArrow);
+		return inUntil();
+	}
+
 	public static void Down(KeyCode k) { Input.HostKeyDown(k); }
 	public static void Up(KeyCode k) { Input.HostKeyUp(k); }
 }

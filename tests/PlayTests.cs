@@ -33,39 +33,6 @@ public class PlayTests
 	}
 
 
-	/// <summary>Good play against a boss: face it and fire, throw now and then, jump over it when it comes close.</summary>
-	static bool FightBoss(GameRun g, Func<bool> inUntil, int inMaxFrames)
-	{
-		Game game = g.main.game;
-		int jump = 0;
-		KeyCode jumpDir = KeyCode.None;
-		for (int f = 0; f < inMaxFrames && !inUntil(); f++)
-		{
-			Player p = game.player;
-			GeneralObject boss = game.objectArray.Find(o => o is Enemy2);
-			Up(KeyCode.LeftArrow); Up(KeyCode.RightArrow);
-			if (jump > 0)
-			{
-				Down(jumpDir);
-				if (--jump == 0) Up(KeyCode.V);
-				Host.Frame();
-				continue;
-			}
-			if (boss != null && p.gameStatus == "play")
-			{
-				int want = boss.x > p.locX ? 1 : -1;
-				KeyCode toBoss = want == 1 ? KeyCode.RightArrow : KeyCode.LeftArrow;
-				if (Math.Abs(boss.x - p.locX) < 50 && Math.Abs(boss.y - p.locY) < 30) { jumpDir = toBoss; Down(KeyCode.V); Down(toBoss); jump = 30; }
-				else if (p.playerDir != want) Down(toBoss);
-			}
-			if (f % 8 == 0) Down(KeyCode.C); else if (f % 8 == 4) Up(KeyCode.C);
-			if (f % 40 == 0) Down(KeyCode.Z); else if (f % 40 == 2) Up(KeyCode.Z);
-			Host.Frame();
-		}
-		Up(KeyCode.C); Up(KeyCode.V); Up(KeyCode.Z); Up(KeyCode.LeftArrow); Up(KeyCode.RightArrow);
-		return inUntil();
-	}
-
 	static void Down(KeyCode k) => GameRun.Down(k);
 	static void Up(KeyCode k) => GameRun.Up(k);
 	static void Frames(int n) { for (int i = 0; i < n; i++) Host.Frame(); }
@@ -251,7 +218,7 @@ public class PlayTests
 		Assert.True(g.RunUntil(() => game.atBounty, 1500));
 		EnemyAngel angel = (EnemyAngel)game.objectArray.Find(o => o is EnemyAngel);
 		Assert.Equal(1200, angel.health);
-		Assert.True(FightBoss(g, () => game.gameStatus == "levelDone", 9000), "Angel health " + angel.health);
+		Assert.True(g.FightBoss(() => game.gameStatus == "levelDone", 9000), "Angel health " + angel.health);
 		Assert.Equal(0, angel.health);
 		Assert.Equal("victory", game.player.gameStatus);
 		Assert.True(g.RunUntil(() => g.MenuId == "LevelCompleteStory", 600));
