@@ -38,7 +38,19 @@ public partial class Level_2_2 : LevelBase
         };
     }
 
+    /// <summary>
+    /// The plain map, with Natasha's arena from x 6400 to the level's end shaped as EnemyNatasha
+    /// uses it: platforms at y 128 (x 6680-6770) and 192 (x 6574-6994) and nothing else above
+    /// the walk row at y 256, which runs on to her goal at x 7053.
+    /// </summary>
     public override int[] GetTiles() {
-        return Level_Tiles.Make(this);
+        int[] tiles = Level_Tiles.Make(this);
+        int width = GetWidth();
+        for (int y = 1; y < 16; y++) {
+            for (int x = 400; x < width; x++) {
+                tiles[y * width + x] = (y == 8 && x >= 417 && x <= 423) || (y == 12 && x >= 410 && x <= 437) ? 1 : 0;
+            }
+        }
+        return tiles;
     }
 }
