@@ -22,6 +22,13 @@ public partial class Level_3_4 : LevelBase {
     }
 
     public override int[] GetTiles() {
-        return Level_Tiles.Make(this);
+        int[] tiles = Level_Tiles.Make(this);
+        // Takeo's arena (EnemyTakeo's platformYArray, leftXArray, rightXArray): the two platforms
+        // the plain rows miss, y 288 from x 7616 to 7760 and y 416 from x 7568 to 7808; below
+        // y 352 past the arena's edge at x 7328 the lava (y 458) is the floor, not plain rows.
+        for (int x = 7328 / 16; x < GetWidth(); x++) tiles[400 / 16 * GetWidth() + x] = tiles[448 / 16 * GetWidth() + x] = 0;
+        for (int x = 7616 / 16; x < 7760 / 16; x++) tiles[288 / 16 * GetWidth() + x] = 1;
+        for (int x = 7568 / 16; x < 7808 / 16; x++) tiles[416 / 16 * GetWidth() + x] = 1;
+        return tiles;
     }
 }
