@@ -785,7 +785,7 @@ public partial class Gfx : MonoBehaviour {
 		}
 	}
 
-	public SubAnimLoop GetSubAnim(int[] inAnim, Sprite[] inFrames, float inX, float inY, string inLayerName, int inLayerOrder = 0, bool inMove = false, int inDir = 1, int inWait = 0, int inSorting = 0, bool inFirstTime = true, bool inUseTint = false) {
+	public SubAnimLoop GetSubAnim(int[] inAnim, Sprite[] inFrames, float inX, float inY, string inLayerName, int inLayerOrder = 0, bool inMove = true, int inDir = 1, int inWait = 0, int inSorting = 0, bool inFirstTime = true, bool inUseTint = false) {
 		SubAnimLoop s = subAnims.Count > 0 ? subAnims.Pop() : new SubAnimLoop(main);
 		s.Start(inAnim, inFrames, inX, inY, inLayerName, inLayerOrder, inMove, inDir, inWait, inSorting, inFirstTime, inUseTint);
 		return s;
