@@ -29,6 +29,10 @@ public partial class Level_3_3 : LevelBase {
 	}
 	
 	public override int[] GetTiles() {
-		return Level_Tiles.Make(this);
+		int[] tiles = Level_Tiles.Make(this);
+		// The arena's left wall (EnemyChariot's hidden wall, x 7536-7600): its entrance rect takes a player only above
+		// y 256, so the wall stands from row 14 (y 224) down and the way in is over its top.
+		for (int y = 14; y < GetHeight() - 1; y++) for (int x = 7536 / 16; x < 7600 / 16; x++) tiles[y * GetWidth() + x] = 2;
+		return tiles;
 	}
 }
