@@ -6,15 +6,6 @@ using Xunit;
 
 public partial class BossTests
 {
-	static readonly HashSet<KeyCode> heldA2 = new HashSet<KeyCode>();
-
-	/// <summary>The keys held this frame; only changes go to the game, so a key held on stays held.</summary>
-	static void KeysA2(params KeyCode[] inKeys)
-	{
-		foreach (KeyCode k in heldA2.ToArray()) if (Array.IndexOf(inKeys, k) < 0) { Up(k); heldA2.Remove(k); }
-		foreach (KeyCode k in inKeys) if (k != KeyCode.None && heldA2.Add(k)) Down(k);
-	}
-
 	/// <summary>
 	/// Good play against Natasha: keep to the arena's left end (x 6450-6460 on the floor at y 256), close enough that
 	/// she comes down to the player's floor at the end of her rush (160 px) and out of the laser's reach (x 6500-7050);
@@ -33,16 +24,16 @@ public partial class BossTests
 			KeyCode fire = f % 16 < 2 ? KeyCode.Z : f % 8 < 4 ? KeyCode.C : KeyCode.None;
 			bool rushesIn = boss != null && Math.Abs(boss.y - p.locY) < 30 && boss.x - p.locX < 80 && boss.x < lastX;
 			if (boss != null) lastX = boss.x;
-			if (jump > 0) { jump--; KeysA2(jump > 0 ? KeyCode.V : KeyCode.None, fire); }
-			else if (p.gameStatus != "play") KeysA2();
-			else if (p.locY > 260) KeysA2(KeyCode.RightArrow, f % 40 < 20 ? KeyCode.V : KeyCode.None);
-			else if (rushesIn) { jump = 30; KeysA2(KeyCode.V, fire); }
-			else if (p.locX > 6460) KeysA2(KeyCode.LeftArrow);
-			else if (p.locX < 6450 || p.playerDir != 1) KeysA2(KeyCode.RightArrow, fire);
-			else KeysA2(fire);
+			if (jump > 0) { jump--; Hold(jump > 0 ? KeyCode.V : KeyCode.None, fire); }
+			else if (p.gameStatus != "play") Hold();
+			else if (p.locY > 260) Hold(KeyCode.RightArrow, f % 40 < 20 ? KeyCode.V : KeyCode.None);
+			else if (rushesIn) { jump = 30; Hold(KeyCode.V, fire); }
+			else if (p.locX > 6460) Hold(KeyCode.LeftArrow);
+			else if (p.locX < 6450 || p.playerDir != 1) Hold(KeyCode.RightArrow, fire);
+			else Hold(fire);
 			Host.Frame();
 		}
-		KeysA2();
+		Hold();
 		return inUntil();
 	}
 

@@ -37,8 +37,6 @@ public partial class BossTests
 		int jump = 0, drop = 0, steady = 0;
 		float lastY = 0;
 		KeyCode jumpDir = KeyCode.None;
-		KeyCode[] keys = { KeyCode.LeftArrow, KeyCode.RightArrow, KeyCode.DownArrow, KeyCode.V, KeyCode.C, KeyCode.Z };
-		var held = new HashSet<KeyCode>();
 		var want = new HashSet<KeyCode>();
 		for (int f = 0; f < inMaxFrames && !inUntil(); f++)
 		{
@@ -81,14 +79,10 @@ public partial class BossTests
 			}
 			if (f % 8 < 4) want.Add(KeyCode.C);
 			if (f % 40 < 2) want.Add(KeyCode.Z);
-			foreach (KeyCode k in keys)
-			{
-				if (want.Contains(k) && held.Add(k)) Down(k);
-				else if (!want.Contains(k) && held.Remove(k)) Up(k);
-			}
+			Hold(want.ToArray());
 			Host.Frame();
 		}
-		foreach (KeyCode k in held) Up(k);
+		Hold();
 		Host.Frame();
 		return inUntil();
 	}

@@ -8,15 +8,6 @@ using Xunit;
 /// <summary>Area 4's bounty fights by play.</summary>
 public partial class BossTests
 {
-	static readonly HashSet<KeyCode> heldA4 = new HashSet<KeyCode>();
-
-	/// <summary>Holds or lets go of a key, sending only the change (a key let go and pressed in one frame reads as let go).</summary>
-	static void HoldA4(KeyCode k, bool inDown)
-	{
-		if (inDown && heldA4.Add(k)) Down(k);
-		else if (!inDown && heldA4.Remove(k)) Up(k);
-	}
-
 	static T FieldA4<T>(object inObj, Type inType, string inName) =>
 		(T)inType.GetField(inName, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(inObj);
 
@@ -50,8 +41,8 @@ public partial class BossTests
 			if (drop > 0)
 			{
 				drop--;
-				HoldA4(KeyCode.DownArrow, drop > 0);
-				HoldA4(KeyCode.V, drop > 0 && drop < 14);
+				Hold(KeyCode.DownArrow, drop > 0);
+				Hold(KeyCode.V, drop > 0 && drop < 14);
 				Host.Frame();
 				continue;
 			}
@@ -82,15 +73,15 @@ public partial class BossTests
 				throwAxe = above && f % 20 < 2;
 				fire = p.playerDir == want && dx < 400;
 			}
-			HoldA4(KeyCode.Z, throwAxe);
-			HoldA4(KeyCode.V, hop > 0);
+			Hold(KeyCode.Z, throwAxe);
+			Hold(KeyCode.V, hop > 0);
 			// Fire is pressed for 4 frames as soon as the gun is ready again.
 			cHeld = fire && (cHeld > 0 ? cHeld < 4 : p.playerShootTime == 0) ? cHeld + 1 : 0;
-			HoldA4(KeyCode.C, cHeld > 0);
-			HoldA4(KeyCode.RightArrow, go == 1); HoldA4(KeyCode.LeftArrow, go == -1);
+			Hold(KeyCode.C, cHeld > 0);
+			Hold(KeyCode.RightArrow, go == 1); Hold(KeyCode.LeftArrow, go == -1);
 			Host.Frame();
 		}
-		foreach (KeyCode k in heldA4.ToList()) HoldA4(k, false);
+		Hold();
 		Assert.True(game.gameStatus == "levelDone", $"Yuudai health {boss.health}, deaths {game.deaths}, after {f} frames; " + string.Join(", ", seen.Select(kv => kv.Key + " " + kv.Value)));
 		Assert.Equal(0, boss.health);
 		Assert.Equal("victory", game.player.gameStatus);

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -9,6 +10,21 @@ public partial class BossTests
 	static string Status(GameRun g) => g.main.mainMenu.active?.GetStatus();
 	static void Down(KeyCode k) => GameRun.Down(k);
 	static void Up(KeyCode k) => GameRun.Up(k);
+	static readonly HashSet<KeyCode> held = new HashSet<KeyCode>();
+
+	/// <summary>Holds or lets go of a key, sending only the change (a key let go and pressed in one frame reads as let go).</summary>
+	static void Hold(KeyCode k, bool inDown)
+	{
+		if (inDown && held.Add(k)) Down(k);
+		else if (!inDown && held.Remove(k)) Up(k);
+	}
+
+	/// <summary>Holds exactly these keys this frame, sending only the changes.</summary>
+	static void Hold(params KeyCode[] inKeys)
+	{
+		foreach (KeyCode k in held.ToArray()) if (Array.IndexOf(inKeys, k) < 0) Hold(k, false);
+		foreach (KeyCode k in inKeys) if (k != KeyCode.None) Hold(k, true);
+	}
 
 	/// <summary>A story slot with every level before level inLevel (0-4) of area inArea done and the rest locked, made by a
 	/// new story and the game's own save (GameData.StartSaveSlot); loaded from the slot menu in a fresh start, its map
