@@ -11,7 +11,7 @@ namespace UnityEngine
 	public sealed class AudioClip : Object
 	{
 		const int Frequency = 44100;
-		float seconds = 1f;
+		float seconds = 2f;
 		AudioDataLoadState state = AudioDataLoadState.Unloaded;
 
 		/// <summary>A silent clip named after what was asked for (audio is missing).</summary>
