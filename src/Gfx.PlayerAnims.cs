@@ -21,7 +21,7 @@ public partial class Gfx {
 			{"machinegun", new int[]{0, 1000}},
 			{"run", new int[]{1, 3, 2, 3, 3, 3, 4, 3, 5, 3, 6, 3, 7, 3, 8, 3}},
 			{"turn", new int[]{9, 4, 10, 4}},
-			{"duck", new int[]{11, 3, 12, 1000}},
+			{"duck", new int[]{11, 3, 901, 1}},
 			{"duckturn", new int[]{13, 4, 12, 1000}},
 			{"ducktostand", new int[]{11, 3, 0, 1000}},
 			{"jump", new int[]{14, 4, 15, 1000}},

@@ -33,6 +33,16 @@ public class Level_1_5a : LevelBase
 
 	public override int[] GetTiles()
 	{
-		return Level_Tiles.Make(this);
+		int[] tiles = Level_Tiles.Make(this);
+		// The floor at y 448 (row 28) is solid, and nothing stands above it: TroyLawman's shield platform at y 400
+		// (row 25) is the only raised floor, set and cleared by SetShieldPlatformActive.
+		for (int y = 1; y <= 28; y++)
+		{
+			for (int x = 0; x < GetWidth(); x++)
+			{
+				tiles[y * GetWidth() + x] = y == 28 ? 2 : 0;
+			}
+		}
+		return tiles;
 	}
 }

@@ -36,7 +36,20 @@ public partial class Level_2_4 : LevelBase{
         };
     }
 
+    /// <summary>
+    /// The plain map, with Teddy's arena shaped as EnemyTeddy uses it (platformYArray, leftXArray,
+    /// rightXArray): platforms at y 288 (x 7008-7072 and 7168-7232) and 256 (x 7088-7152) over
+    /// solid ground from y 352, between walls beside his turret rigs (x 6951 and 7302).
+    /// </summary>
     public override int[] GetTiles() {
-        return Level_Tiles.Make(this);
+        int[] tiles = Level_Tiles.Make(this);
+        int width = GetWidth();
+        for (int y = 1; y < GetHeight() - 1; y++) {
+            for (int x = 6896 / 16; x < width; x++) {
+                tiles[y * width + x] = x == 6896 / 16 || x >= 7312 / 16 || y >= 352 / 16 ? 2
+                    : (y == 288 / 16 && ((x >= 7008 / 16 && x < 7072 / 16) || (x >= 7168 / 16 && x < 7232 / 16))) || (y == 256 / 16 && x >= 7088 / 16 && x < 7152 / 16) ? 1 : 0;
+            }
+        }
+        return tiles;
     }
 }

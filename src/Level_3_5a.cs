@@ -1,8 +1,9 @@
 using UnityEngine;
 
 /// <summary>
-/// Ringo's train (3-5a_heatseekers, RingoSystem): the carts fill tile row 16 (y 256) with walls
-/// from x 760 until they explode, so players walk on row 17 (y 272); the finish is past x 3180.
+/// Ringo's train (3-5a_heatseekers, RingoSystem): players walk on row 16 (y 256), the train's floor
+/// that RingoRoadRage (Ringo on foot at y 256, his laser's heights) and Missile (ground 192-256) name;
+/// the carts make that row solid from x 760 until they explode; the finish is past x 3180.
 /// </summary>
 public class Level_3_5a : LevelBase
 {
@@ -23,7 +24,7 @@ public class Level_3_5a : LevelBase
 
 	public override int GetStartY()
 	{
-		return 272;
+		return 256;
 	}
 
 	public override int[] GetCovers()

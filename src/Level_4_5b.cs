@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// Shogun end fight (4-5b_no1_suspects, ShogunEndFightSystem): player start 344,384; the dynamic
-/// platforms reach tile 50.
+/// platforms reach tile 50. 40 rows: the shogun's death (ShogunEndFight.DoDying) sets the materials
+/// of tiles 1920-1984 and 2432-2496, so the map holds at least 2497 tiles.
 /// </summary>
 public class Level_4_5b : LevelBase
 {
@@ -13,7 +14,7 @@ public class Level_4_5b : LevelBase
 
 	public override int GetHeight()
 	{
-		return 32;
+		return 40;
 	}
 
 	public override int GetStartX()

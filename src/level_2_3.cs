@@ -48,7 +48,20 @@ public partial class Level_2_3 : LevelBase {
         };
     }
 
+    /// <summary>
+    /// The plain map, with Murdoch's arena shaped as EnemyMurdoch uses it (positions, DoRun): his
+    /// floors at y 240 (x 5392-5840), 304 and 368 (solid ground from there down) between walls at
+    /// x 5232 and 6000, where his runs turn. The left wall stands past his entrance zone (x 5158).
+    /// </summary>
     public override int[] GetTiles() {
-        return Level_Tiles.Make(this);
+        int[] tiles = Level_Tiles.Make(this);
+        int width = GetWidth();
+        for (int y = 1; y < GetHeight() - 1; y++) {
+            for (int x = 5232 / 16; x < width; x++) {
+                tiles[y * width + x] = x == 5232 / 16 || x >= 6000 / 16 || y >= 368 / 16 ? 2
+                    : y == 304 / 16 || (y == 240 / 16 && x >= 5392 / 16 && x < 5840 / 16) ? 1 : 0;
+            }
+        }
+        return tiles;
     }
 }

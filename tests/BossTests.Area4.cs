@@ -1,16 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
 /// <summary>Area 4's bounty fights by play.</summary>
 public partial class BossTests
 {
-	static T FieldA4<T>(object inObj, Type inType, string inName) =>
-		(T)inType.GetField(inName, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(inObj);
-
 	/// <summary>
 	/// 4-3: past x 6638 Yuudai's bounty starts and the players are set down at x 6744 on his arena floor (y 304). Good
 	/// play against him: keep to the floor and stay close to him (within his 50 px kick reach), facing him and firing as
@@ -35,8 +31,8 @@ public partial class BossTests
 			Player p = game.player;
 			// A death restarts the fight from the checkpoint with a new Yuudai.
 			boss = game.objectArray.OfType<EnemyYuudai>().FirstOrDefault() ?? boss;
-			string bossPlay = FieldA4<string>(boss, typeof(Enemy2), "playStatus");
-			int bossTime = FieldA4<int>(boss, typeof(Enemy2), "time");
+			string bossPlay = Field<string>(boss, typeof(Enemy2), "playStatus");
+			int bossTime = Field<int>(boss, typeof(Enemy2), "time");
 			seen[bossPlay] = seen.TryGetValue(bossPlay, out int n) ? n + 1 : 1;
 			if (drop > 0)
 			{
@@ -52,16 +48,16 @@ public partial class BossTests
 			if (boss.health > 0 && p.gameStatus == "play")
 			{
 				float targetX = boss.x;
-				if (bossPlay == "jump") targetX = FieldA4<Vector2[]>(boss, typeof(EnemyYuudai), "positions")[FieldA4<int>(boss, typeof(EnemyYuudai), "pathNr")].x;
+				if (bossPlay == "jump") targetX = Field<Vector2[]>(boss, typeof(EnemyYuudai), "positions")[Field<int>(boss, typeof(EnemyYuudai), "pathNr")].x;
 				int want = targetX > p.locX ? 1 : -1;
 				float dx = Math.Abs(targetX - p.locX);
 				bool above = boss.y < p.locY - 30;
 				// His dragons that come down to the floor's height (toY 280) blow up on a player they reach: jump over them.
 				EnemyDragon dragon = null;
-				foreach (EnemyDragon d in FieldA4<EnemyDragon[]>(boss, typeof(EnemyYuudai), "dragons") ?? new EnemyDragon[0])
+				foreach (EnemyDragon d in Field<EnemyDragon[]>(boss, typeof(EnemyYuudai), "dragons") ?? new EnemyDragon[0])
 				{
-					if (FieldA4<bool>(d, typeof(EnemyDragon), "isActive") && !FieldA4<bool>(d, typeof(EnemyDragon), "burn") && d.health > 0
-						&& FieldA4<float>(d, typeof(EnemyDragon), "toY") == 280 && Math.Abs(d.x - p.locX) < 260
+					if (Field<bool>(d, typeof(EnemyDragon), "isActive") && !Field<bool>(d, typeof(EnemyDragon), "burn") && d.health > 0
+						&& Field<float>(d, typeof(EnemyDragon), "toY") == 280 && Math.Abs(d.x - p.locX) < 260
 						&& (dragon == null || Math.Abs(d.x - p.locX) < Math.Abs(dragon.x - p.locX))) dragon = d;
 				}
 				if (p.locY < 300 && p.status == "ground") drop = 20;
@@ -86,5 +82,44 @@ public partial class BossTests
 		Assert.Equal(0, boss.health);
 		Assert.Equal("victory", game.player.gameStatus);
 		Assert.True(g.RunUntil(() => g.MenuId == "LevelCompleteStory", 600));
+	}
+
+	/// <summary>
+	/// 4-1: past x 7402 the Sisters' bounty starts; its intro ends once the jingle has played 1 s (EnemySisters' wait on
+	/// its audio source), and the twins fight in their arena (floor y 416, levels y 352 and 288: EnemySisters' posArray).
+	/// </summary>
+	[Fact]
+	public void Job13_SistersBountyIntroEndsAndTheFightStartsLevel4_1()
+	{
+		GameRun g = AtLevel(3, 0);
+		Game game = g.main.game;
+		Assert.Equal("4-1_no1_suspects", g.main.devLevelName);
+		Assert.True(g.Advance(() => game.atBounty, 6000), "at " + game.player.locX);
+		EnemySisters boss = Assert.Single(game.objectArray.OfType<EnemySisters>());
+		Assert.True(g.RunUntil(() => boss.status == "play", 1000), boss.status);
+		EnemySister[] sis = { Field<EnemySister>(boss, typeof(EnemySisters), "enemySister1"), Field<EnemySister>(boss, typeof(EnemySisters), "enemySister2") };
+		int health = sis.Sum(e => e.health);
+		g.FightBoss(() => false, 600);
+		Assert.True(sis.Sum(e => e.health) < health, "Sisters health " + string.Join("/", sis.Select(e => e.health)));
+		Assert.InRange(game.player.locY, 288, 416);
+	}
+
+	/// <summary>
+	/// 4-2: the way to Tyler's arena climbs its left wall (x 7536-7600) to the y 288 level; past x 7610 up there his
+	/// bounty starts, the intro ends and the fight begins.
+	/// </summary>
+	[Fact]
+	public void Job13_TylerBountyFightStartsLevel4_2()
+	{
+		GameRun g = AtLevel(3, 1);
+		Game game = g.main.game;
+		Assert.Equal("4-2_no1_suspects", g.main.devLevelName);
+		Assert.True(g.Advance(() => game.atBounty, 6000), "at " + game.player.locX + "," + game.player.locY);
+		EnemyTyler boss = Assert.Single(game.objectArray.OfType<EnemyTyler>());
+		Assert.Equal(1700, boss.health);
+		Assert.True(g.RunUntil(() => Field<string>(boss, typeof(Enemy2), "status") == "play", 1200));
+		Assert.Equal(288, (int)game.player.locY);
+		g.FightBoss(() => false, 300);
+		Assert.True(boss.health < 1700, "Tyler health " + boss.health);
 	}
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -11,6 +12,21 @@ public partial class BossTests
 	static void Down(KeyCode k) => GameRun.Down(k);
 	static void Up(KeyCode k) => GameRun.Up(k);
 	static readonly HashSet<KeyCode> held = new HashSet<KeyCode>();
+
+	/// <summary>A boss's private field inName, as declared by inType.</summary>
+	static T Field<T>(object inObj, Type inType, string inName) =>
+		(T)inType.GetField(inName, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).GetValue(inObj);
+
+	/// <summary>The field inName of the object's class or the nearest base class that declares it.</summary>
+	static T Field<T>(object inObj, string inName)
+	{
+		for (Type t = inObj.GetType(); t != null; t = t.BaseType)
+		{
+			FieldInfo fi = t.GetField(inName, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance);
+			if (fi != null) return (T)fi.GetValue(inObj);
+		}
+		throw new MissingFieldException(inName);
+	}
 
 	/// <summary>Holds or lets go of a key, sending only the change (a key let go and pressed in one frame reads as let go).</summary>
 	static void Hold(KeyCode k, bool inDown)

@@ -255,29 +255,23 @@ public class FlowTests
 
 	/// <summary>
 	/// The ending from a story slot whose earlier levels are done: the slot is made on this machine by a new story and the
-	/// game's own save (GameData.StartSaveSlot), then loaded from the slot menu, whose map goes straight to 4-5. The 4-5
-	/// walk, the 4-5a mech and the 4-5b fight aren't played: the test makes the calls those fights make when they end
-	/// (ShogunIntro's and ShogunMech's GoToBoss, the shogun's death starting the outro); from there on it is keys only.
+	/// game's own save (GameData.StartSaveSlot), then loaded from the slot menu, whose map goes straight to 4-5. 4-5 is
+	/// played to the mech's fight (ShogunIntro loads 4-5a) and the end fight is played until the shogun's death starts the
+	/// outro; the mech (6000 health) isn't beaten by the test's play: the test makes the call its death makes (ShogunMech's
+	/// GoToBoss into 4-5b). From there on it is keys only.
 	/// </summary>
 	[Fact]
 	public void Job19_LastLevelDoneRunsOutroCreditsAndUnlocksTheDifficulty()
 	{
 		GameRun h = SlotInLevel((a, l) => a < 3 || l < 4);
-		Assert.Equal("4-5_no1_suspects", h.main.devLevelName);
 		Game game = h.main.game;
-		game.gameValues.SetBossVersion("No1_Suspects");
-		game.GoToBoss();
-		// 4-5a: the mech's fight starts (its start is a checkpoint); the mech's death then loads 4-5b.
-		Assert.True(h.RunUntil(() => h.main.devLevelName == "4-5a_no1_suspects" && game.gameStatus == "play" && game.atBounty, 1200));
+		BossTests.PlayToMechFight(h);
 		game.gameValues.SetBossVersion("ShogunEndFight");
 		h.main.devLevelName = "4-5b_no1_suspects";
 		game.gameValues.playBossIntro = true;
 		game.GoToBoss();
-		// The shogun's intro, then the fight.
 		Assert.True(h.RunUntil(() => h.main.devLevelName == "4-5b_no1_suspects" && game.gameStatus == "play" && game.objectArray.OfType<ShogunEndFightSystem>().Any(), 1200), h.main.devLevelName + " " + game.gameStatus + " " + h.MenuId);
-		ShogunEndFightSystem fight = Assert.Single(game.objectArray.OfType<ShogunEndFightSystem>());
-		Assert.True(h.RunUntil(() => fight.intro == null && game.gameStatus == "play", 3000), game.gameStatus + " " + game.player.gameStatus);
-		fight.StartOutro();
+		BossTests.PlayEndFight(h);
 
 		// The outro's talk, then the level complete screen of the last level: the game saved as complete.
 		Assert.True(h.RunUntil(() => h.MenuId == "LevelCompleteStory", 3000));
