@@ -223,6 +223,7 @@ public class Enemy : Hurtable
 		pickupAmmo = inAmmo;
 		// A weapon drop with no ammo is discarded.
 		if (pickupAmmo == 0) pickupWeapon = null;
+		if (pickupWeapon != null) snd.AddLevelClipsFromId(pickupWeapon);
 
 		if (inTriggerX != 0 || inTriggerY != 0) SetTrigger(inTriggerX, inTriggerY);
 		SetStandardHitBox();

@@ -69,7 +69,7 @@ public partial class Gfx : MonoBehaviour {
 	};
 	const int shellFrames = 4;
 	// Values shown by ScorePopup as one graphic, in the order of the score popup sheet.
-	readonly string[] scoreValues = new string[] {"100", "200", "250", "500", "1000", "2000", "2500", "5000", "10000"};
+	readonly string[] scoreValues = new string[] {"100", "200", "250", "500", "1000", "2000", "2500", "5000", "10000", "Ammo", "Melee", "Life"};
 
 	// Per top frame offset of the swap weapon from (23, 24), see PlayerAvatar.SetTopFrame.
 	public int[][] swapWeaponPos;

@@ -255,10 +255,9 @@ public class FlowTests
 
 	/// <summary>
 	/// The ending from a story slot whose earlier levels are done: the slot is made on this machine by a new story and the
-	/// game's own save (GameData.StartSaveSlot), then loaded from the slot menu, whose map goes straight to 4-5. 4-5 is
-	/// played to the mech's fight (ShogunIntro loads 4-5a) and the end fight is played until the shogun's death starts the
-	/// outro; the mech (6000 health) isn't beaten by the test's play: the test makes the call its death makes (ShogunMech's
-	/// GoToBoss into 4-5b). From there on it is keys only.
+	/// game's own save (GameData.StartSaveSlot), then loaded from the slot menu, whose map goes straight to 4-5. All on
+	/// keys: 4-5 to the mech's fight (ShogunIntro loads 4-5a), the mech until its death loads the end fight (4-5b), the
+	/// end fight until the shogun's death starts the outro, then the ending.
 	/// </summary>
 	[Fact]
 	public void Job19_LastLevelDoneRunsOutroCreditsAndUnlocksTheDifficulty()
@@ -266,10 +265,7 @@ public class FlowTests
 		GameRun h = SlotInLevel((a, l) => a < 3 || l < 4);
 		Game game = h.main.game;
 		BossTests.PlayToMechFight(h);
-		game.gameValues.SetBossVersion("ShogunEndFight");
-		h.main.devLevelName = "4-5b_no1_suspects";
-		game.gameValues.playBossIntro = true;
-		game.GoToBoss();
+		Assert.True(BossTests.FightMech(h, 12000) >= 0, "mech health " + game.objectArray.OfType<EnemyShogunMechSystem>().FirstOrDefault()?.shogun?.health);
 		Assert.True(h.RunUntil(() => h.main.devLevelName == "4-5b_no1_suspects" && game.gameStatus == "play" && game.objectArray.OfType<ShogunEndFightSystem>().Any(), 1200), h.main.devLevelName + " " + game.gameStatus + " " + h.MenuId);
 		BossTests.PlayEndFight(h);
 
