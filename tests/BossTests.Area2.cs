@@ -109,7 +109,7 @@ public partial class BossTests
 			if (Math.Abs(p.locX - spotX) > 6) move = p.locX < spotX ? KeyCode.RightArrow : KeyCode.LeftArrow;
 			else if (p.playerDir != want) move = want == 1 ? KeyCode.RightArrow : KeyCode.LeftArrow;
 			else fire = true;
-			cHeld = fire && (cHeld > 0 ? cHeld < 4 : p.playerShootTime == 0) ? cHeld + 1 : 0;
+			cHeld = FireHeld(fire, cHeld, p);
 			Hold(move, jump > 2 || drop > 0 && drop < 12 ? KeyCode.V : KeyCode.None, drop > 0 ? KeyCode.DownArrow : KeyCode.None, cHeld > 0 ? KeyCode.C : KeyCode.None);
 			Host.Frame();
 		}

@@ -71,8 +71,7 @@ public partial class BossTests
 			}
 			Hold(KeyCode.Z, throwAxe);
 			Hold(KeyCode.V, hop > 0);
-			// Fire is pressed for 4 frames as soon as the gun is ready again.
-			cHeld = fire && (cHeld > 0 ? cHeld < 4 : p.playerShootTime == 0) ? cHeld + 1 : 0;
+			cHeld = FireHeld(fire, cHeld, p);
 			Hold(KeyCode.C, cHeld > 0);
 			Hold(KeyCode.RightArrow, go == 1); Hold(KeyCode.LeftArrow, go == -1);
 			Host.Frame();

@@ -130,7 +130,7 @@ public partial class BossTests
 				}
 			}
 			Hold(KeyCode.V, jump > 8);
-			cHeld = fire && (cHeld > 0 ? cHeld < 4 : p.playerShootTime == 0) ? cHeld + 1 : 0;
+			cHeld = FireHeld(fire, cHeld, p);
 			Hold(KeyCode.C, cHeld > 0);
 			Hold(KeyCode.RightArrow, go == 1); Hold(KeyCode.LeftArrow, go == -1);
 			Host.Frame();

@@ -169,7 +169,7 @@ public partial class BossTests
 			}
 			if (hop > 0) hop--;
 			if (jumpWait > 0 && p.status == "ground") jumpWait--;
-			cHeld = fire && (p.weaponAutomatic || (cHeld > 0 ? cHeld < 4 : p.playerShootTime == 0)) ? cHeld + 1 : 0;
+			cHeld = FireHeld(fire, cHeld, p, p.weaponAutomatic);
 			ActionButton ab = game.actionButton;
 			Pickup pk = Field<Pickup>(ab, typeof(ActionButton), "pickup");
 			xHeld = pk != null && ab.buttonOn && pk.version == "aug" && xHeld == 0 ? 1 : (xHeld > 0 && xHeld < 3 ? xHeld + 1 : 0);

@@ -13,6 +13,11 @@ public partial class BossTests
 	static void Up(KeyCode k) => GameRun.Up(k);
 	static readonly HashSet<KeyCode> held = new HashSet<KeyCode>();
 
+	/// <summary>Frames fire has been held: pressed for 4 frames as soon as the gun is ready again (held throughout with
+	/// inAutomatic), 0 when not firing.</summary>
+	static int FireHeld(bool inFire, int inHeld, Player inPlayer, bool inAutomatic = false) =>
+		inFire && (inAutomatic || (inHeld > 0 ? inHeld < 4 : inPlayer.playerShootTime == 0)) ? inHeld + 1 : 0;
+
 	/// <summary>A boss's private field inName, as declared by inType.</summary>
 	static T Field<T>(object inObj, Type inType, string inName) =>
 		(T)inType.GetField(inName, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).GetValue(inObj);
