@@ -129,7 +129,7 @@ public class RingoIntro
         // Fills in 14 steps every 5 frames, from 5/70 at time 65 to 1.0 at 130.
         if (time > 60 && time <= 130 && (time - 60) % 5 == 0)
         {
-            ringo.enemyHealthbar.SetPart((time - 60) / 70f, 20, false);
+            ringo.enemyHealthbar.SetPart((time - 60) / 70f, 20, true);
         }
 
         if (time == 130)

@@ -277,6 +277,7 @@ public class RingoRoadRage : Enemy2 {
 		}
 
 		keepActive = true;
+		os.AddMoveObject(this);
 
 		time = 50;
 		SetHitSize(100, 15, 64, 16);

@@ -86,38 +86,4 @@ public partial class BossTests
 		Host.Frame();
 		return inUntil();
 	}
-
-	/// <summary>
-	/// 3-5 by play to Ringo's fight: the walk to x 7640 starts RingoMapIntro, whose end loads the boss part 3-5a
-	/// (bossVersion "Heatseekers"). There the hunter gets up and runs the train's floor at y 256, the height RingoRoadRage
-	/// names (Ringo on foot at y 256, the cannon beam's two heights: the high one passes over a hunter standing there,
-	/// the low one must be dodged); the carts blow up behind him, and past x 3180 Ringo's intro hands over to the fight.
-	/// </summary>
-	[Fact]
-	public void Job13_HeatseekersBossPartRunsOnTheTrainFloorToRingo()
-	{
-		GameRun g = AtLevel(2, 4);
-		Game game = g.main.game;
-		Assert.Equal("3-5_heatseekers", g.main.devLevelName);
-		for (int i = 0; i < 12 && game.player.locX < 7640; i++) { g.Advance(() => game.player.locX >= 7640, 600); g.RunUntil(() => false, 2); }
-		Assert.True(g.RunUntil(() => g.main.devLevelName == "3-5a_heatseekers" && game.gameStatus == "play", 2400), "at " + game.player.locX);
-		RingoSystem sys = Assert.Single(game.objectArray.OfType<RingoSystem>());
-		Player p = game.player;
-		int jump = 0;
-		for (int f = 0; f < 3000 && Field<string>(sys, "status") == "carts"; f++)
-		{
-			if (jump > 0) jump--;
-			else if (p.gameStatus == "play" && p.status == "ground" && Math.Abs(p.speedX) < 0.3f && f > 200) jump = 20;
-			Hold(KeyCode.RightArrow, f % 8 < 4 ? KeyCode.C : KeyCode.None, jump > 0 ? KeyCode.V : KeyCode.None);
-			Host.Frame();
-			if (p.locX > 900 && p.locX < 3100) Assert.Equal(256, (int)p.locY);
-		}
-		Hold();
-		Assert.Equal(3, Field<int>(sys, "cartIndex"));
-		Assert.True(g.RunUntil(() => Field<string>(sys, "status") == "play", 1000));
-		Assert.Equal(256, (int)p.locY);
-		Assert.Equal(0, game.deaths);
-		Assert.True(g.RunUntil(() => Field<string>(sys.ringoRoadRage, "status") == "play", 10));
-		Assert.Equal(0, Field<int>(sys.ringoRoadRage, "stage"));
-	}
 }

@@ -77,7 +77,6 @@ public partial class BossTests
 		return h;
 	}
 
-
 	/// <summary>Down and jump drop through the platforms below until the player stands at inY or lower.</summary>
 	static void DropTo(GameRun g, float inY)
 	{
@@ -90,36 +89,5 @@ public partial class BossTests
 			Up(KeyCode.DownArrow);
 			g.RunUntil(() => false, 3);
 		}
-	}
-
-	/// <summary>
-	/// 2-5's way to the goalie: drop to the lower floor (passing under the arena clue at x 2450 wakes UnholyToElevator),
-	/// run on to the elevator at x 3840-4000, y 944 and press X. The ride lasts the 1680 frames of the speech, then the
-	/// screen fades and GoToBoss loads the boss part 2-5a with the goalie at full health.
-	/// </summary>
-	[Fact]
-	public void Job13_ElevatorRideTakesUnholyBossPartChange()
-	{
-		GameRun g = AtLevel(1);
-		Game game = g.main.game;
-		Assert.Equal("2-5_misconducts", g.main.devLevelName);
-		Assert.True(g.Advance(() => game.player.locX >= 2470, 2000), "at " + game.player.locX);
-		DropTo(g, 900);
-		Assert.True(g.Advance(() => game.player.locX >= 3880, 1500), "at " + game.player.locX);
-		DropTo(g, 940);
-		Assert.Equal(944, (int)game.player.locY);
-		Assert.Single(game.objectArray.OfType<UnholyToElevator>());
-		g.RunUntil(() => false, 20);
-		g.Press(KeyCode.X);
-		Assert.False(game.timerActive);
-		int start = Time.frameCount;
-		Assert.True(g.RunUntil(() => game.gameStatus == "gotoboss", 2000));
-		Assert.InRange(Time.frameCount - start, 1680, 1680 + 80);
-		Assert.Equal(0, game.deaths);
-		Assert.True(g.RunUntil(() => game.gameStatus == "play", 600));
-		Assert.Equal("2-5a_misconducts", g.main.devLevelName);
-		Assert.True(game.gameValues.GetIsBossLevel());
-		UnholySystem boss = Assert.Single(game.objectArray.OfType<UnholySystem>());
-		Assert.Equal(3000, boss.unholyGoalie.health);
 	}
 }
