@@ -320,6 +320,8 @@ public class EnemyTyler : Enemy2
         groundHit = gfx.GetSpriteFrames(frames, 84, 85, 86, 87, 88, 89, 90, 91);
         bridgeFrames = gfx.GetLevelGfxFrames("LevelObjects/Anims/level_4-2", 47, 48, 49);
         snd.AddLevelClip("BountyLanding", "Audio/Enemies/Enemies/BountyLanding");
+        snd.AddLevelClip("Revolver", "Audio/Enemies/Enemies/Revolver");
+        snd.AddLevelClip("RevolverReload", "Audio/Enemies/Enemies/Revolver_Reload");
         snd.AddLevelClip("TylerPistolLoop", "Audio/Enemies/Enemies/TylerPistolLoop");
         snd.AddLevelClip("TylerPistolEnd", "Audio/Enemies/Enemies/TylerPistolEnd");
         snd.AddLevelClip("HelicopterIdle", "Audio/Effects/Environment/HelicopterIdle");

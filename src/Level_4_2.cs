@@ -53,11 +53,12 @@ public partial class Level_4_2 : LevelBase
     int[] tiles = Level_Tiles.Make(this);
     // Tyler's arena (EnemyTyler's platformYArray, leftXArray, rightXArray and bridge): y 288 from the bridge at
     // x 7594 to x 8096 and y 352 from x 7712 to x 8096, nothing else above the floor. Its entrance rect takes a player
-    // only above y 320, so a wall at x 7536-7600 stands from y 288 down and the way in is over its top; a wall right
-    // of x 8096 closes the arena.
+    // only above y 320, so a wall at x 7536-7600 stands from y 288 down and the way in is over its top. Right of x 8096
+    // a wall for people only (material 3, which bullets pass) closes the arena: the helicopter of his second stage
+    // hovers out there (x 8200) and trades fire with the players across it.
     for (int y = 1; y < GetHeight() - 1; y++) {
       for (int x = 7536 / 16; x < GetWidth(); x++) {
-        tiles[y * GetWidth() + x] = x < 7600 / 16 && y >= 288 / 16 || x >= 8096 / 16 ? 2 : y == 288 / 16 || y == 352 / 16 && x >= 7712 / 16 ? 1 : 0;
+        tiles[y * GetWidth() + x] = x >= 8096 / 16 ? 3 : x < 7600 / 16 && y >= 288 / 16 ? 2 : y == 288 / 16 || y == 352 / 16 && x >= 7712 / 16 ? 1 : 0;
       }
     }
     return tiles;

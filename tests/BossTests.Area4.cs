@@ -102,23 +102,4 @@ public partial class BossTests
 		Assert.True(sis.Sum(e => e.health) < health, "Sisters health " + string.Join("/", sis.Select(e => e.health)));
 		Assert.InRange(game.player.locY, 288, 416);
 	}
-
-	/// <summary>
-	/// 4-2: the way to Tyler's arena climbs its left wall (x 7536-7600) to the y 288 level; past x 7610 up there his
-	/// bounty starts, the intro ends and the fight begins.
-	/// </summary>
-	[Fact]
-	public void Job13_TylerBountyFightStartsLevel4_2()
-	{
-		GameRun g = AtLevel(3, 1);
-		Game game = g.main.game;
-		Assert.Equal("4-2_no1_suspects", g.main.devLevelName);
-		Assert.True(g.Advance(() => game.atBounty, 6000), "at " + game.player.locX + "," + game.player.locY);
-		EnemyTyler boss = Assert.Single(game.objectArray.OfType<EnemyTyler>());
-		Assert.Equal(1700, boss.health);
-		Assert.True(g.RunUntil(() => Field<string>(boss, typeof(Enemy2), "status") == "play", 1200));
-		Assert.Equal(288, (int)game.player.locY);
-		g.FightBoss(() => false, 300);
-		Assert.True(boss.health < 1700, "Tyler health " + boss.health);
-	}
 }

@@ -49,7 +49,7 @@ public partial class BossTests
 
 	/// <summary>A story slot with every level before level inLevel (0-4) of area inArea done and the rest locked, made by a
 	/// new story and the game's own save (GameData.StartSaveSlot); loaded from the slot menu in a fresh start, its map
-	/// engages that level.</summary>
+	/// engages that level. The game runs at the video menu's fixed 60 fps.</summary>
 	internal static GameRun AtLevel(int inArea, int inLevel = 4)
 	{
 		GameRun g = new GameRun();
@@ -64,6 +64,10 @@ public partial class BossTests
 			for (int l = 0; l < 5; l++) data.SetLevelState(a, l, a < inArea || l < inLevel ? "killed" : l == inLevel ? "open" : "locked", 3600, true, true, true);
 		}
 		data.StartSaveSlot();
+		// The video menu's fixed 60 fps: in auto mode a busy machine's late frames switch the game to two steps a
+		// frame, and the play scripts, which read its state each frame, would play another fight.
+		g.main.preferences.SetInt("fps", 60);
+		g.main.preferences.SaveCheck();
 		GameRun h = new GameRun(g.saves);
 		h.ToStartMenu();
 		for (int i = 0; i < 80 && !(h.MenuId == "LoadLevel" && h.main.game?.gameStatus == "waitplay"); i++)
