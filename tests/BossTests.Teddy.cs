@@ -121,7 +121,6 @@ public partial class BossTests
 	/// arena's floor (y 352). His three turret waves (2, 4 and 8) are beaten, his backup call brings no one, he comes
 	/// out of his door and is fought by play (FightTeddy) with the turrets that come back as his health drops. His
 	/// death ends the level (Enemy2's outro calls Game.StartLevelDone) and the level-complete screen follows.
-	/// Replaces Job13_TeddyFirstTurretWaveBeatenOnHisArenaFloor.
 	/// </summary>
 	[Fact]
 	public void Job13_TeddyBountyFightEndsLevel2_4()

@@ -65,10 +65,10 @@ public partial class BossTests
 
 	/// <summary>
 	/// Level 1-5 from its start: the riot walk takes the boss part change to 1-5a (GoToBoss), where Troy's mech walks in
-	/// (x 656 on the floor at y 448) with his shield (850) and 1070 health (replaces Job13_RiotWalkTakesTroyBossPartChange,
-	/// whose checks it keeps). After his intro he is beaten by play: three shields broken, each dropped as a platform
-	/// (y 400) from which he is shot when he climbs out. His death (Enemy2.DoDying, 300 + 60 frames for the fifth level)
-	/// calls Game.StartLevelDone: the player stands in victory and the story's level-complete page shows.
+	/// (x 656 on the floor at y 448) with his shield (850) and 1070 health. After his intro he is beaten by play: three
+	/// shields broken, each dropped as a platform (y 400) from which he is shot when he climbs out. His death
+	/// (Enemy2.DoDying, 300 + 60 frames for the fifth level) calls Game.StartLevelDone: the player stands in victory and
+	/// the story's level-complete page shows.
 	/// </summary>
 	[Fact]
 	public void Job13_TroyBeatenByPlayEndsLevel1_5()

@@ -64,10 +64,7 @@ public partial class BossTests
 			for (int l = 0; l < 5; l++) data.SetLevelState(a, l, a < inArea || l < inLevel ? "killed" : l == inLevel ? "open" : "locked", 3600, true, true, true);
 		}
 		data.StartSaveSlot();
-		// The video menu's fixed 60 fps: in auto mode a busy machine's late frames switch the game to two steps a
-		// frame, and the play scripts, which read its state each frame, would play another fight.
-		g.main.preferences.SetInt("fps", 60);
-		g.main.preferences.SaveCheck();
+		PickFixed60Fps(g);
 		GameRun h = new GameRun(g.saves);
 		h.ToStartMenu();
 		for (int i = 0; i < 80 && !(h.MenuId == "LoadLevel" && h.main.game?.gameStatus == "waitplay"); i++)
@@ -79,6 +76,15 @@ public partial class BossTests
 		h.Press(KeyCode.Return);
 		Assert.True(h.RunUntil(() => h.main.game.gameStatus == "play" && h.main.game.player.gameStatus == "play" && h.MenuId == null, 600));
 		return h;
+	}
+
+	/// <summary>The video menu's fixed 60 fps, saved in g's preferences for the next start in its saves folder: in auto
+	/// mode a busy machine's late frames switch the game to two steps a frame, and the play scripts, which read its state
+	/// each frame, would play another fight.</summary>
+	internal static void PickFixed60Fps(GameRun g)
+	{
+		g.main.preferences.SetInt("fps", 60);
+		g.main.preferences.SaveCheck();
 	}
 
 	/// <summary>Down and jump drop through the platforms below until the player stands at inY or lower.</summary>

@@ -225,7 +225,8 @@ public class FlowTests
 
 	/// <summary>A new story to the map (which makes slot 0), progress set and saved by the game's own StartSaveSlot (areas up
 	/// to the last level open; each level killed, with all trophies, where done(area, level) holds, else open), then a new
-	/// run on those saves: Story, the slot loaded, its map and Engage, until the level plays.</summary>
+	/// run on those saves at the video menu's fixed 60 fps: Story, the slot loaded, its map and Engage, until the level
+	/// plays.</summary>
 	static GameRun SlotInLevel(Func<int, int, bool> done)
 	{
 		GameRun g = new GameRun();
@@ -246,6 +247,7 @@ public class FlowTests
 		}
 		data.StartSaveSlot();
 		Assert.Equal(0, data.gameCompletion);
+		BossTests.PickFixed60Fps(g);
 
 		GameRun h = new GameRun(g.saves);
 		h.ToStartMenu();
