@@ -179,7 +179,7 @@ public class ExtrasTests
 	public void Job34_FinishingALevelWithoutAPickedWeaponUnlocksItsAchievementAndReportsTheLevel()
 	{
 		using AnalyticsServer server = new AnalyticsServer();
-		GameRun g = ToComputerMap(new GameRun(null, server.url));
+		GameRun g = ToComputerMap(new GameRun(null, server.url, true));
 		PlayFirstLevel(g);
 		Game game = g.main.game;
 		Assert.True(g.Advance(() => game.player.locX >= 7600, 6000), "at " + game.player.locX);
@@ -255,7 +255,7 @@ public class ExtrasTests
 	public void Job35_AnalyticsLogsInAtStartAndReportsTheSystem()
 	{
 		using AnalyticsServer server = new AnalyticsServer();
-		GameRun g = new GameRun(null, server.url);
+		GameRun g = new GameRun(null, server.url, true);
 		Assert.True(g.RunUntil(() => g.main.analytics != null && g.main.analytics.isOK && server.Pages().Count > 0, 300));
 		Analytics.AnalyticsLogin login = g.main.analytics.login;
 		Assert.False(string.IsNullOrEmpty(login.userid));
@@ -271,7 +271,7 @@ public class ExtrasTests
 		List<string> log = CaptureLog();
 		try
 		{
-			GameRun g = new GameRun();
+			GameRun g = new GameRun(paced: true);
 			Assert.True(g.RunUntil(() => { lock (log) return log.Contains("Warning: login error"); }, 300));
 			Assert.False(g.main.analytics.isOK);
 			Assert.Null(g.main.analytics.login.userid);
@@ -297,7 +297,7 @@ public class ExtrasTests
 	public void Job35_AnalyticsReportsLevelStartDeathCoverAndCheckpoint()
 	{
 		using AnalyticsServer server = new AnalyticsServer();
-		GameRun g = ToComputerMap(new GameRun(null, server.url));
+		GameRun g = ToComputerMap(new GameRun(null, server.url, true));
 		PlayFirstLevel(g);
 		Assert.Equal(new[] { "setsystem", "setstartlevel" }, server.Pages());
 		System.Text.Json.JsonElement start = server.Reports()[1].GetProperty("fields");

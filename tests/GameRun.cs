@@ -10,7 +10,8 @@ public class GameRun
 	public Main main => GameHost.main;
 	public string MenuId => main.mainMenu?.active?.menuId;
 
-	public GameRun(string saveDir = null, string analyticsUrl = "http://127.0.0.1:9/", [CallerFilePath] string here = "")
+	/// <summary>Unless paced, frames run back to back (Host.unpaced); a test that waits on a server's reply keeps the game's own pace.</summary>
+	public GameRun(string saveDir = null, string analyticsUrl = "http://127.0.0.1:9/", bool paced = false, [CallerFilePath] string here = "")
 	{
 		// The project's StreamingAssets/, wherever the build's output lies.
 		Application.streamingAssetsPath = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(here), "..", "StreamingAssets"));
@@ -19,6 +20,7 @@ public class GameRun
 		saves = saveDir ?? Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(saves);
 		GameHost.Boot(saves);
+		Host.unpaced = !paced;
 	}
 
 	/// <summary>Runs frames until the condition holds; false if it didn't within maxFrames.</summary>

@@ -23,6 +23,10 @@ namespace UnityEngine
 		internal static bool inEndOfFrame;
 		static double lastFrameReal = -1;
 
+		/// <summary>Set by tests: frames run back to back. realtimeSinceStartup skips 0.1 s ahead at each frame, so a
+		/// game that paces its frames by that clock finds each deadline passed and never waits.</summary>
+		public static bool unpaced;
+
 		/// <summary>Where Debug.Log goes; default Console.WriteLine.</summary>
 		public static Action<string> log = Console.WriteLine;
 
@@ -54,6 +58,7 @@ namespace UnityEngine
 			lastFrameReal = now;
 			Time.time += Time.deltaTime;
 			Time.frameCount++;
+			if (unpaced) Time.skipped += 0.1;
 		}
 
 		/// <summary>Destroys all objects and clears Time, Input, scene and preference state, as a fresh start of the program.</summary>
@@ -161,7 +166,9 @@ namespace UnityEngine
 
 		public static float unscaledDeltaTime { get; internal set; }
 
-		public static float realtimeSinceStartup { get { return (float)clock.Elapsed.TotalSeconds; } }
+		internal static double skipped;
+
+		public static float realtimeSinceStartup { get { return (float)(clock.Elapsed.TotalSeconds + skipped); } }
 
 		public static int frameCount { get; internal set; }
 	}
