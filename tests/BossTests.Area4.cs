@@ -84,22 +84,114 @@ public partial class BossTests
 	}
 
 	/// <summary>
-	/// 4-1: past x 7402 the Sisters' bounty starts; its intro ends once the jingle has played 1 s (EnemySisters' wait on
-	/// its audio source), and the twins fight in their arena (floor y 416, levels y 352 and 288: EnemySisters' posArray).
+	/// 4-1: past x 7402 the Sisters' bounty starts; its intro ends once the jingle has played 1 s, and the twins fight in
+	/// their arena (floor y 416, levels y 352 and 288: EnemySisters' posArray). Good play, as MowMan (the pause menu's
+	/// change character restarts the level): keep to the two lower levels and follow a sister there, face her and fire
+	/// as soon as the gun is ready, throw the knife when near; jump over a sister who runs at the player and be in the
+	/// air when her long slice dashes; step out of where her big jump lands. In the last sister's rage jump her trap
+	/// arrows, shoot the slicer dolls and keep off them. Her death ends the level (EnemySister.DoLastDying calls
+	/// Game.StartLevelDone). A death restarts the fight from its checkpoint with new sisters.
 	/// </summary>
 	[Fact]
-	public void Job13_SistersBountyIntroEndsAndTheFightStartsLevel4_1()
+	public void Job13_SistersBountyFightEndsLevel4_1()
 	{
 		GameRun g = AtLevel(3, 0);
+		// Pause, change character (the second entry; yes, the level restarts), MowMan (the third); then engage the level again.
+		g.Press(KeyCode.Escape, 30);
+		g.Press(KeyCode.DownArrow, 10);
+		g.Press(KeyCode.V, 30);
+		g.Press(KeyCode.V, 30);
+		Assert.True(g.RunUntil(() => g.MenuId == "ChoosePlayerMenu" && Status(g) == "choose", 600), g.MenuId + " " + Status(g));
+		g.Press(KeyCode.RightArrow, 10);
+		g.Press(KeyCode.RightArrow, 10);
+		g.Press(KeyCode.V, 30);
+		for (int i = 0; i < 80 && !(g.MenuId == "LoadLevel" && g.main.game?.gameStatus == "waitplay"); i++)
+		{
+			if (g.MenuId == "LoadLevel") { g.RunUntil(() => g.main.game?.gameStatus == "waitplay", 60); continue; }
+			g.Press(KeyCode.Return, 20);
+		}
+		Assert.True(g.RunUntil(() => Status(g) == "engage", 300));
+		g.Press(KeyCode.Return);
+		Assert.True(g.RunUntil(() => g.main.game.gameStatus == "play" && g.main.game.player.gameStatus == "play" && g.MenuId == null, 600));
 		Game game = g.main.game;
 		Assert.Equal("4-1_no1_suspects", g.main.devLevelName);
+		Assert.Equal(Character.MowMan, game.player.character);
 		Assert.True(g.Advance(() => game.atBounty, 6000), "at " + game.player.locX);
 		EnemySisters boss = Assert.Single(game.objectArray.OfType<EnemySisters>());
+		// The intro ends (its wait for the jingle to pass 1 s) and the fight starts.
 		Assert.True(g.RunUntil(() => boss.status == "play", 1000), boss.status);
 		EnemySister[] sis = { Field<EnemySister>(boss, typeof(EnemySisters), "enemySister1"), Field<EnemySister>(boss, typeof(EnemySisters), "enemySister2") };
-		int health = sis.Sum(e => e.health);
-		g.FightBoss(() => false, 600);
-		Assert.True(sis.Sum(e => e.health) < health, "Sisters health " + string.Join("/", sis.Select(e => e.health)));
-		Assert.InRange(game.player.locY, 288, 416);
+		int cHeld = 0, hop = 0, hopDir = 0, drop = 0, away = 0, f = 0;
+		for (; f < 18000 && game.gameStatus != "levelDone"; f++)
+		{
+			Player p = game.player;
+			EnemySisters b2 = game.objectArray.OfType<EnemySisters>().FirstOrDefault();
+			if (b2 != null && b2 != boss) { boss = b2; sis = new[] { Field<EnemySister>(boss, typeof(EnemySisters), "enemySister1"), Field<EnemySister>(boss, typeof(EnemySisters), "enemySister2") }; }
+			if (drop > 0)
+			{
+				drop--;
+				Hold(KeyCode.DownArrow, drop > 0);
+				Hold(KeyCode.V, drop > 0 && drop < 14);
+				Host.Frame();
+				continue;
+			}
+			// Her traps: the slicer dolls can be shot; the arrows fly left along one level.
+			EnemySlicerDoll[] dolls = boss.traps == null ? new EnemySlicerDoll[0] : Field<EnemySlicerDoll[]>(boss.traps, typeof(EnemySistersTrap), "dolls");
+			SpriteObject[] arrows = boss.traps == null ? new SpriteObject[0] : Field<SpriteObject[]>(boss.traps, typeof(EnemySistersTrap), "arrows");
+			Hurtable t = null;
+			foreach (Hurtable e in sis.Cast<Hurtable>().Concat(dolls.Where(d => d.isActive)))
+				if (e.health > 0 && (e as EnemySister)?.status != "dead" && e.CheckIfHurtable() && (t == null || Math.Abs(e.x - p.locX) + 3 * Math.Abs(e.y - p.locY) < Math.Abs(t.x - p.locX) + 3 * Math.Abs(t.y - p.locY))) t = e;
+			int go = 0; bool fire = false, toss = false;
+			if (hop > 0) hop--;
+			if (t != null && p.gameStatus == "play")
+			{
+				string ps = t is EnemySister ? Field<string>(t, typeof(EnemyBase), "playStatus") : "run";
+				bool settled = ps == "run" || ps == "turn" || ps == "quickturn" || ps == "slice";
+				int want = t.x > p.locX ? 1 : -1;
+				float dx = Math.Abs(t.x - p.locX), dy = t.y - p.locY;
+				if (p.playerDir != want) go = want;
+				// Keep to the two lower levels (y 416 and 352): follow her there when she has stayed on the other one.
+				away = settled && Math.Abs(dy) > 30 && (t.y == 416 || t.y == 352) ? away + 1 : 0;
+				foreach (EnemySister e in sis)
+				{
+					if (e.status == "dead" || e.health <= 0) continue;
+					string eps = Field<string>(e, typeof(EnemyBase), "playStatus");
+					int edir = Field<int>(e, typeof(EnemyBase), "dir");
+					float ex = e.x - p.locX, ey = e.y - p.locY;
+					// Her big jump lands at its toX: step out of it.
+					if (eps == "bigjumpattack" && Math.Abs(Field<float>(e, typeof(EnemySister), "toX") - p.locX) < 70)
+						go = Field<float>(e, typeof(EnemySister), "toX") > p.locX || p.locX > 7900 ? -1 : 1;
+					// On the player's level and coming at him (run, slice, jump attack): jump over her.
+					if (Math.Abs(ey) < 50 && Math.Abs(ex) < 110 && (edir == 1) == (ex < 0) && (eps == "run" || eps == "jumpattack" || eps == "quickslice") && p.status == "ground" && hop == 0) { hop = 26; hopDir = ex > 0 ? 1 : -1; }
+					// Her long slice dashes from frame 25 to the wall ahead of her: be in the air then.
+					int et = Field<int>(e, typeof(EnemyBase), "time");
+					if (eps == "slice" && et >= 20 && et <= 26 && Math.Abs(ey) < 50 && (edir == 1) == (ex < 0) && p.status == "ground" && hop == 0) { hop = 26; hopDir = 0; }
+				}
+				if (hop > 0 && hopDir != 0) go = hopDir;
+				if (p.status == "ground" && hop == 0 && p.locY < 340) drop = 20;
+				else if (away > 20 && p.status == "ground" && hop == 0 && dy > 20) { drop = 20; away = 0; }
+				else if (away > 20 && p.status == "ground" && hop == 0 && dy < -40) { hop = 16; hopDir = 0; away = 0; }
+				fire = p.playerDir == want && dy > -10 && dy < 40;
+				toss = fire && dx < 220 && Field<int>(p, typeof(Player), "throwCoolDownTime") == 0 && f % 6 < 3;
+			}
+			if (p.gameStatus == "play")
+			{
+				foreach (EnemySlicerDoll d in dolls)
+					if (d.isActive && Math.Abs(d.y - p.locY) < 30 && Math.Abs(d.x - p.locX) < 45) go = d.x > p.locX ? -1 : 1;
+				foreach (SpriteObject a in arrows)
+					if (a.isActive && (a.status == "run" || a.status == "out") && p.locY >= a.y - 36 && p.locY <= a.y + 20 && a.x - p.locX > 0 && a.x - p.locX < 200 && p.status == "ground" && hop == 0) { hop = 26; hopDir = 0; }
+			}
+			Hold(KeyCode.V, hop > 4);
+			Hold(KeyCode.DownArrow, false);
+			Hold(KeyCode.Z, toss);
+			cHeld = fire && (cHeld > 0 ? cHeld < 4 : p.playerShootTime == 0) ? cHeld + 1 : 0;
+			Hold(KeyCode.C, cHeld > 0);
+			Hold(KeyCode.RightArrow, go == 1); Hold(KeyCode.LeftArrow, go == -1);
+			Host.Frame();
+		}
+		Hold();
+		Assert.True(game.gameStatus == "levelDone", $"Sisters health {string.Join("/", sis.Select(e => e.health))}, deaths {game.deaths}, after {f} frames");
+		Assert.All(sis, e => Assert.Equal(0, e.health));
+		Assert.True(g.RunUntil(() => g.MenuId == "LevelCompleteStory", 600));
 	}
 }
