@@ -70,6 +70,7 @@ public class EnemyBob : Enemy2 {
 		snd.AddLevelClip("WrestlingLand", voiceAddress+"WrestlingLand");
 		snd.AddLevelClip("WrestlingRoll", voiceAddress+"WrestlingRoll");
 		snd.AddLevelClip("BarrelBounce", voiceAddress+"BarrelBounce");
+		snd.AddLevelClip("MolotovBurn", "Audio/Enemies/Enemies/Molotov_Burn");
 		
 		SetEmoticonVars(0, -50, 200);
 		// stand, fire, rolleyes, grin, fist, observe 
