@@ -72,8 +72,25 @@ public partial class Level_1_2 : LevelBase
 308, 26 };
     }
 
+    /// <summary>
+    /// The plain map, with Sid's arena shaped as EnemySid uses it (baseX, StartJumpToBase, the jab-walk edges): from
+    /// his hidden rect (x 5934-5998, the start wall the camera never shows) to the level's end, solid ground from
+    /// y 352, a platform at y 288 (x 6176-6528) and his base at y 224 (x 6272-6432), where the radio and the dumbbells
+    /// stand. A wall at x 5968-6000, inside the hidden rect and past the left end of his entrance rect (x 5942),
+    /// and one at the level's end close the arena.
+    /// </summary>
     public override int[] GetTiles()
     {
-        return Level_Tiles.Make(this);
+        int[] tiles = Level_Tiles.Make(this);
+        int width = GetWidth();
+        for (int y = 1; y < GetHeight() - 1; y++)
+        {
+            for (int x = 5936 / 16; x < width; x++)
+            {
+                tiles[y * width + x] = x == width - 1 || (x >= 5968 / 16 && x < 6000 / 16) || y >= 352 / 16 ? 2
+                    : (y == 288 / 16 && x >= 6176 / 16 && x < 6528 / 16) || (y == 224 / 16 && x >= 6272 / 16 && x < 6432 / 16) ? 1 : 0;
+            }
+        }
+        return tiles;
     }
 }
