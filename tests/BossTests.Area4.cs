@@ -105,14 +105,7 @@ public partial class BossTests
 		g.Press(KeyCode.RightArrow, 10);
 		g.Press(KeyCode.RightArrow, 10);
 		g.Press(KeyCode.V, 30);
-		for (int i = 0; i < 80 && !(g.MenuId == "LoadLevel" && g.main.game?.gameStatus == "waitplay"); i++)
-		{
-			if (g.MenuId == "LoadLevel") { g.RunUntil(() => g.main.game?.gameStatus == "waitplay", 60); continue; }
-			g.Press(KeyCode.Return, 20);
-		}
-		Assert.True(g.RunUntil(() => Status(g) == "engage", 300));
-		g.Press(KeyCode.Return);
-		Assert.True(g.RunUntil(() => g.main.game.gameStatus == "play" && g.main.game.player.gameStatus == "play" && g.MenuId == null, 600));
+		FlowTests.ToPlay(g);
 		Game game = g.main.game;
 		Assert.Equal("4-1_no1_suspects", g.main.devLevelName);
 		Assert.Equal(Character.MowMan, game.player.character);

@@ -67,14 +67,7 @@ public partial class BossTests
 		PickFixed60Fps(g);
 		GameRun h = new GameRun(g.saves);
 		h.ToStartMenu();
-		for (int i = 0; i < 80 && !(h.MenuId == "LoadLevel" && h.main.game?.gameStatus == "waitplay"); i++)
-		{
-			if (h.MenuId == "LoadLevel") { h.RunUntil(() => h.main.game?.gameStatus == "waitplay", 60); continue; }
-			h.Press(KeyCode.Return, 20);
-		}
-		Assert.True(h.RunUntil(() => Status(h) == "engage", 300));
-		h.Press(KeyCode.Return);
-		Assert.True(h.RunUntil(() => h.main.game.gameStatus == "play" && h.main.game.player.gameStatus == "play" && h.MenuId == null, 600));
+		FlowTests.ToPlay(h);
 		return h;
 	}
 

@@ -13,7 +13,7 @@ public class FlowTests
 
 	/// <summary>From the start menu (or the map), Return on every page until the loaded level waits for its key,
 	/// then that key, until the player walks in and can play.</summary>
-	static void ToPlay(GameRun g)
+	internal static void ToPlay(GameRun g)
 	{
 		for (int i = 0; i < 80 && !(g.MenuId == "LoadLevel" && g.main.game?.gameStatus == "waitplay"); i++)
 		{
