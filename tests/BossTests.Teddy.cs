@@ -13,7 +13,7 @@ public partial class BossTests
 	/// Good play against Teddy (EnemyTeddy) on his arena: the floor at y 352, side platforms at 288 (x 7008-7072 and
 	/// 7168-7232) and the middle one at 256 (x 7088-7152).
 	/// While he sits on the phone (his three turret waves, the backup call, his walk out of the door) the turrets
-	/// (EnemyTurret) are the foe: face the lowest turret from the floor it
+	/// (EnemyTurret) are the foe, and the gunmen his backup call lets out of the level's object file: face the lowest turret from the floor it
 	/// fires along and fire as soon as the gun is ready; a floor is left for one it misses while a turret on its line
 	/// fires within 30 frames or a shot in the air still comes at the player at that height.
 	/// In his own fight: face him, fire and throw. He shoots only at a player on his floor, after a 35-frame aim:
@@ -43,7 +43,23 @@ public partial class BossTests
 			bool fire = false, duck = false, throwIt = false;
 			if (jump > 0) jump--;
 			if (drop > 0) drop--;
-			if (bossPlay == "turrets" || bossPlay == "backup" || bossPlay == "intro2")
+			List<Enemy> foes = game.objectArray.OfType<Enemy>().Where(e => e.isActive && e.health > 0 && e.canBeHurt
+				&& e.enemyStatus != "appear" && e.enemyStatus != "dying" && e.enemyStatus != "dead").ToList();
+			if (bossPlay == "backup" && foes.Count > 0)
+			{
+				// His backup (gunmen on the floor, who fire only at a player within 20 px of their height): fight them on
+				// the floor, facing the nearest and firing, kept out of a punch's reach (40 px); a shot (at 30 px up,
+				// 10 px a frame) is ducked under (27 px high) in its last 8 frames to the player.
+				Enemy foe = foes.OrderBy(e => Math.Abs(e.x - p.locX)).First();
+				int want = foe.x > p.locX ? 1 : -1;
+				bool shotNear = shots.Any(b => b.speedX != 0 && Math.Abs(b.y - (p.locY - 30)) < 12 && (p.locX - b.x) * Math.Sign(b.speedX) < 80);
+				if (p.locY < 340 && p.status == "ground" && drop == 0) drop = 16;
+				if (Math.Abs(foe.x - p.locX) < 50 && p.locX - want * 30 > 6930 && p.locX - want * 30 < 7290) move = want == 1 ? KeyCode.LeftArrow : KeyCode.RightArrow;
+				else if (shotNear && p.status == "ground" && Math.Abs(p.speedX) < 0.2f) duck = true;
+				else if (p.playerDir != want) move = want == 1 ? KeyCode.RightArrow : KeyCode.LeftArrow;
+				else fire = true;
+			}
+			else if (bossPlay == "turrets" || bossPlay == "backup" || bossPlay == "intro2")
 			{
 				float side = p.locX < 7120 ? 7040 : 7200;
 				float spotX = side, spotY = 352;
@@ -118,8 +134,9 @@ public partial class BossTests
 
 	/// <summary>
 	/// Level 2-4 from its start: past x 6868 Teddy's bounty starts and the players are set down near x 7040 on his
-	/// arena's floor (y 352). His three turret waves (2, 4 and 8) are beaten, his backup call brings no one, he comes
-	/// out of his door and is fought by play (FightTeddy) with the turrets that come back as his health drops. His
+	/// arena's floor (y 352). His three turret waves (2, 4 and 8) are beaten; his backup call (SetBountyHurt("bounty",
+	/// 0.1)) lets out the level's three gunmen with bountyid "bounty" and bountyhurt 10, beside the walls (x 6936 and
+	/// 7280), and he waits until none is left in his rect (x 6900-7900): they are shot down; then he comes out of his door and is fought by play (FightTeddy) with the turrets that come back as his health drops. His
 	/// death ends the level (Enemy2's outro calls Game.StartLevelDone) and the level-complete screen follows.
 	/// </summary>
 	[Fact]
@@ -135,6 +152,13 @@ public partial class BossTests
 		EnemyTeddy teddy = Assert.Single(game.objectArray.OfType<EnemyTeddy>());
 		Assert.Equal(1100, teddy.health);
 		Assert.True(g.RunUntil(() => PlayA2(teddy) == "turrets", 120));
+		// Up to his walk out of the door: the turret waves and the backup gunmen cleared.
+		Assert.True(FightTeddy(g, () => PlayA2(teddy) == "intro2", 6000),
+			$"Teddy {PlayA2(teddy)} turret wave {Field<int>(teddy, "turretStage")}, deaths {game.deaths}");
+		List<Enemy> backup = game.objectArray.OfType<Enemy>().Where(e => Field<string>(e, "bountyId") == "bounty").ToList();
+		Assert.Equal(3, backup.Count);
+		// All three shot down: he went on to "intro2" only once no hostile was left in his rect.
+		Assert.All(backup, e => Assert.Equal(0, e.health));
 		Assert.True(FightTeddy(g, () => game.gameStatus == "levelDone", 10000),
 			$"Teddy {PlayA2(teddy)} turret wave {Field<int>(teddy, "turretStage")} health {teddy.health}, deaths {game.deaths}");
 		Assert.Equal(0, game.deaths);
