@@ -12,6 +12,7 @@ public partial class BossTests
 	/// while his rockets fly (low along the floor, bursting at x 80 or at the shield platform) stand clear of where they
 	/// burst and jump them; keep off burning ground and away from where mortar shells land. When the broken shield lies
 	/// as a platform (y 400) and he climbs out of the mech: stand on it, fire at him up there, duck his revolver shots.
+	/// When his backup call lets gunmen out at the floor's ends: face the nearest, fire, and duck their shots.
 	/// </summary>
 	static bool FightTroy(GameRun g, Func<bool> inUntil, int inMaxFrames)
 	{
@@ -46,14 +47,29 @@ public partial class BossTests
 					.OrderByDescending(x => Math.Min(landing.Min(l => Math.Abs(l - x)), 130) - Math.Abs(x - p.locX) / 10).First();
 			bool rocket = missiles.Any(m => m.isActive && m.x > p.locX - 5 && m.x - p.locX < 100);
 			bool revolver = game.bulletArray.Take(game.bulletLength).Any(b => b.owner == null && b.x > p.locX - 20 && b.x - p.locX < 110 && b.y > p.locY - 70 && b.y < p.locY);
+			// His backup (the gunmen each call lets out of the level's object file, from both ends of the floor): out, they
+			// are the foe.
+			Enemy foe = game.objectArray.OfType<Enemy>().Where(e => e.isActive && e.canBeHurt && e.health > 0
+				&& e.enemyStatus != "appear" && e.enemyStatus != "dying" && e.enemyStatus != "dead").OrderBy(e => Math.Abs(e.x - p.locX)).FirstOrDefault();
+			// A gunman's shot (at 30 px up, 6 px a frame, flying on after he falls) coming within 80 px is ducked under until
+			// it is 24 px past.
+			bool shotNear = game.bulletArray.Take(game.bulletLength).Any(b => b.owner == null && b.speedX != 0 && b.damage > 0
+				&& Math.Abs(b.y - (p.locY - 30)) < 12 && (p.locX - b.x) * Math.Sign(b.speedX) > -24 && (p.locX - b.x) * Math.Sign(b.speedX) < 80);
 			KeyCode move = KeyCode.None;
 			bool duck = false, fire = false;
 			if (jump > 0) jump--;
 			if (jump == 0 && p.status == "ground" && (rocket || (spotY < p.locY - 4 && Math.Abs(p.locX - spotX) < 40))) jump = 22;
-			if (Math.Abs(p.locX - spotX) > 6) move = p.locX < spotX ? KeyCode.RightArrow : KeyCode.LeftArrow;
+			if (foe != null && !up)
+			{
+				// Face the nearest gunman and fire as soon as the gun is ready.
+				int want = foe.x > p.locX ? 1 : -1;
+				if (p.playerDir != want) move = want == 1 ? KeyCode.RightArrow : KeyCode.LeftArrow;
+				else fire = true;
+			}
+			else if (Math.Abs(p.locX - spotX) > 6) move = p.locX < spotX ? KeyCode.RightArrow : KeyCode.LeftArrow;
 			else if (p.playerDir != 1) move = KeyCode.RightArrow;
 			else fire = true;
-			if (revolver && Math.Abs(p.locY - 400) < 4) { duck = true; move = KeyCode.None; }
+			if (revolver && Math.Abs(p.locY - 400) < 4 || shotNear && p.status == "ground" && jump == 0 && !up) { duck = true; move = KeyCode.None; }
 			if (jump > 0 || p.status != "ground") duck = false;
 			cHeld = FireHeld(fire || p.playerDir == 1 && move != KeyCode.LeftArrow, cHeld, p);
 			Hold(move, jump > 2 ? KeyCode.V : KeyCode.None, duck ? KeyCode.DownArrow : KeyCode.None, cHeld > 0 ? KeyCode.C : KeyCode.None);
@@ -66,7 +82,8 @@ public partial class BossTests
 	/// <summary>
 	/// Level 1-5 from its start: the riot walk takes the boss part change to 1-5a (GoToBoss), where Troy's mech walks in
 	/// (x 656 on the floor at y 448) with his shield (850) and 1070 health. After his intro he is beaten by play: three
-	/// shields broken, each dropped as a platform (y 400) from which he is shot when he climbs out. His death
+	/// shields broken, each dropped as a platform (y 400) from which he is shot when he climbs out; the gunmen his backup
+	/// calls let out are shot down. His death
 	/// (Enemy2.DoDying, 300 + 60 frames for the fifth level) calls Game.StartLevelDone: the player stands in victory and
 	/// the story's level-complete page shows.
 	/// </summary>
@@ -90,9 +107,20 @@ public partial class BossTests
 		Assert.Equal(448, game.player.locY);
 		Assert.Equal("ground", game.player.status);
 		Assert.False(game.IsLocGround(300, 400));
+		// His backup: the level's eight gunmen with bountyid "bounty", waiting at both ends of the floor (x 16 and 640, off screen);
+		// his three calls (SetBountyHurt 2/3, 1/3, 0) let out those with bountyhurt 67 (two), 34 (three) and 1 (three).
+		List<Enemy> backup = game.objectArray.Concat(game.idleObjectArray).OfType<Enemy>().Where(e => Field<string>(e, "bountyId") == "bounty").ToList();
+		Assert.Equal(8, backup.Count);
+		Assert.All(backup, e => Assert.Equal("waitBounty", Field<string>(e, "appearStatus")));
 		Assert.True(FightTroy(g, () => game.gameStatus == "levelDone", 15000), "Troy health " + troy.health + " shield kills "
 			+ Field<int>(troy, typeof(TroyLawman), "shieldKills") + " deaths " + game.deaths);
 		Assert.Equal(0, game.deaths);
+		// The first two calls came (his health fell below 3/4 and 1/2 at a duck); the third only if he ducked below 1/4
+		// before he fell. Every gunman let out was shot down.
+		Assert.True(Field<int>(troy, typeof(TroyLawman), "stage") <= 1);
+		List<Enemy> released = backup.Where(e => Field<string>(e, "appearStatus") != "waitBounty").ToList();
+		Assert.True(released.Count >= 5, released.Count + " let out");
+		Assert.All(released, e => Assert.Equal(0, e.health));
 		Assert.Equal(3, Field<int>(troy, typeof(TroyLawman), "shieldKills"));
 		Assert.True(troy.health <= 0);
 		Assert.Equal("victory", game.player.gameStatus);
