@@ -47,7 +47,8 @@ public partial class BossTests
 	/// laughs, turns or lands; before he fires, go to the other height (jump up to the ledge away from him, or drop to
 	/// the floor), and come back after. While he dashes, wait on the ledge where the dash ends and leap off it over him
 	/// toward the middle; in his second form duck on the floor under his thrown staff and wait on a ledge while he
-	/// charges after it. Throw (Z) whenever firing. Returns the frames used until inUntil, or -1.
+	/// charges after it; while he is in the stands, clear his wave on the floor. Throw (Z) whenever firing. Returns the
+	/// frames used until inUntil, or -1.
 	/// </summary>
 	internal static int FightGoalie(GameRun g, Func<bool> inUntil, int inMaxFrames)
 	{
@@ -83,8 +84,20 @@ public partial class BossTests
 				float farLedge = Math.Abs(b.x - 184) > Math.Abs(b.x - 432) ? 184 : 432;
 				if (back)
 				{
-					// He lands at x 440 when the player is left of 310, else at 180: wait on the floor away from it.
-					tx = 200; wantLedge = false; fire = false;
+					// His wave (gunmen running in from both ends of the rink, who fire only at a player near their height;
+					// he stays in the stands until they are gone): fight them on the floor, facing the nearest and firing,
+					// kept out of a punch's reach (50 px); a shot on its way at his chest (the wave's or one left in the
+					// air) is ducked under from 80 px before him until it is 24 px past (it still hits up to a frame's
+					// flight behind his 9 px half-width). Then he lands at x 440 when the player is left of 310, else at
+					// 180: wait on the floor away from it.
+					List<Enemy> foes = game.objectArray.OfType<Enemy>().Where(e => e.isActive && e.health > 0 && e.canBeHurt
+						&& e.enemyStatus != "appear" && e.enemyStatus != "dying" && e.enemyStatus != "dead").ToList();
+					Enemy foe = foes.OrderBy(e => Math.Abs(e.x - p.locX)).FirstOrDefault();
+					duck = game.bulletArray.Any(bu => bu.owner == null && bu.speedX != 0 && Math.Abs(bu.y - (p.locY - 30)) < 12
+						&& (p.locX - bu.x) * Math.Sign(bu.speedX) < 80 && (p.locX - bu.x) * Math.Sign(bu.speedX) > -24);
+					if (foe != null) face = foe.x > p.locX ? 1 : -1;
+					tx = duck ? p.locX : foe == null ? 200 : Math.Abs(foe.x - p.locX) < 50 ? Math.Min(500, Math.Max(120, p.locX - face * 30)) : p.locX;
+					fire = foe != null && !duck;
 				}
 				else if (ps == "showdash" || ps == "dash")
 				{
@@ -175,8 +188,10 @@ public partial class BossTests
 	/// <summary>
 	/// 2-5 by play from its slot (AtLevel(1, 4)) down to the elevator, whose ride loads the boss part 2-5a; the goalie's
 	/// intro is skipped (V) and he is fought on the rink by play (FightGoalie). His first form never dies: below 80, 55
-	/// and 30% he leaves for the stands, and the blow that would end it starts his rage (enemyMode 2, 70% of his health
-	/// anew); his second form's death (Enemy2.DoDying) calls Game.StartLevelDone and the level completes.
+	/// and 30% he leaves for the stands, releases a wave (SetBountyHurt 0.89, 0.79, 0.69: the level's gunmen with
+	/// bountyhurt 89, 79, 69 appear at the rink's ends) and stays there until it is shot; the blow that would end it
+	/// starts his rage (enemyMode 2, 70% of his health anew); his second form's death (Enemy2.DoDying) calls
+	/// Game.StartLevelDone and the level completes.
 	/// </summary>
 	[Fact]
 	public void Job13_GoalieBeatenEndsLevel2_5()
@@ -185,11 +200,17 @@ public partial class BossTests
 		Game game = g.main.game;
 		UnholySystem sys = PlayToGoalie(g);
 		Assert.Equal(3000, sys.unholyGoalie.health);
-		// About 18150 frames: his first form ~11600 (three waits in the stands of ~680 and the ~980-frame rage scene
-		// among them), the second ~5400, and his death until the level is done 300.
+		// About 18100 frames: his first form ~11600 (three waits in the stands of ~680 while his waves are shot and the
+		// ~980-frame rage scene among them), the second ~5400, and his death until the level is done 300.
 		int n = FightGoalie(g, () => game.gameStatus == "levelDone" || game.deaths > 0, 24000);
 		Assert.Equal(0, game.deaths);
 		Assert.True(n >= 0, "goalie health " + sys.unholyGoalie?.health);
+		// All three waves came (the bounty at 0.69) and each of their 2 + 3 + 3 gunmen (EnemyRun; his rage scene's
+		// helper dies as an EnemyStand) was shot.
+		Assert.Equal(0.69f, game.GetBountyHurt("bounty"), 3);
+		List<EnemyRun> wave = game.objectArray.OfType<EnemyRun>().ToList();
+		Assert.Equal(8, wave.Count);
+		Assert.All(wave, e => Assert.True(e.health <= 0 && !e.canBeHurt, e.x + "," + e.y + " " + e.enemyStatus));
 		Assert.Equal("victory", game.player.gameStatus);
 		Assert.True(g.RunUntil(() => g.MenuId == "LevelCompleteStory", 600));
 	}
