@@ -13,8 +13,12 @@ public partial class BossTests
 	/// Her fight by keys, in its three stages:
 	/// - on foot (2000 health; her death check swallows the hit that would take her under half and starts her snake):
 	///   face her on her floor and fire as soon as the gun is ready; while she aims, shoots or sits in cover, duck (her
-	///   straight shots pass over a ducking player, the dropping ones too within ~105 px); jump over her when she runs or
+	///   straight shots pass over a ducking player, the dropping ones too within ~105 px: when she aims or shoots from
+	///   farther, leave her floor, dropping down or jumping up through the platform above); jump over her when she runs or
 	///   lunges at the player (her kick reaches 40 px and 30 px up); keep away from where she teleports in.
+	/// - her backup: under 70% health her next teleport out calls SetBountyHurt("bounty", 0.3f) and she waits until no
+	///   hostile is left in her enemiesRect (x 2740-3290); the level's two gunmen for it (bountyhurt 30, smoke appear)
+	///   stand on her floor at x 3184 and on the right upper floor (y 272) at x 3136; shot down as the script says.
 	/// - her snake (EnemyCyraSnake, 10% damage, never under 35%): its segments hurt only on their own lane (y 208, 272,
 	///   336) and it turns to the player's lane only while its head is inside x 2840-3130. Wait at the left end (x ~2760,
 	///   where all three floors are) and, once the coming head's lane is fixed, leave that lane (jump up a floor; from
@@ -40,6 +44,7 @@ public partial class BossTests
 		Dictionary<string, int> seen = new Dictionary<string, int>();
 		int cHeld = 0, standStill = 0, up = 0, dropping = 0, jump = 0, jumpDir = 0, f = 0, bigSnakeHealth = 0, maxMoves = 0;
 		bool toSnake = false;
+		HashSet<Enemy> wave = new HashSet<Enemy>();
 		for (; f < 12000 && game.gameStatus != "levelDone"; f++)
 		{
 			Player p = game.player;
@@ -62,6 +67,32 @@ public partial class BossTests
 				jump--;
 				go = jumpDir;
 			}
+			else if (play == "waitenemies" && p.gameStatus == "play")
+			{
+				// Her backup (gunmen on her floor and on the right upper floor; she waits off screen until none is left
+				// in her enemiesRect): the one on the player's floor first, then the nearest. A gunman fires only at a
+				// player within 20 px of his height; his shots (30 px up, 6 px a frame, flying on after he falls) are
+				// ducked before anything else while within 80 px. The upper one (he keeps to the right upper floor) is
+				// fought across the gap from the end of the left upper floor (jump up through it at x 2890); one below
+				// is reached by dropping down. On his floor face him and fire, out of his kick (50 px).
+				Enemy foe = game.objectArray.OfType<Enemy>().Where(e => e.isActive && e.health > 0 && e.canBeHurt
+					&& e.enemyStatus != "appear" && e.enemyStatus != "dying" && e.enemyStatus != "dead")
+					.OrderBy(e => Math.Abs(e.y - p.locY) < 20 ? 0 : 1).ThenBy(e => Math.Abs(e.x - p.locX)).FirstOrDefault();
+				if (foe != null) wave.Add(foe);
+				bool shotNear = game.bulletArray.Any(b => b.owner == null && b.damage > 0 && b.speedX != 0
+					&& Math.Abs(b.y - (p.locY - 30)) < 12 && (p.locX - b.x) * Math.Sign(b.speedX) is > -24 and < 80);
+				bool free = p.status == "ground" && up == 0 && dropping == 0;
+				if (free && shotNear) duck = true;
+				else if (free && foe != null)
+				{
+					int want = foe.x > p.locX ? 1 : -1;
+					if (foe.y > p.locY + 20) dropping = 20;
+					else if (foe.y < p.locY - 20) { if (Math.Abs(p.locX - 2890) < 6) up = 22; else go = p.locX < 2890 ? 1 : -1; }
+					else if (Math.Abs(foe.x - p.locX) < 50 && p.locX - want * 30 > 2690 && p.locX - want * 30 < 3215) go = -want;
+					else if (p.playerDir != want) go = want;
+					else fire = true;
+				}
+			}
 			else if (status == "play" && p.gameStatus == "play" && stage == 0 && boss.y > 0)
 			{
 				int want = boss.x > p.locX ? 1 : -1;
@@ -70,7 +101,10 @@ public partial class BossTests
 				if (Math.Abs(boss.y - p.locY) < 20)
 				{
 					bool still = play == "shoot" || play == "aim" || play == "cover" || play == "turn";
-					if ((play == "closeattack" && bt < 6 || play == "run" && dx < 70) && facing && p.status == "ground") { jump = 40; jumpDir = want; go = want; }
+					bool leave = (play == "aim" || play == "shoot") && dx > 100 && p.status == "ground" && up == 0 && dropping == 0;
+					if (leave && p.locY < 300) dropping = 20;
+					else if (leave && (p.locX > 2756 && p.locX < 2908 || p.locX > 3044)) up = 22;
+					else if ((play == "closeattack" && bt < 6 || play == "run" && dx < 70) && facing && p.status == "ground") { jump = 40; jumpDir = want; go = want; }
 					else if ((play == "telin" || play == "telout") && dx < 90) go = -want;
 					else if (play == "cover" && dx < 70) go = -want;
 					else if ((play == "aim" && bt < 10 || play == "turn" || !still && !facing) && dx > 100) go = want;
@@ -126,10 +160,13 @@ public partial class BossTests
 			Host.Frame();
 		}
 		Hold();
-		string state = $"Cyra health {boss.health}, stage {Field<int>(boss, typeof(EnemyCyra), "stageNr")}, snake passes {maxMoves}, big snake from {bigSnakeHealth}, deaths {game.deaths}, after {f} frames; " + string.Join(", ", seen.Select(kv => kv.Key + " " + kv.Value));
-		// On foot she was hurt to half (her snake stage began), the snake's passes were outlived, the big snake was beaten
-		// and her death ended the level.
+		string state = $"backup {wave.Count} ({wave.Count(e => e.health <= 0)} down), Cyra health {boss.health}, stage {Field<int>(boss, typeof(EnemyCyra), "stageNr")}, snake passes {maxMoves}, big snake from {bigSnakeHealth}, deaths {game.deaths}, after {f} frames; " + string.Join(", ", seen.Select(kv => kv.Key + " " + kv.Value));
+		// On foot she was hurt to half (her snake stage began), her backup (the two gunmen of the level's object file
+		// whose bountyhurt 30 her SetBountyHurt("bounty", 0.3f) releases) was shot down, the snake's passes were
+		// outlived, the big snake was beaten and her death ended the level.
 		Assert.True(toSnake, state);
+		Assert.True(wave.Count == 2, state);
+		Assert.True(wave.All(e => e.health <= 0 && Field<string>(e, "bountyId") == "bounty"), state);
 		Assert.True(maxMoves >= 5, state);
 		Assert.True(bigSnakeHealth > 0, state);
 		Assert.True(game.gameStatus == "levelDone", state);
