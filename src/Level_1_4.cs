@@ -64,8 +64,24 @@ public partial class Level_1_4 : LevelBase
 		};
 	}
 
+	/// <summary>
+	/// The plain map, with the Psychonaut's arena shaped as EnemyPsychonaut uses it: solid floor from y 432 (x 3536
+	/// on, where his entrance rect begins), platforms at y 384, 320 and 256 between his fire walk's turning points
+	/// (x 3700-3870, edges 20 px beyond), nothing else above the floor, and a wall from x 3968 (his ground walk turns
+	/// 50 px before it, at 3920).
+	/// </summary>
 	public override int[] GetTiles()
 	{
-		return Level_Tiles.Make(this);
+		int[] tiles = Level_Tiles.Make(this);
+		int width = GetWidth();
+		for (int y = 1; y < GetHeight() - 1; y++)
+		{
+			for (int x = 3536 / 16; x < width; x++)
+			{
+				tiles[y * width + x] = x >= 3968 / 16 || y >= 432 / 16 ? 2
+					: (y == 384 / 16 || y == 320 / 16 || y == 256 / 16) && x >= 3680 / 16 && x < 3888 / 16 ? 1 : 0;
+			}
+		}
+		return tiles;
 	}
 }
