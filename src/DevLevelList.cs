@@ -208,6 +208,8 @@ public class DevLevelList : MonoBehaviour {
 			main.gameData.areaNr = 2;
 		} else if (tListLevel.Contains ("no1")) {
 			main.gameData.areaNr = 3;
+		} else if (tListLevel.Contains ("warlords")) {
+			main.gameData.areaNr = 4;
 		} else if (tListLevel.Contains ("devthree")) {
 			main.gameData.areaNr = 3;
 		} else if (tListLevel.Contains ("test")) {

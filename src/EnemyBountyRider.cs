@@ -15,6 +15,7 @@ public class EnemyBountyRider:Enemy2{
 		status = "waitEntrance";
 		anims.Add("intro", new int[]{0, 1000});
 		anims.Add("idle", new int[]{0, 1000});
+		anims.Add("dying", new int[]{0, 1000});
 		SetDir(-1, false);
 		enemy.SetPos(x, y-yOffset);
 		SetHitSize(10, 10, 50, 0, true);

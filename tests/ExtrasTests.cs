@@ -157,6 +157,30 @@ public class ExtrasTests
 		Assert.Equal("LoadLevel", g.MenuId);
 	}
 
+	// The list's warlords entries load area 5 (DevLevelList.ClickStart, as MainMenu.StartLoadLevel maps them): 5-1's
+	// script is the bounty rider alone, who starts as the player enters x 256..1256; his death ends the level. The list
+	// is opened from a new story's map, where a hunter is chosen.
+	[Fact]
+	public void Job36_DevListWarlordsEntryLoadsArea5AndTheRidersDeathEndsIt()
+	{
+		GameRun g = ToComputerMap(new GameRun());
+		g.main.StartDevLevelList();
+		g.main.mainMenu.Unload();
+		GameHost.Run(50);
+		for (int i = 0; i < 25; i++) g.Press(KeyCode.DownArrow);
+		g.Press(KeyCode.Return);
+		Assert.Equal("5-1_warlords", g.main.devLevelName);
+		Assert.Equal(4, g.main.gameData.areaNr);
+		Assert.True(g.RunUntil(() => Status(g) == "engage", 1200));
+		g.Press(KeyCode.Return);
+		Game game = g.main.game;
+		Assert.True(g.RunUntil(() => game.gameStatus == "play" && game.player.gameStatus == "play", 600));
+		Assert.True(g.Advance(() => game.atBounty, 2000));
+		Assert.True(g.FightBoss(() => game.gameStatus == "levelDone", 6000));
+		Assert.Equal("victory", game.player.gameStatus);
+		Assert.True(g.RunUntil(() => g.MenuId == "LevelCompleteStory", 600));
+	}
+
 	// No code attaches the Recorder or calls MainMenu.StartReplayList: the replay list is opened here through
 	// MainMenu's own entry and lists the *.hrec files in the saves folder.
 	[Fact]
