@@ -8,8 +8,8 @@ using Xunit;
 public partial class BossTests
 {
 	/// <summary>
-	/// 4-3: past x 6638 Yuudai's bounty starts and the players are set down at x 6744 on his arena floor (y 304). Good
-	/// play against him: keep to the floor and stay close to him (within his 50 px kick reach), facing him and firing as
+	/// 4-3: on the way, the museum's five rounds of gunmen are cleared (see the script). Past x 6638 Yuudai's bounty
+	/// starts and the players are set down at x 6744 on his arena floor (y 304). Good play against him: keep to the floor and stay close to him (within his 50 px kick reach), facing him and firing as
 	/// soon as the gun is ready: close up he only kicks and never fires. The kick lands on its tenth frame on a player
 	/// still within 50 px, so step back as it starts and step in again after it. When he jumps, wait near where he lands;
 	/// jump over his dragons that come down to the floor. His death ends the level (Enemy2's outro calls
@@ -21,6 +21,56 @@ public partial class BossTests
 		GameRun g = AtLevel(3, 2);
 		Game game = g.main.game;
 		Assert.Equal("4-3_no1_suspects", g.main.devLevelName);
+		Assert.True(g.Advance(() => game.player.locX > 3560, 3000), "at " + game.player.locX);
+		Host.Frame(); // Advance lets go of its keys: a frame passes before they are pressed again.
+		// The museum (x 3470-4030): up on its floor (y 304; jump up through the platforms, drop through the one above it)
+		// and on to the vase, which falls as a player stands within 32 px left of it; the doors close, and five rounds of
+		// gunmen (the level's enemies on "museum1".."museum5") come in at both ends; the museum waits until none is left.
+		// Their shots (30 px up) are ducked while within 80 px; else face the nearest and fire, out of his kick (50 px).
+		// A death restarts at the checkpoint (x 3336) with a new museum.
+		Museum museum = null;
+		int mDrop = 0, mHop = 0, mHeld = 0, mf = 0;
+		for (; mf < 9000 && !(museum != null && Field<string>(museum, typeof(Museum), "status") == "done"); mf++)
+		{
+			Player p = game.player;
+			museum = game.objectArray.OfType<Museum>().FirstOrDefault() ?? museum;
+			string mStatus = Field<string>(museum, typeof(Museum), "status");
+			if (mDrop > 0)
+			{
+				mDrop--;
+				Hold(KeyCode.DownArrow, mDrop > 0);
+				Hold(KeyCode.V, mDrop > 0 && mDrop < 14);
+				Host.Frame();
+				continue;
+			}
+			if (mHop > 0) mHop--;
+			int go = 0;
+			bool fire = false, duck = false;
+			Enemy foe = game.objectArray.OfType<Enemy>().Where(e => e.isActive && e.health > 0 && e.canBeHurt
+				&& e.enemyStatus != "appear" && e.enemyStatus != "dying" && e.enemyStatus != "dead").OrderBy(e => Math.Abs(e.x - p.locX)).FirstOrDefault();
+			bool shotNear = game.bulletArray.Any(b => b.owner == null && b.damage > 0 && b.speedX != 0
+				&& Math.Abs(b.y - (p.locY - 30)) < 12 && (p.locX - b.x) * Math.Sign(b.speedX) is > -24 and < 80);
+			if (p.gameStatus == "play" && p.status == "ground" && mHop == 0 && p.locY > 310) mHop = 20;
+			else if (p.gameStatus == "play" && p.status == "ground" && mHop == 0 && p.locY < 300) mDrop = 20;
+			else if (p.gameStatus == "play" && p.status == "ground" && shotNear) duck = true;
+			else if (p.gameStatus == "play" && foe != null)
+			{
+				int want = foe.x > p.locX ? 1 : -1;
+				if (Math.Abs(foe.x - p.locX) < 50) go = -want;
+				else if (p.playerDir != want) go = want;
+				else fire = true;
+			}
+			else if (p.gameStatus == "play" && mStatus == "waitplayer") go = 1;
+			Hold(KeyCode.V, mHop > 4);
+			Hold(KeyCode.DownArrow, duck);
+			mHeld = FireHeld(fire, mHeld, p);
+			Hold(KeyCode.C, mHeld > 0);
+			Hold(KeyCode.RightArrow, go == 1); Hold(KeyCode.LeftArrow, go == -1);
+			Host.Frame();
+		}
+		Hold();
+		Assert.True(Field<string>(museum, typeof(Museum), "status") == "done", $"museum {Field<string>(museum, typeof(Museum), "status")} round {Field<int>(museum, typeof(Museum), "enemyRound")}, deaths {game.deaths}, after {mf} frames");
+		Assert.Equal(6, Field<int>(museum, typeof(Museum), "enemyRound"));
 		Assert.True(g.Advance(() => game.atBounty, 4500), "at " + game.player.locX);
 		EnemyYuudai boss = Assert.Single(game.objectArray.OfType<EnemyYuudai>());
 		Assert.Equal(2000, boss.health);
