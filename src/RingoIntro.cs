@@ -66,12 +66,12 @@ public class RingoIntro
     {
         ringo.DoMoveCam();
 
-        // Skipping still grants checkpoint health and stores player data, as the normal path does
-        // at the end of the name phase.
+        // Skipping still grants checkpoint health and sets Ringo's checkpoint, as the normal path
+        // does at the end of the name phase.
         if (status != "gameon" && main.gameData.canSkipCutscenes && game.hud.skipButton.FrameEvent(false))
         {
             game.CheckpointFullHealth();
-            game.StorePlayersData(true, true);
+            game.SetCheckpoint(ringo.checkpointId, true, true);
 
             main.GetFade().FadeOut(null, 40);
             ringo.StopHealthBoostSound();
@@ -145,7 +145,7 @@ public class RingoIntro
         {
             game.hud.skipButton.Disable();
             game.CheckpointFullHealth();
-            game.StorePlayersData(true, true);
+            game.SetCheckpoint(ringo.checkpointId, true, true);
 
             status = "gameon";
             time = 0;

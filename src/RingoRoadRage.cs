@@ -88,6 +88,7 @@ public class RingoRoadRage : Enemy2 {
 		SetHurtControl(180);
 		SetEnemyVars(inMain, 3563, 234, "EnemyRingo", "ринго лихач", true, 3, 60, armourPercentage);
 		ringoSystem = inRingoSystem;
+		SetPlayerStartPos(3180, 256, 1);
 
 		cannonFrames = gfx.GetLevelGfx("Enemies/EnemyRingoCannon");
 		//New Intro

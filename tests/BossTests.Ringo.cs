@@ -117,4 +117,28 @@ public partial class BossTests
 		Host.Frame();
 		return reached;
 	}
+
+	/// <summary>3-5a: a death in Ringo's fight restarts it at Ringo's checkpoint (the fight's start, x 3180 on the
+	/// train's floor), not at the level start behind the carts.</summary>
+	[Fact]
+	public void Job13_RingoDeathRestartsHisFight3_5a()
+	{
+		GameRun g = AtLevel(2, 4);
+		Game game = g.main.game;
+		for (int i = 0; i < 12 && game.player.locX < 7640; i++) { g.Advance(() => game.player.locX >= 7640, 600); g.RunUntil(() => false, 2); }
+		Assert.True(g.RunUntil(() => g.main.devLevelName == "3-5a_heatseekers" && game.gameStatus == "play", 2400));
+		RingoSystem sys = Assert.Single(game.objectArray.OfType<RingoSystem>());
+		// The run right jumps the carts to the fight.
+		Assert.True(g.Advance(() => Field<string>(sys, "status") != "carts", 3000));
+		Assert.True(g.RunUntil(() => Field<string>(sys, "status") == "play", 1000));
+		Assert.True(game.atBounty);
+		// The hunter stands still until Ringo kills him; the restart puts him back at the fight.
+		Assert.True(g.RunUntil(() => game.deaths == 1 && game.gameStatus == "play", 12000));
+		RingoSystem again = Assert.Single(game.objectArray.OfType<RingoSystem>());
+		Assert.Equal(game.checkpointList.IndexOf(again.ringoRoadRage), game.checkpointId);
+		Assert.InRange(game.player.locX, 3170, 3210);
+		Assert.Equal(256, (int)game.player.locY);
+		Assert.True(g.RunUntil(() => Field<string>(again, "status") == "play", 400));
+		Assert.InRange(game.player.locX, 3170, 3210);
+	}
 }
