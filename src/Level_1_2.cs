@@ -82,15 +82,9 @@ public partial class Level_1_2 : LevelBase
     public override int[] GetTiles()
     {
         int[] tiles = Level_Tiles.Make(this);
-        int width = GetWidth();
-        for (int y = 1; y < GetHeight() - 1; y++)
-        {
-            for (int x = 5936 / 16; x < width; x++)
-            {
-                tiles[y * width + x] = x == width - 1 || (x >= 5968 / 16 && x < 6000 / 16) || y >= 352 / 16 ? 2
-                    : (y == 288 / 16 && x >= 6176 / 16 && x < 6528 / 16) || (y == 224 / 16 && x >= 6272 / 16 && x < 6432 / 16) ? 1 : 0;
-            }
-        }
+        Level_Tiles.Shape(this, tiles, 5936 / 16, GetWidth() - 1, 1, GetHeight() - 2, (x, y) =>
+            x == GetWidth() - 1 || (x >= 5968 / 16 && x < 6000 / 16) || y >= 352 / 16 ? 2
+            : (y == 288 / 16 && x >= 6176 / 16 && x < 6528 / 16) || (y == 224 / 16 && x >= 6272 / 16 && x < 6432 / 16) ? 1 : 0);
         return tiles;
     }
 }

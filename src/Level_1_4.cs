@@ -73,15 +73,9 @@ public partial class Level_1_4 : LevelBase
 	public override int[] GetTiles()
 	{
 		int[] tiles = Level_Tiles.Make(this);
-		int width = GetWidth();
-		for (int y = 1; y < GetHeight() - 1; y++)
-		{
-			for (int x = 3536 / 16; x < width; x++)
-			{
-				tiles[y * width + x] = x >= 3968 / 16 || y >= 432 / 16 ? 2
-					: (y == 384 / 16 || y == 320 / 16 || y == 256 / 16) && x >= 3680 / 16 && x < 3888 / 16 ? 1 : 0;
-			}
-		}
+		Level_Tiles.Shape(this, tiles, 3536 / 16, GetWidth() - 1, 1, GetHeight() - 2, (x, y) =>
+			x >= 3968 / 16 || y >= 432 / 16 ? 2
+			: (y == 384 / 16 || y == 320 / 16 || y == 256 / 16) && x >= 3680 / 16 && x < 3888 / 16 ? 1 : 0);
 		return tiles;
 	}
 }

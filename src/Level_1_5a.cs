@@ -36,13 +36,7 @@ public class Level_1_5a : LevelBase
 		int[] tiles = Level_Tiles.Make(this);
 		// The floor at y 448 (row 28) is solid, and nothing stands above it: TroyLawman's shield platform at y 400
 		// (row 25) is the only raised floor, set and cleared by SetShieldPlatformActive.
-		for (int y = 1; y <= 28; y++)
-		{
-			for (int x = 0; x < GetWidth(); x++)
-			{
-				tiles[y * GetWidth() + x] = y == 28 ? 2 : 0;
-			}
-		}
+		Level_Tiles.Shape(this, tiles, 0, GetWidth() - 1, 1, 28, (x, y) => y == 28 ? 2 : 0);
 		return tiles;
 	}
 }

@@ -35,14 +35,8 @@ public partial class Level_2_1 : LevelBase
     public override int[] GetTiles()
     {
         int[] tiles = Level_Tiles.Make(this);
-        int width = GetWidth();
-        for (int y = 1; y < GetHeight() - 1; y++)
-        {
-            for (int x = 6160 / 16; x < width; x++)
-            {
-                tiles[y * width + x] = x == 6160 / 16 || x >= 6608 / 16 || y >= 352 / 16 ? 2 : y == 224 / 16 || y == 288 / 16 ? 1 : 0;
-            }
-        }
+        Level_Tiles.Shape(this, tiles, 6160 / 16, GetWidth() - 1, 1, GetHeight() - 2, (x, y) =>
+            x == 6160 / 16 || x >= 6608 / 16 || y >= 352 / 16 ? 2 : y == 224 / 16 || y == 288 / 16 ? 1 : 0);
         return tiles;
     }
 }

@@ -45,12 +45,8 @@ public partial class Level_2_2 : LevelBase
     /// </summary>
     public override int[] GetTiles() {
         int[] tiles = Level_Tiles.Make(this);
-        int width = GetWidth();
-        for (int y = 1; y < 16; y++) {
-            for (int x = 400; x < width; x++) {
-                tiles[y * width + x] = (y == 8 && x >= 417 && x <= 423) || (y == 12 && x >= 410 && x <= 437) ? 1 : 0;
-            }
-        }
+        Level_Tiles.Shape(this, tiles, 400, GetWidth() - 1, 1, 15, (x, y) =>
+            (y == 8 && x >= 417 && x <= 423) || (y == 12 && x >= 410 && x <= 437) ? 1 : 0);
         return tiles;
     }
 }

@@ -43,13 +43,9 @@ public partial class Level_2_4 : LevelBase{
     /// </summary>
     public override int[] GetTiles() {
         int[] tiles = Level_Tiles.Make(this);
-        int width = GetWidth();
-        for (int y = 1; y < GetHeight() - 1; y++) {
-            for (int x = 6896 / 16; x < width; x++) {
-                tiles[y * width + x] = x == 6896 / 16 || x >= 7312 / 16 || y >= 352 / 16 ? 2
-                    : (y == 288 / 16 && ((x >= 7008 / 16 && x < 7072 / 16) || (x >= 7168 / 16 && x < 7232 / 16))) || (y == 256 / 16 && x >= 7088 / 16 && x < 7152 / 16) ? 1 : 0;
-            }
-        }
+        Level_Tiles.Shape(this, tiles, 6896 / 16, GetWidth() - 1, 1, GetHeight() - 2, (x, y) =>
+            x == 6896 / 16 || x >= 7312 / 16 || y >= 352 / 16 ? 2
+            : (y == 288 / 16 && ((x >= 7008 / 16 && x < 7072 / 16) || (x >= 7168 / 16 && x < 7232 / 16))) || (y == 256 / 16 && x >= 7088 / 16 && x < 7152 / 16) ? 1 : 0);
         return tiles;
     }
 }

@@ -37,13 +37,8 @@ public class Level_2_5a : LevelBase
 		// The rink (UnholyGoalie): its walls where the staff sticks and the wall debris flies (middleX 308 +- 197..219),
 		// solid left of x 96 and from x 528; the ice floor at y 400 (row 25); the two ledges at y 336 (row 21) the goalie
 		// jumps up to at x 177 and x 430; nothing else above the floor.
-		for (int y = 1; y <= 25; y++)
-		{
-			for (int x = 0; x < GetWidth(); x++)
-			{
-				tiles[y * GetWidth() + x] = x < 6 || x >= 33 || y == 25 ? 2 : y == 21 && ((x >= 9 && x <= 13) || (x >= 24 && x <= 29)) ? 1 : 0;
-			}
-		}
+		Level_Tiles.Shape(this, tiles, 0, GetWidth() - 1, 1, 25, (x, y) =>
+			x < 6 || x >= 33 || y == 25 ? 2 : y == 21 && ((x >= 9 && x <= 13) || (x >= 24 && x <= 29)) ? 1 : 0);
 		return tiles;
 	}
 }

@@ -38,14 +38,8 @@ public partial class Level_3_1 : LevelBase
     public override int[] GetTiles()
     {
         int[] tiles = Level_Tiles.Make(this);
-        int width = GetWidth();
-        for (int y = 1; y < GetHeight() - 1; y++)
-        {
-            for (int x = 7376 / 16; x <= 8144 / 16; x++)
-            {
-                tiles[y * width + x] = y > 352 / 16 ? 0 : x == 7376 / 16 || x == 8144 / 16 ? 2 : y == 352 / 16 ? 7 : 0;
-            }
-        }
+        Level_Tiles.Shape(this, tiles, 7376 / 16, 8144 / 16, 1, GetHeight() - 2, (x, y) =>
+            y > 352 / 16 ? 0 : x == 7376 / 16 || x == 8144 / 16 ? 2 : y == 352 / 16 ? 7 : 0);
         return tiles;
     }
 }

@@ -32,10 +32,10 @@ public partial class Level_3_3 : LevelBase {
 		int[] tiles = Level_Tiles.Make(this);
 		// The arena's left wall (EnemyChariot's hidden wall, x 7536-7600): its entrance rect takes a player only above
 		// y 256, so the wall stands from row 14 (y 224) down and the way in is over its top.
-		for (int y = 14; y < GetHeight() - 1; y++) for (int x = 7536 / 16; x < 7600 / 16; x++) tiles[y * GetWidth() + x] = 2;
+		Level_Tiles.Shape(this, tiles, 7536 / 16, 7600 / 16 - 1, 14, GetHeight() - 2, (x, y) => 2);
 		// Right of it the arena has the three lanes of EnemySlaveV8 and the chariot's cars (y = 288 + lane * 64): platforms
 		// at y 288 and 352 over the ground at y 416, and nothing else.
-		for (int y = 1; y < GetHeight() - 1; y++) for (int x = 7600 / 16; x < GetWidth(); x++) tiles[y * GetWidth() + x] = y >= 416 / 16 ? 2 : y == 288 / 16 || y == 352 / 16 ? 1 : 0;
+		Level_Tiles.Shape(this, tiles, 7600 / 16, GetWidth() - 1, 1, GetHeight() - 2, (x, y) => y >= 416 / 16 ? 2 : y == 288 / 16 || y == 352 / 16 ? 1 : 0);
 		return tiles;
 	}
 }

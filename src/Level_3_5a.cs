@@ -38,10 +38,7 @@ public class Level_3_5a : LevelBase
 		int[] tiles = Level_Tiles.Make(this);
 		// Nothing stands above the train's floor (row 16): the plain rows above it are cleared. The last column
 		// (x 3568) walls the train's end, where RingoRoadRage keeps Ringo (x 2796-3566).
-		for (int i = GetWidth(); i < 16 * GetWidth(); i++)
-		{
-			tiles[i] = i % GetWidth() == GetWidth() - 1 ? 2 : 0;
-		}
+		Level_Tiles.Shape(this, tiles, 0, GetWidth() - 1, 1, 15, (x, y) => x == GetWidth() - 1 ? 2 : 0);
 		return tiles;
 	}
 }

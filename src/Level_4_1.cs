@@ -34,11 +34,8 @@ public partial class Level_4_1 : LevelBase {
         // The Sisters' arena (EnemySisters' posArray): its left wall where its hidden area stands (x 7467-7531, left
         // of the arena and right of its entrance at x 7402), then the floor at y 416 and the levels they run on at
         // y 352 and 288, no other rows.
-        for (int y = 1; y < GetHeight() - 1; y++) {
-            for (int x = 7472 / 16; x < GetWidth(); x++) {
-                tiles[y * GetWidth() + x] = x < 7536 / 16 || y == 416 / 16 ? 2 : y == 352 / 16 || y == 288 / 16 ? 1 : 0;
-            }
-        }
+        Level_Tiles.Shape(this, tiles, 7472 / 16, GetWidth() - 1, 1, GetHeight() - 2, (x, y) =>
+            x < 7536 / 16 || y == 416 / 16 ? 2 : y == 352 / 16 || y == 288 / 16 ? 1 : 0);
         return tiles;
     }
 }

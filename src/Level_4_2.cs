@@ -56,11 +56,8 @@ public partial class Level_4_2 : LevelBase
     // only above y 320, so a wall at x 7536-7600 stands from y 288 down and the way in is over its top. Right of x 8096
     // a wall for people only (material 3, which bullets pass) closes the arena: the helicopter of his second stage
     // hovers out there (x 8200) and trades fire with the players across it.
-    for (int y = 1; y < GetHeight() - 1; y++) {
-      for (int x = 7536 / 16; x < GetWidth(); x++) {
-        tiles[y * GetWidth() + x] = x >= 8096 / 16 ? 3 : x < 7600 / 16 && y >= 288 / 16 ? 2 : y == 288 / 16 || y == 352 / 16 && x >= 7712 / 16 ? 1 : 0;
-      }
-    }
+    Level_Tiles.Shape(this, tiles, 7536 / 16, GetWidth() - 1, 1, GetHeight() - 2, (x, y) =>
+      x >= 8096 / 16 ? 3 : x < 7600 / 16 && y >= 288 / 16 ? 2 : y == 288 / 16 || y == 352 / 16 && x >= 7712 / 16 ? 1 : 0);
     return tiles;
   }
 }

@@ -34,13 +34,7 @@ public partial class Level_4_3 : LevelBase
         int[] tiles = Level_Tiles.Make(this);
         // Yuudai's arena (EnemyYuudai's jump positions): the floor at y 304 (row 19) from his hidden wall on, and
         // one raised platform at y 256 (row 16) under his upper positions x 7124-7278; no other rows above the floor.
-        for (int y = 1; y < 19; y++)
-        {
-            for (int x = 412; x < GetWidth(); x++)
-            {
-                tiles[y * GetWidth() + x] = y == 16 && x >= 440 && x <= 458 ? 1 : 0;
-            }
-        }
+        Level_Tiles.Shape(this, tiles, 412, GetWidth() - 1, 1, 18, (x, y) => y == 16 && x >= 440 && x <= 458 ? 1 : 0);
         return tiles;
     }
 }

@@ -43,15 +43,9 @@ public partial class Level_4_4 : LevelBase
     public override int[] GetTiles()
     {
         int[] tiles = Level_Tiles.Make(this);
-        int width = GetWidth();
-        for (int y = 1; y < GetHeight() - 1; y++)
-        {
-            for (int x = 2672 / 16; x < width; x++)
-            {
-                tiles[y * width + x] = x >= 3232 / 16 || y >= 336 / 16 ? 2
-                    : (y == 272 / 16 && ((x >= 2752 / 16 && x < 2912 / 16) || x >= 3040 / 16)) || (y == 208 / 16 && x >= 2752 / 16 && x < 2832 / 16) ? 1 : 0;
-            }
-        }
+        Level_Tiles.Shape(this, tiles, 2672 / 16, GetWidth() - 1, 1, GetHeight() - 2, (x, y) =>
+            x >= 3232 / 16 || y >= 336 / 16 ? 2
+            : (y == 272 / 16 && ((x >= 2752 / 16 && x < 2912 / 16) || x >= 3040 / 16)) || (y == 208 / 16 && x >= 2752 / 16 && x < 2832 / 16) ? 1 : 0);
         return tiles;
     }
 }

@@ -1,3 +1,4 @@
+using System;
 using UnityEngine;
 
 /// <summary>
@@ -33,6 +34,22 @@ public static class Level_Tiles
 
 		FillRow(tiles, width, height - 1, 2);
 		return tiles;
+	}
+
+	/// <summary>
+	/// Sets each tile from column inLeft to inRight and row inTop to inBottom (tile units, both included) to
+	/// inTile(x, y): the arena a level's bounty code names, drawn over the plain map.
+	/// </summary>
+	public static void Shape(LevelBase inLevel, int[] inTiles, int inLeft, int inRight, int inTop, int inBottom, Func<int, int, int> inTile)
+	{
+		int width = inLevel.GetWidth();
+		for (int y = inTop; y <= inBottom; y++)
+		{
+			for (int x = inLeft; x <= inRight; x++)
+			{
+				inTiles[y * width + x] = inTile(x, y);
+			}
+		}
 	}
 
 	private static void FillRow(int[] inTiles, int inWidth, int inRow, int inMaterial)

@@ -55,13 +55,9 @@ public partial class Level_2_3 : LevelBase {
     /// </summary>
     public override int[] GetTiles() {
         int[] tiles = Level_Tiles.Make(this);
-        int width = GetWidth();
-        for (int y = 1; y < GetHeight() - 1; y++) {
-            for (int x = 5232 / 16; x < width; x++) {
-                tiles[y * width + x] = x == 5232 / 16 || x >= 6000 / 16 || y >= 368 / 16 ? 2
-                    : y == 304 / 16 || (y == 240 / 16 && x >= 5392 / 16 && x < 5840 / 16) ? 1 : 0;
-            }
-        }
+        Level_Tiles.Shape(this, tiles, 5232 / 16, GetWidth() - 1, 1, GetHeight() - 2, (x, y) =>
+            x == 5232 / 16 || x >= 6000 / 16 || y >= 368 / 16 ? 2
+            : y == 304 / 16 || (y == 240 / 16 && x >= 5392 / 16 && x < 5840 / 16) ? 1 : 0);
         return tiles;
     }
 }
