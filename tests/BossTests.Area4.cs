@@ -46,10 +46,8 @@ public partial class BossTests
 			if (mHop > 0) mHop--;
 			int go = 0;
 			bool fire = false, duck = false;
-			Enemy foe = game.objectArray.OfType<Enemy>().Where(e => e.isActive && e.health > 0 && e.canBeHurt
-				&& e.enemyStatus != "appear" && e.enemyStatus != "dying" && e.enemyStatus != "dead").OrderBy(e => Math.Abs(e.x - p.locX)).FirstOrDefault();
-			bool shotNear = game.bulletArray.Any(b => b.owner == null && b.damage > 0 && b.speedX != 0
-				&& Math.Abs(b.y - (p.locY - 30)) < 12 && (p.locX - b.x) * Math.Sign(b.speedX) is > -24 and < 80);
+			Enemy foe = Foes(game).OrderBy(e => Math.Abs(e.x - p.locX)).FirstOrDefault();
+			bool shotNear = GunmanShotNear(game, p);
 			if (p.gameStatus == "play" && p.status == "ground" && mHop == 0 && p.locY > 310) mHop = 20;
 			else if (p.gameStatus == "play" && p.status == "ground" && mHop == 0 && p.locY < 300) mDrop = 20;
 			else if (p.gameStatus == "play" && p.status == "ground" && shotNear) duck = true;

@@ -75,12 +75,9 @@ public partial class BossTests
 				// ducked before anything else while within 80 px. The upper one (he keeps to the right upper floor) is
 				// fought across the gap from the end of the left upper floor (jump up through it at x 2890); one below
 				// is reached by dropping down. On his floor face him and fire, out of his kick (50 px).
-				Enemy foe = game.objectArray.OfType<Enemy>().Where(e => e.isActive && e.health > 0 && e.canBeHurt
-					&& e.enemyStatus != "appear" && e.enemyStatus != "dying" && e.enemyStatus != "dead")
-					.OrderBy(e => Math.Abs(e.y - p.locY) < 20 ? 0 : 1).ThenBy(e => Math.Abs(e.x - p.locX)).FirstOrDefault();
+				Enemy foe = Foes(game).OrderBy(e => Math.Abs(e.y - p.locY) < 20 ? 0 : 1).ThenBy(e => Math.Abs(e.x - p.locX)).FirstOrDefault();
 				if (foe != null) wave.Add(foe);
-				bool shotNear = game.bulletArray.Any(b => b.owner == null && b.damage > 0 && b.speedX != 0
-					&& Math.Abs(b.y - (p.locY - 30)) < 12 && (p.locX - b.x) * Math.Sign(b.speedX) is > -24 and < 80);
+				bool shotNear = GunmanShotNear(game, p);
 				bool free = p.status == "ground" && up == 0 && dropping == 0;
 				if (free && shotNear) duck = true;
 				else if (free && foe != null)

@@ -90,9 +90,7 @@ public partial class BossTests
 					// air) is ducked under from 80 px before him until it is 24 px past (it still hits up to a frame's
 					// flight behind his 9 px half-width). Then he lands at x 440 when the player is left of 310, else at
 					// 180: wait on the floor away from it.
-					List<Enemy> foes = game.objectArray.OfType<Enemy>().Where(e => e.isActive && e.health > 0 && e.canBeHurt
-						&& e.enemyStatus != "appear" && e.enemyStatus != "dying" && e.enemyStatus != "dead").ToList();
-					Enemy foe = foes.OrderBy(e => Math.Abs(e.x - p.locX)).FirstOrDefault();
+					Enemy foe = Foes(game).OrderBy(e => Math.Abs(e.x - p.locX)).FirstOrDefault();
 					duck = game.bulletArray.Any(bu => bu.owner == null && bu.speedX != 0 && Math.Abs(bu.y - (p.locY - 30)) < 12
 						&& (p.locX - bu.x) * Math.Sign(bu.speedX) < 80 && (p.locX - bu.x) * Math.Sign(bu.speedX) > -24);
 					if (foe != null) face = foe.x > p.locX ? 1 : -1;

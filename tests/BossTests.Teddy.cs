@@ -43,8 +43,7 @@ public partial class BossTests
 			bool fire = false, duck = false, throwIt = false;
 			if (jump > 0) jump--;
 			if (drop > 0) drop--;
-			List<Enemy> foes = game.objectArray.OfType<Enemy>().Where(e => e.isActive && e.health > 0 && e.canBeHurt
-				&& e.enemyStatus != "appear" && e.enemyStatus != "dying" && e.enemyStatus != "dead").ToList();
+			List<Enemy> foes = Foes(game).ToList();
 			if (bossPlay == "backup" && foes.Count > 0)
 			{
 				// His backup (gunmen on the floor, who fire only at a player within 20 px of their height): fight them on

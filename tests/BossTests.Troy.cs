@@ -49,12 +49,10 @@ public partial class BossTests
 			bool revolver = game.bulletArray.Take(game.bulletLength).Any(b => b.owner == null && b.x > p.locX - 20 && b.x - p.locX < 110 && b.y > p.locY - 70 && b.y < p.locY);
 			// His backup (the gunmen each call lets out of the level's object file, from both ends of the floor): out, they
 			// are the foe.
-			Enemy foe = game.objectArray.OfType<Enemy>().Where(e => e.isActive && e.canBeHurt && e.health > 0
-				&& e.enemyStatus != "appear" && e.enemyStatus != "dying" && e.enemyStatus != "dead").OrderBy(e => Math.Abs(e.x - p.locX)).FirstOrDefault();
+			Enemy foe = Foes(game).OrderBy(e => Math.Abs(e.x - p.locX)).FirstOrDefault();
 			// A gunman's shot (at 30 px up, 6 px a frame, flying on after he falls) coming within 80 px is ducked under until
 			// it is 24 px past.
-			bool shotNear = game.bulletArray.Take(game.bulletLength).Any(b => b.owner == null && b.speedX != 0 && b.damage > 0
-				&& Math.Abs(b.y - (p.locY - 30)) < 12 && (p.locX - b.x) * Math.Sign(b.speedX) > -24 && (p.locX - b.x) * Math.Sign(b.speedX) < 80);
+			bool shotNear = GunmanShotNear(game, p);
 			KeyCode move = KeyCode.None;
 			bool duck = false, fire = false;
 			if (jump > 0) jump--;

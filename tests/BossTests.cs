@@ -80,6 +80,15 @@ public partial class BossTests
 		g.main.preferences.SaveCheck();
 	}
 
+	/// <summary>The level enemies in the fight: active, alive and hittable, and neither appearing nor dying.</summary>
+	static IEnumerable<Enemy> Foes(Game inGame) => inGame.objectArray.OfType<Enemy>().Where(e => e.isActive && e.health > 0 && e.canBeHurt
+		&& e.enemyStatus != "appear" && e.enemyStatus != "dying" && e.enemyStatus != "dead");
+
+	/// <summary>An enemy gunman's shot (no owner) at the player's chest (30 px up) that is within 80 px of him, or less
+	/// than 24 px past.</summary>
+	static bool GunmanShotNear(Game inGame, Player inPlayer) => inGame.bulletArray.Take(inGame.bulletLength).Any(b => b.owner == null
+		&& b.damage > 0 && b.speedX != 0 && Math.Abs(b.y - (inPlayer.locY - 30)) < 12 && (inPlayer.locX - b.x) * Math.Sign(b.speedX) is > -24 and < 80);
+
 	/// <summary>Down and jump drop through the platforms below until the player stands at inY or lower.</summary>
 	static void DropTo(GameRun g, float inY)
 	{
