@@ -144,10 +144,10 @@ public partial class Game : MonoBehaviour
 
     public bool playerOnB;
 
-    public float midMovePartX;
-    public float midMovePartY;
-    public float bgMovePartX;
-    public float bgMovePartY;
+    public float midMovePartX = 2;
+    public float midMovePartY = 2;
+    public float bgMovePartX = 4;
+    public float bgMovePartY = 4;
     public float midHorizontalSpeed;
     public float bgHorizontalSpeed;
     public bool atBounty;

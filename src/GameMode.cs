@@ -6,6 +6,6 @@ public enum GameMode
 {
 	Story,
 	Arcade,
-	Adventure,
-	Survival
+	Survival,
+	Adventure = Story // the car intro's name for the story
 }

@@ -4,7 +4,7 @@
 public enum IconographyType
 {
 	Keyboard,
-	KeyboardAndMouse,
+	KeyboardAndMouse = Keyboard, // the slot and hunter menus' name for keys
 	Gamepad,
 	Touch
 }

@@ -123,7 +123,8 @@ public class LocalStorage
 	}
 
 	/// <summary>
-	/// Bytes too short for GameData's reader count as corrupt, like a reader answering false.
+	/// Bytes GameData's reader can't read (too short, or a value out of range such as a bad date)
+	/// count as corrupt, like a reader answering false.
 	/// </summary>
 	bool Parse(Func<byte[], bool> inLoad, byte[] inData, out AsyncReturnCode returnCode)
 	{
@@ -133,8 +134,9 @@ public class LocalStorage
 		{
 			success = inLoad(inData);
 		}
-		catch (IndexOutOfRangeException)
+		catch (Exception e)
 		{
+			Debug.LogError("Failed to read saved data: " + e.Message);
 			success = false;
 		}
 		if (!success) { returnCode = AsyncReturnCode.CorruptData; }

@@ -112,6 +112,7 @@ public class StoryMenuTests
 		GameRun c = ToModeMenu(saves);
 		c.Press(KeyCode.Return);
 		Assert.True(c.RunUntil(() => c.MenuId == "SlotMenu" && Status(c) == "show", 300));
+		Assert.Contains(Host.ScreenListing(), l => l.Contains("sprite=press #kz# to delete slot"));
 		c.Press(KeyCode.Z);
 		Assert.Equal("QuestionMenu", c.MenuId);
 		Assert.True(Shows(c, "deleteSlotMessage"));
@@ -189,6 +190,17 @@ public class StoryMenuTests
 		h.Press(KeyCode.Return);
 		Assert.Equal("ComputerMap", h.MenuId);
 		Assert.Equal("toArea", Status(h));
+	}
+
+	/// <summary>The story's car intro and map play the computer theme, not the arcade's music.</summary>
+	[Fact]
+	public void Job07_StoryCarIntroAndMapPlayTheComputerTheme()
+	{
+		GameRun g = ToModeMenu();
+		StoryToDifficulty(g);
+		DifficultyToCarIntro(g);
+		Assert.True(g.RunUntil(() => g.MenuId == "ComputerMap" && Status(g) == "area", 1200));
+		Assert.Contains(Resources.FindObjectsOfTypeAll<AudioSource>(), s => s.isPlaying && s.clip?.name == "Audio/Music/ComputerTheme");
 	}
 
 	[Fact]
@@ -315,6 +327,21 @@ public class StoryMenuTests
 		g.Press(KeyCode.Return);
 		Assert.True(g.RunUntil(() => g.MenuId == "CarIntro", 200));
 		Assert.True(File.Exists(Path.Combine(saves, "slot0")));
+	}
+
+	/// <summary>An info whose slot holds a date out of range is damaged data: the message shows at once.</summary>
+	[Fact]
+	public void Job33_InfoWithABadDateShowsTheDamagedDataMessageAtOnce()
+	{
+		string saves = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(saves);
+		File.WriteAllBytes(Path.Combine(saves, "info"), new byte[] { 0, 1, 0, 0, 0, 0, 10, 0, 255, 1, 1, 2, 255, 255, 255, 255, 255, 255, 255, 255 });
+
+		GameRun g = new GameRun(saves);
+		g.ToStartMenu();
+		g.Press(KeyCode.Return);
+		Assert.Equal("MessageMenu", g.MenuId);
+		Assert.True(Shows(g, "failedLoadCorruptData"));
 	}
 
 	/// <summary>Boots only as far as Main.Start (GameData, LocalStorage and the menus exist).</summary>
