@@ -3,6 +3,9 @@ using System.Collections.Generic;
 using System.Text;
 using UnityEngine;
 
+// Updates after Game (as PauseMenu.ClickBack expects), so the key that closes an in-game menu is
+// not read by the game too.
+[DefaultExecutionOrder(1)]
 public class MainMenu : MonoBehaviour
 {
     /// <summary>

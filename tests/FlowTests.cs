@@ -142,6 +142,11 @@ public class FlowTests
 		g.Press(KeyCode.X, 30);
 		Assert.Null(g.MenuId);
 		Assert.Equal("play", game.gameStatus);
+		// Escape on the pause resumes too; the game doesn't pause again on that press.
+		g.Press(KeyCode.Escape, 30);
+		g.Press(KeyCode.Escape, 30);
+		Assert.Null(g.MenuId);
+		Assert.Equal("play", game.gameStatus);
 
 		// Story rows: resume, change hunter, join, options, restart, quit. Options opens over the pause and Back returns.
 		g.Press(KeyCode.Escape, 30);

@@ -30,11 +30,12 @@ namespace UnityEngine
 		/// <summary>Where Debug.Log goes; default Console.WriteLine.</summary>
 		public static Action<string> log = Console.WriteLine;
 
-		/// <summary>Runs one frame: pending Starts, Updates, coroutines, LateUpdates, end of frame, destroys; then advances Time.</summary>
+		/// <summary>Runs one frame: pending Starts, Updates, coroutines, LateUpdates, end of frame, destroys; then advances Time.
+		/// Behaviours run by their DefaultExecutionOrder, those of one order in the order they were made.</summary>
 		public static void Frame()
 		{
 			Input.BeginFrame();
-			MonoBehaviour[] list = behaviours.ToArray();
+			MonoBehaviour[] list = behaviours.OrderBy(b => b.methods.order).ToArray();
 			foreach (MonoBehaviour b in list)
 				if (!b.started && b.isActiveAndEnabled)
 				{

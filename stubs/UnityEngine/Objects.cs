@@ -197,6 +197,7 @@ namespace UnityEngine
 		internal sealed class Methods
 		{
 			public MethodInfo awake, start, update, lateUpdate, onDestroy, onApplicationFocus;
+			public int order;
 		}
 
 		static readonly Dictionary<Type, Methods> methodCache = new Dictionary<Type, Methods>();
@@ -216,6 +217,7 @@ namespace UnityEngine
 						lateUpdate = Find(type, "LateUpdate", Type.EmptyTypes),
 						onDestroy = Find(type, "OnDestroy", Type.EmptyTypes),
 						onApplicationFocus = Find(type, "OnApplicationFocus", new[] { typeof(bool) }),
+						order = type.GetCustomAttribute<DefaultExecutionOrder>()?.order ?? 0,
 					};
 					methodCache[type] = m;
 				}
@@ -389,4 +391,13 @@ namespace UnityEngine
 
 	[AttributeUsage(AttributeTargets.Field)]
 	public sealed class HideInInspector : Attribute { }
+
+	/// <summary>The script's place in the frame: lower orders run their Start, Update and LateUpdate first; default 0.</summary>
+	[AttributeUsage(AttributeTargets.Class)]
+	public sealed class DefaultExecutionOrder : Attribute
+	{
+		public DefaultExecutionOrder(int order) { this.order = order; }
+
+		public int order { get; }
+	}
 }
