@@ -200,7 +200,8 @@ public partial class BossTests
 		Assert.Equal(3000, sys.unholyGoalie.health);
 		// About 18100 frames: his first form ~11600 (three waits in the stands of ~680 while his waves are shot and the
 		// ~980-frame rage scene among them), the second ~5400, and his death until the level is done 300.
-		int n = FightGoalie(g, () => game.gameStatus == "levelDone" || game.deaths > 0, 24000);
+		// Until the victory pose: the area-complete page that StartLevelDone opens resets the level in that frame.
+		int n = FightGoalie(g, () => game.player.gameStatus == "victory" || game.deaths > 0, 24000);
 		Assert.Equal(0, game.deaths);
 		Assert.True(n >= 0, "goalie health " + sys.unholyGoalie?.health);
 		// All three waves came (the bounty at 0.69) and each of their 2 + 3 + 3 gunmen (EnemyRun; his rage scene's
@@ -209,7 +210,6 @@ public partial class BossTests
 		List<EnemyRun> wave = game.objectArray.OfType<EnemyRun>().ToList();
 		Assert.Equal(8, wave.Count);
 		Assert.All(wave, e => Assert.True(e.health <= 0 && !e.canBeHurt, e.x + "," + e.y + " " + e.enemyStatus));
-		Assert.Equal("victory", game.player.gameStatus);
 		Assert.True(g.RunUntil(() => g.MenuId == "LevelCompleteStory", 600));
 	}
 }

@@ -40,11 +40,10 @@ public partial class BossTests
 		RingoRoadRage boss = sys.ringoRoadRage;
 		Assert.Equal(7000, boss.health);
 		int start = Time.frameCount;
-		bool done = FightRingo(g, boss, () => game.gameStatus == "levelDone", 10000);
+		bool done = FightRingo(g, boss, () => g.MenuId == "LevelCompleteStory", 10000);
 		Assert.True(done, $"Ringo health {boss.health}, stage {Field<int>(boss, "stage")}, deaths {game.deaths}, frames {Time.frameCount - start}");
 		Assert.Equal(2, Field<int>(boss, "stage"));
 		Assert.Equal(0, boss.health);
-		Assert.True(g.RunUntil(() => g.MenuId == "LevelCompleteStory", 600));
 	}
 
 	/// <summary>Keys for Ringo's three stages until inUntil holds (true if it did).</summary>

@@ -110,7 +110,8 @@ public partial class BossTests
 		List<Enemy> backup = game.objectArray.Concat(game.idleObjectArray).OfType<Enemy>().Where(e => Field<string>(e, "bountyId") == "bounty").ToList();
 		Assert.Equal(8, backup.Count);
 		Assert.All(backup, e => Assert.Equal("waitBounty", Field<string>(e, "appearStatus")));
-		Assert.True(FightTroy(g, () => game.gameStatus == "levelDone", 15000), "Troy health " + troy.health + " shield kills "
+		// Until his death's victory pose: the area-complete page that StartLevelDone opens resets the level in that frame.
+		Assert.True(FightTroy(g, () => game.player.gameStatus == "victory", 15000), "Troy health " + troy.health + " shield kills "
 			+ Field<int>(troy, typeof(TroyLawman), "shieldKills") + " deaths " + game.deaths);
 		Assert.Equal(0, game.deaths);
 		// The first two calls came (his health fell below 3/4 and 1/2 at a duck); the third only if he ducked below 1/4
@@ -121,7 +122,6 @@ public partial class BossTests
 		Assert.All(released, e => Assert.Equal(0, e.health));
 		Assert.Equal(3, Field<int>(troy, typeof(TroyLawman), "shieldKills"));
 		Assert.True(troy.health <= 0);
-		Assert.Equal("victory", game.player.gameStatus);
 		Assert.True(g.RunUntil(() => g.MenuId == "LevelCompleteStory", 600));
 	}
 }
