@@ -1,6 +1,7 @@
 // Stands in for the Unity engine: keyboard input from key events a host queues (Input.HostKeyDown/HostKeyUp),
-// applied at the start of the next frame; no mouse or touches. KeyCode is Unity's whole enum with its values.
-using System;
+// and touches from touch events it queues (Input.HostTouch), applied at the start of the next frame; a touch that
+// began stays Stationary until it moves or ends; as Unity simulates the mouse with touches, a touch that begins
+// counts for anyKeyDown. No mouse. KeyCode is Unity's whole enum with its values.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -348,12 +349,16 @@ namespace UnityEngine
 	{
 		static readonly List<(KeyCode key, bool down)> queued = new List<(KeyCode, bool)>();
 		static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), pressed = new HashSet<KeyCode>(), released = new HashSet<KeyCode>();
+		static readonly List<Touch> queuedTouches = new List<Touch>(), touches = new List<Touch>();
 
 		/// <summary>Host: the key goes down at the start of the next frame.</summary>
 		public static void HostKeyDown(KeyCode k) { queued.Add((k, true)); }
 
 		/// <summary>Host: the key comes up at the start of the next frame.</summary>
 		public static void HostKeyUp(KeyCode k) { queued.Add((k, false)); }
+
+		/// <summary>Host: finger fingerId begins, moves or ends at the screen position (pixels from the bottom left) at the start of the next frame.</summary>
+		public static void HostTouch(int fingerId, Vector2 position, TouchPhase phase) { queuedTouches.Add(new Touch { fingerId = fingerId, position = position, phase = phase }); }
 
 		internal static void BeginFrame()
 		{
@@ -365,11 +370,21 @@ namespace UnityEngine
 				else if (!e.down && held.Remove(e.key)) released.Add(e.key);
 			}
 			queued.Clear();
+			touches.RemoveAll(t => t.phase == TouchPhase.Ended || t.phase == TouchPhase.Canceled);
+			for (int i = 0; i < touches.Count; i++) touches[i] = new Touch { fingerId = touches[i].fingerId, position = touches[i].position, phase = TouchPhase.Stationary };
+			foreach (Touch t in queuedTouches)
+			{
+				int i = touches.FindIndex(o => o.fingerId == t.fingerId);
+				if (i >= 0) touches[i] = t; else touches.Add(t);
+			}
+			queuedTouches.Clear();
 		}
 
 		internal static void Reset()
 		{
 			queued.Clear();
+			queuedTouches.Clear();
+			touches.Clear();
 			held.Clear();
 			pressed.Clear();
 			released.Clear();
@@ -379,7 +394,7 @@ namespace UnityEngine
 
 		public static bool GetKeyUp(KeyCode key) { return released.Contains(key); }
 
-		public static bool anyKeyDown { get { return pressed.Count > 0; } }
+		public static bool anyKeyDown { get { return pressed.Count > 0 || touches.Exists(t => t.phase == TouchPhase.Began); } }
 
 		public static bool GetMouseButtonDown(int button) { return false; }
 
@@ -387,8 +402,8 @@ namespace UnityEngine
 
 		public static Vector3 mousePosition { get { return Vector3.zero; } }
 
-		public static int touchCount { get { return 0; } }
+		public static int touchCount { get { return touches.Count; } }
 
-		public static Touch GetTouch(int index) { throw new ArgumentException("Index out of bounds."); }
+		public static Touch GetTouch(int index) { return touches[index]; }
 	}
 }
