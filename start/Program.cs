@@ -1,5 +1,6 @@
 // The start program: runs the game from Main as Unity's player would, one input line a command
-// (press KEY, hold KEY FRAMES, down KEY, up KEY, wait FRAMES, screen, quit).
+// (press KEY, hold KEY FRAMES, down KEY, up KEY, wait FRAMES, screen, quit; pads: attach PAD, detach PAD,
+// padpress PAD BUTTON, padhold PAD BUTTON FRAMES, stick PAD X Y; touches: touch X Y, drag X1 Y1 X2 Y2 FRAMES).
 // Saves and preferences go to --saves DIR, else $GAME_SAVE_DIR, else ./saves.
 using System;
 
