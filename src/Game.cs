@@ -1309,7 +1309,7 @@ public partial class Game : MonoBehaviour
        surgeryVehicle.InitLevel();
        lastDeadPlayer = 0;
        
-       if (touchButtons.active && gfx.GetUsesIconography(1) == IconographyType.Touch) {
+       if (gfx.GetUsesIconography(1) == IconographyType.Touch) {
            touchButtons.SetVisible(true);
        }
     }
