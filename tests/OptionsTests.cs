@@ -260,14 +260,35 @@ public class OptionsTests
 		}
 	}
 
+	/// <summary>Touches at screen pixels (from the bottom left): on the options page the controls row, then the touch row it shows.</summary>
+	static void ToTouchMenu(GameRun g)
+	{
+		GameHost.Drag(new Vector2(940, 440), new Vector2(940, 440), 0);
+		Assert.True(g.RunUntil(() => g.MenuId == "ControlsMenu" && Status(g) == "show", 200));
+		Assert.True(Shows(g.main.gameText.GetString("p1touch")));
+		GameHost.Drag(new Vector2(940, 652), new Vector2(940, 652), 0);
+		Assert.True(g.RunUntil(() => g.MenuId == "TouchMenu" && Status(g) == "show", 200));
+	}
+
+	[Fact]
+	public void Job28_ATouchShowsTheTouchLayoutWhereAMovedButtonIsKept()
+	{
+		GameRun g = ToOptions();
+		ToTouchMenu(g);
+		GameHost.Drag(g.main.touchButtons.GetButton("jump").pos, new Vector2(1500, 300), 30);
+		GameHost.Drag(new Vector2(1740, 864), new Vector2(1740, 864), 0);       // confirm
+		Assert.True(g.RunUntil(() => g.MenuId == "ControlsMenu", 200));
+
+		GameRun h = ToOptions(g.saves);
+		ToTouchMenu(h);
+		Assert.True(Vector2.Distance(new Vector2(1500, 300), h.main.touchButtons.GetButton("jump").pos) < 0.1f);
+	}
+
 	[Fact]
 	public void Job29_ManeuversPagesShowPlayerKeys()
 	{
 		GameRun g = ToOptions();
 		Open(g, 3, "ControlsMenu");
-		// Job 28: the touch layout row shows only once touches were seen; this platform has none.
-		Assert.False(g.main.touchButtons.active);
-		Assert.False(Shows(g.main.gameText.GetString("p1touch")));
 		Open(g, 0, "ManeuversMenu");
 		Assert.True(Shows("1/12"));
 		for (int i = 0; i < 11; i++) g.Press(KeyCode.RightArrow);
