@@ -55,15 +55,16 @@ public class FlowTests
 		for (int i = 0; i < n; i++) g.Press(KeyCode.DownArrow, 5);
 	}
 
-	/// <summary>1-1 from its start: past the checkpoint sign (x 3480), shooting, then on without shooting to the bounty, whose
+	/// <summary>1-1 from its start by play, through its enemies: past the checkpoint sign (x 3480), then on to the bounty, whose
 	/// fight start is the next checkpoint.</summary>
 	static void ToBounty(GameRun g)
 	{
 		Game game = g.main.game;
-		Assert.True(WalkRight(g, () => game.checkpointId != -1, 3000));
+		Assert.True(g.Advance(() => game.checkpointId != -1, 3000));
 		Checkpoint sign = Assert.IsType<Checkpoint>(game.checkpointList[game.checkpointId]);
 		Assert.Equal(3480, (int)sign.x);
-		Assert.True(WalkRight(g, () => game.atBounty, 3000, false));
+		Host.Frame(); // Advance lets go of its keys: a frame passes before they are pressed again.
+		Assert.True(g.Advance(() => game.atBounty, 6000), "at " + game.player.locX);
 		Assert.True(g.RunUntil(() => game.gameStatus == "play" && game.player.gameStatus == "play", 1200));
 	}
 

@@ -50,18 +50,21 @@ public class GameRun
 		}
 	}
 
-	/// <summary>Good play on the way right: run, fire every few frames, jump what stops the run.</summary>
+	/// <summary>Good play on the way right: run, fire every few frames, hold the run while a live enemy stands close ahead
+	/// on the player's row, jump what stops the run.</summary>
 	public bool Advance(Func<bool> inUntil, int inMaxFrames)
 	{
 		Game game = main.game;
 		float lastX = 0;
 		int stuck = 0, jump = 0;
-		Down(KeyCode.RightArrow);
 		for (int f = 0; f < inMaxFrames && !inUntil(); f++)
 		{
+			Player p = game.player;
+			bool foe = game.objectArray.Exists(o => o is Enemy e && e.canBeHurt && e.x > p.locX && e.x - p.locX < 160 && Math.Abs(e.y - p.locY) < 24);
+			if (foe) Up(KeyCode.RightArrow); else Down(KeyCode.RightArrow);
 			if (f % 8 == 0) Down(KeyCode.C); else if (f % 8 == 4) Up(KeyCode.C);
-			stuck = game.player.gameStatus == "play" && Math.Abs(game.player.locX - lastX) < 0.5f ? stuck + 1 : 0;
-			lastX = game.player.locX;
+			stuck = !foe && p.gameStatus == "play" && Math.Abs(p.locX - lastX) < 0.5f ? stuck + 1 : 0;
+			lastX = p.locX;
 			if (stuck > 10 && jump == 0) { jump = 25; Down(KeyCode.V); }
 			if (jump > 0 && --jump == 0) Up(KeyCode.V);
 			Host.Frame();

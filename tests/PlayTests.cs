@@ -292,6 +292,17 @@ public class PlayTests
 		Assert.Equal(250, game.player1Score);
 	}
 
+	/// <summary>1-1 in story holds the enemies its kill trophy asks (30): play on the way right earns it before the bounty.</summary>
+	[Fact]
+	public void Job16_LevelHoldsTheEnemiesItsKillTrophyAsks()
+	{
+		GameRun g = InLevel();
+		Game game = g.main.game;
+		Assert.Equal(30, game.killsNeeded);
+		Assert.True(g.Advance(() => game.killsComplete, 6000), $"kills {game.player1Kills} at {game.player.locX}");
+		Assert.False(game.atBounty);
+	}
+
 	[Fact]
 	public void Rules_SolidTileStopsTheRunAndDeathTileKills()
 	{
