@@ -33,21 +33,13 @@ public class FlowTests
 		return g;
 	}
 
-	/// <summary>Holds right and taps shoot (or only holds right) until the condition holds.</summary>
-	static bool WalkRight(GameRun g, Func<bool> until, int maxFrames, bool shoot = true)
+	/// <summary>Holds right, without shooting, until the condition holds.</summary>
+	static void WalkRight(GameRun g, Func<bool> until, int maxFrames)
 	{
 		Down(KeyCode.RightArrow);
-		bool ok = false;
-		for (int f = 0; f < maxFrames && !(ok = until()); f += 8)
-		{
-			if (shoot) Down(KeyCode.C);
-			g.RunUntil(() => false, 4);
-			if (shoot) Up(KeyCode.C);
-			g.RunUntil(() => false, 4);
-		}
+		g.RunUntil(until, maxFrames);
 		Up(KeyCode.RightArrow);
 		Host.Frame();
-		return ok || until();
 	}
 
 	static void Downs(GameRun g, int n)
@@ -160,7 +152,7 @@ public class FlowTests
 		// Restart, yes: the level loads again and starts on a key, the hunter back at its start.
 		g.Press(KeyCode.X, 30);
 		Assert.Equal("play", game.gameStatus);
-		WalkRight(g, () => game.player.locX > 300, 400, false);
+		WalkRight(g, () => game.player.locX > 300, 400);
 		g.Press(KeyCode.Escape, 30);
 		Downs(g, 4);
 		g.Press(KeyCode.Return, 30);
