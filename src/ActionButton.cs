@@ -341,14 +341,12 @@ public class ActionButton : PlayObject {
 		if (dropTime > 0 && Time.time - lastAction > 1) {
 			if (dropTime < 30) {
 				
-				// Releases within 0.3 s of the last swap return early, leaving dropTime and the
-				// held state as they were.
-				if (Time.time < lastSwap1 + 0.3f) {
-					return;
-				}
-				lastSwap1 = Time.time;
+				// Releases within 0.3 s of the last swap skip the swap.
+				if (Time.time >= lastSwap1 + 0.3f) {
+					lastSwap1 = Time.time;
 
-				game.SwapCurrentWeaponForMain( game.player );
+					game.SwapCurrentWeaponForMain( game.player );
+				}
 				
 			}
 			dropTime = 0;
@@ -435,13 +433,12 @@ public class ActionButton : PlayObject {
 		if (dropTime2 > 0 && Time.time - lastAction > 1) {
 			if (dropTime2 < 30) {
 			
-				if (Time.time < lastSwap2 + 0.3f) {
-					return;
-				}
-				lastSwap2 = Time.time;
-				
-				if (game.playerOnB) {
-					game.SwapCurrentWeaponForMain( game.playerB );
+				if (Time.time >= lastSwap2 + 0.3f) {
+					lastSwap2 = Time.time;
+					
+					if (game.playerOnB) {
+						game.SwapCurrentWeaponForMain( game.playerB );
+					}
 				}
 			}
 			dropTime2 = 0;
