@@ -490,6 +490,7 @@ public class AnimObject : GeneralObject
 				doIdleAnim = false;
 				frames = activeFrames;
 				animArray = activeAnimArray;
+				move = activeMove;
 				activeFrames = null;
 				activeAnimArray = null;
 			}
@@ -509,6 +510,7 @@ public class AnimObject : GeneralObject
 				// Cover tiles sit 16 units apart from 8 units right of x, along the bottom margin.
 				os.AddLevelObject(new Cover(main, startX + (i*16), startY));
 			}
+			coverTiles = 0;
 		}
 	}
 
