@@ -3877,7 +3877,7 @@ public class AnimValues
 
 		Add("area3dooridle", "level_3-5", new int[]{53, 1000,0,0}
 												  , true);
-		Add("area3dooropentop", "level_3-5", new int[]{60,24, -2, 1000}
+		Add("area3dooropentop", "level_3-5", new int[]{60,24,0,0, -2, 1000,0,0}
 												  , true ,new Rect(), false, "Level", 12);
 
 		Add("area3dooropen", "level_3-5", new int[]{54,6,0,6,
