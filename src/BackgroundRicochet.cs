@@ -68,7 +68,7 @@ class BackgroundRicochet
 		// The first frame lasts its listed duration plus one, which offsets the decrement in the
 		// same frame's DoPlay.
 		animTime[ricochetIndex] = animArray[animVer[ricochetIndex]][1] + 1;
-		ricochet[ricochetIndex].SetSprite(sprites[frameNr[ricochetIndex]]);
+		ricochet[ricochetIndex].SetSprite(sprites[animArray[animVer[ricochetIndex]][frameNr[ricochetIndex] * 2]]);
 
 		ricochetIndex = (ricochetIndex + 1) % ricochet.Length;
 	}
@@ -112,7 +112,7 @@ class BackgroundRicochet
 					}
 					else
 					{
-						ricochet[i].SetSprite(sprites[frameNr[i]]);
+						ricochet[i].SetSprite(sprites[animArray[animVer[i]][frameNr[i] * 2]]);
 						animTime[i] = animArray[animVer[i]][frameNr[i]*2+1];
 
 					}
