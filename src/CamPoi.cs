@@ -295,8 +295,8 @@ public class CamPoi {
 	}
 	
 	void ResetActiveBottomWalls() {
-		for (i = 0; i < poiActiveLength; i++) {
-			Poi p = poiActive[i];
+		for (int j = 0; j < poiActiveLength; j++) {
+			Poi p = poiActive[j];
 			
 			if (p.mode == 3 && p.alt == 4) { // bottom alt
 				// Knocks a finished bottom wall back just under 90 so RunWall eases it again from
