@@ -239,6 +239,7 @@ public class Checkpoint : GeneralObject
 		status = "activated";
         os.surgeryVehicle.StartFromCheckPoint(this);
         introMusicTime = 0;
+        fadeUpMusic = true;
     }
 
     void AnimateSign(int[] inArray)
