@@ -1298,7 +1298,7 @@ public class ChoosePlayerMenu : MenuPage
 			// Converts the touch to centered screen units, with y flipped, for the tab row of the
 			// info view.
 			int x = (int) (touch.position.x / gfx.myRes - gfx.screenWidth / gfx.myRes / 2);
-			int y = (int) (-touch.position.y / gfx.myRes - gfx.screenHeight / gfx.myRes / 2);
+			int y = (int) (-touch.position.y / gfx.myRes + gfx.screenHeight / gfx.myRes / 2);
 			// Tab row from -100 to -70, split into three tabs of about 70 units, one per
 			// character.
 			if ( y > -100 && y < -70 ) {
