@@ -255,9 +255,7 @@ public class ComputerArea {
 	public void DoSelectStage() {
 		time++;
 		if (time == 1) {
-			if (areas[areaNr].areaState != "locked") {
-				access = true;
-			}
+			access = areas[areaNr].areaState != "locked";
 			accessDeniedTime = 0f;
 			accessAttempts = 0;
 			computerMap.computerKeys.SetActiveKeys(leftButtonActive, rightButtonActive, true, access, false, false);
