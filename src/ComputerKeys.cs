@@ -337,10 +337,9 @@ public class ComputerKeys {
 		}
 		
 		downActive = inDown;
-		if (downActive) {
+		if (downActive && !computerMap.arcade) {
 			if (downPressed) {
-				// Unlike the other keys, down ignores arcade here, so in arcade mode an active
-				// down key gets a visible sprite.
+				// In arcade mode the down key keeps its blank graphic, like the other keys.
 				downKey.SetSprite(sprites[184]);
 			} else {
 				downKey.SetSprite(sprites[183]);
