@@ -384,7 +384,7 @@ public class ComputerLevel
                     StartShow();
             }
 
-            int num = bounties.Length;
+            int num = bounties != null ? bounties.Length : 0;
             for (int i = 0; i < num; i++)
                 bounties[i].StartShow();
             main.mainMenu.PromptPlayerTwo(false);
@@ -405,12 +405,13 @@ public class ComputerLevel
         easeY.Start(map.y, bounties[bountyLength - 1].camY, 120, true);
         bountyNr = bountyLength - 1;
 
-        // Fixed at five; an area with only four bounties would index past the end of bounties and
-        // bountieBackground here.
-        for (int i = 0; i < 5; i++)
+        // Follows the number of bounties built for the area; an area without backgrounds only
+        // hides its bounties.
+        for (int i = 0; i < bountyLength; i++)
         {
             bounties[i].SetHidden();
-            bountieBackground[i].SetActive(false);
+            if (bountieBackground != null)
+                bountieBackground[i].SetActive(false);
         }
 
         // Stage 2 lists the targets from the last to the first, matching the camera, which starts
@@ -605,9 +606,8 @@ public class ComputerLevel
 
         if (bounties != null)
         {
-            // Always animates five bounties, so this assumes every area builds at least five; area
-            // 4 builds four.
-            for (int i = 0; i < 5; i++)
+            // Animates every bounty the area builds.
+            for (int i = 0; i < bounties.Length; i++)
                 bounties[i].Animate();
         }
 
