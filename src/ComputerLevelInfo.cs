@@ -242,6 +242,8 @@ public class ComputerLevelInfo
             if (levelInfo != null)
                 levelInfo.Kill();
             levelInfo = null;
+            if (achievements == null)
+                return;
             for (int i = 0; i < achievements.Length; i++)
             {
                 achievements[i].Kill();
