@@ -233,7 +233,6 @@ public class ComputerMap : MenuPage
             case "skipIntro":
                 UpdateHud();
                 status = "skipIntro";
-                main.gameData.SetMapStatus("area");
                 computerText.HideText();
                 break;
             case "level":
