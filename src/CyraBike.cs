@@ -111,11 +111,11 @@ public class CyraBike : GeneralObject
 		this.arcadeMode = (this.main.gameData.gameMode == GameMode.Arcade);
 		this.arcadeLength = 20;
 		this.arcade = new CyraBike.Arcade[this.arcadeLength];
-		// The last argument enables hit checks on the three front cabinets, outside Arcade mode
+		// The last argument enables hit checks on the three front cabinets, in Arcade mode
 		// only. All other cabinets wreck only when a landed bullet's x reaches their x.
-		this.arcade[0] = new CyraBike.Arcade(this.main, 2432, 592, 1, 1, !this.arcadeMode);
-		this.arcade[1] = new CyraBike.Arcade(this.main, 2400, 592, 2, 2, !this.arcadeMode);
-		this.arcade[2] = new CyraBike.Arcade(this.main, 2368, 592, 3, 3, !this.arcadeMode);
+		this.arcade[0] = new CyraBike.Arcade(this.main, 2432, 592, 1, 1, this.arcadeMode);
+		this.arcade[1] = new CyraBike.Arcade(this.main, 2400, 592, 2, 2, this.arcadeMode);
+		this.arcade[2] = new CyraBike.Arcade(this.main, 2368, 592, 3, 3, this.arcadeMode);
 		this.arcade[3] = new CyraBike.Arcade(this.main, 2304, 592, 3, 4, false);
 		this.arcade[4] = new CyraBike.Arcade(this.main, 2272, 592, 4, 3, false);
 		this.arcade[5] = new CyraBike.Arcade(this.main, 2192, 592, 4, 4, false);
