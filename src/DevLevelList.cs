@@ -132,8 +132,8 @@ public class DevLevelList : MonoBehaviour {
 			int row = (my-yOffset)/20;
 			main.Trace ("x:"+col+", y:"+row);
 			// Column 1 starts at entry pageSize/2, matching UpdateList's layout; the page offset
-			// is not added.
-			int listRow = row + col*(pageSize/2);
+			// is added.
+			int listRow = row + col*(pageSize/2) + pageNr*pageSize;
 			SelectListNr (listRow);
 		}
 
