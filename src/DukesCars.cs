@@ -125,7 +125,7 @@ public class DukesCars : GeneralObject
                 }
             }
 
-            if (!fadedBack && time >= 1248)
+            if (fadedBack && time >= 1248)
             {
                 Kill();
                 return false;
