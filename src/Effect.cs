@@ -246,6 +246,7 @@ public class Effect {
 			// A changed scale, such as the followed object turning around, ends the effect instead
 			// of leaving it offset on the wrong side.
 			if ( followScale != follow.transform.localScale ) {
+				SetAlpha( 1f );
 				End();
 				return false;
 			}
