@@ -276,11 +276,11 @@ public class Elevator : GeneralObject
                 {
                     // Players below the platform are pushed out sideways so they cannot pass up
                     // through it.
-                    if (player.speedX > 0 && inX < rightX - 16 && inX > leftX - 1)
+                    if (inPlayer.speedX > 0 && inX < rightX - 16 && inX > leftX - 1)
                     {
                         inX = leftX - 1;
                     }
-                    if (player.speedX < 0 && inX > leftX + 16 && inX < rightX + 1)
+                    if (inPlayer.speedX < 0 && inX > leftX + 16 && inX < rightX + 1)
                     {
                         inX = rightX + 1;
                     }
