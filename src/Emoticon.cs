@@ -97,6 +97,10 @@ public class Emoticon : PlayObject
         }
         // Clears any earlier parent link; the GameObject overload of Start sets its own parent
         // after this call returns.
+        if (gameobject != null)
+        {
+            emoticon.SetParent(gfx.levelSprite.transform, false);
+        }
         gameobject = null;
 
         posX = inPosX;
