@@ -578,9 +578,9 @@ public class EnemyAngel : Enemy2
 
 	private void DoRun()
 	{
-		// CheckCloseAttack already starts the attack when it returns true; the range test only
-		// decides whether this branch is taken.
-		if (this.CheckCloseAttack() && (this.rangedDistance < 10f || this.findCover))
+		// The area check here does not start the attack itself; the range test decides whether
+		// this branch is taken.
+		if (this.CheckCloseAttack(60, 30, -15, 0) && (this.rangedDistance < 10f || this.findCover))
 		{
 			this.StartCloseAttack();
 		}
