@@ -509,6 +509,7 @@ public class EnemyChariot: Enemy2{
 		if(lastBomb == inHurt){
 			if(inPower > lastBombHurt){
 				inPower -= lastBombHurt;
+				lastBombHurt += inPower;
 			}else{
 				return false;
 			}
