@@ -197,7 +197,7 @@ public class EnemyDog : EnemyBase
 			targetX = grenade.x;
 			// Until the grenade timer exceeds -90 the dog chases only horizontally; after that it
 			// also follows the grenade's height.
-			if (grenade.time > -90)
+			if (grenade.time <= -90)
 			{
 				targetY = y;
 			}
@@ -330,7 +330,7 @@ public class EnemyDog : EnemyBase
 					return;
 				}
 				// Brakes instead of turning only while there is still ground one tile ahead.
-				if (((dir == -1 && targetX > 1f) || (dir == 1 && targetX < 1f)) && os.IsLocGround((int)x + 16 * dir, (int)y + 8))
+				if (((dir == -1 && targetX > x) || (dir == 1 && targetX < x)) && os.IsLocGround((int)x + 16 * dir, (int)y + 8))
 				{
 					StartBreak();
 					return;
