@@ -454,6 +454,7 @@ public class EnemyFlamerBoy : EnemyBase
 	{
 		if (this.flameOn && !this.DoFlames())
 		{
+			this.StopFlame();
 			this.SetFlame(false, "fbidle");
 		}
 		if (this.CheckHitThrowable())
@@ -609,6 +610,7 @@ public class EnemyFlamerBoy : EnemyBase
 		}
 		if (this.flameOn && !this.DoFlames())
 		{
+			this.StopFlame();
 			this.SetFlame(false, "fbidle");
 		}
 		if (this.CheckTurnFromReaction())
