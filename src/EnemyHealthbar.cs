@@ -38,7 +38,7 @@ public class EnemyHealthbar
 		game = main.game;
 		myRes = gfx.myRes;
 		healthWidth = game.hud.GetHealthbarWidth(inVersion)-1;
-        if(inVersion != 0 || inVersion != 6)
+        if(inVersion != 0 && inVersion != 6)
             topOffset = 6;
 
 		// Armor forces the armored sprite set (version 6) on both sprites.
