@@ -278,6 +278,7 @@ public class EnemyHoverboard : EnemyBase {
 			// A dodge is a higher, slower rising attack: 40 up over 30 frames instead of 20 over
 			// 24.
 			StartAttack1(40, 30, 6);
+			playStatus = "avoidhit";
 		} else {
 			StartMoveToOtherSide();
 		}
