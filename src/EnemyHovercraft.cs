@@ -245,7 +245,7 @@ public class EnemyHovercraft : EnemyBase
 		if (time == 30)
 		{
 			enemy1.SetSprite(frames[7]);
-			enemy2.SetSprite(frames[5]);
+			enemy2.SetSprite(frames[11]);
 			SetAnimPlayStatus("hovercraft_idle", "run");
 		}
 		y = os.LimitSmoothTo(0.5f, y, toY, 50f);
