@@ -810,6 +810,7 @@ public class EnemyMurdoch : Enemy2
         if (time > moveTime && !voice.IsPlaying())
         {
             MoveTowardsPlayer();
+            return;
         }
         if (CheckPlayerJumpShoot())
         {
