@@ -325,7 +325,7 @@ public class EnemyPsychonaut : Enemy2 {
 
 	private void StartFireWalk() {
 		if(y > 420) {
-			SetAnimAndStatus("firewalk");
+			SetAnimAndStatus("firewalk", "firewalkground");
 			fireDirY = -1;
 		} else {
 			SetAnimAndStatus("firewalk");
