@@ -810,7 +810,7 @@ public class EnemyRandy : Enemy2 {
 			}
 			// The rocket speeds up over time. The speed is .05 plus time/7 per frame, so at frame
 			// 14 it moves about 2.05 units.
-			float tSpeedX = (.05f+tSprite.time/7f)*dir;
+			float tSpeedX = (.05f+tSprite.time/7f)*tSprite.direction;
 			tSprite.SetPos(tSprite.x+tSpeedX, tY);
 			tFlame.SetPos(tFlame.x+tSpeedX, tY);
 			// After 15 frames the rocket moves onto the effects layer so that it draws over the
@@ -1133,8 +1133,8 @@ public class EnemyRandy : Enemy2 {
 	}
 
 	public override void Kill () {
-		KillDynamites ();
-		KillMissiles ();
+		if (dynamites != null) KillDynamites ();
+		if (missiles != null) KillMissiles ();
 		// The shelter can already be null if Kill runs more than once.
 		if (shelter != null) {
 			shelter.Kill ();
