@@ -421,7 +421,7 @@ public class EnemyYuudai : Enemy2
 	{
 		// lastX follows x with a limited step, and the camera x is smoothed again, so a jump does
 		// not jerk the view.
-		lastX = os.LimitSmoothTo(myRes*3, lastX, x , 20f, 0.2f);
+		lastX = inInstant ? x : os.LimitSmoothTo(myRes*3, lastX, x , 20f, 0.2f);
 		
 		camPos = os.GetCamValues(0, lastX, 380f, true, 0.4f, -1f);
 		
