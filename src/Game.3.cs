@@ -222,9 +222,11 @@ public partial class Game : MonoBehaviour {
 									knockBack,overCrate};
 								}
 								// The list was shortened, so the index steps back to reach the
-								// element that moved into this slot. For type 19, which was not
-								// removed, this repeats the same bullet on the next pass.
-								a--;
+								// element that moved into this slot. Type 19 was not removed, so
+								// the index stays and the loop moves on to the next bullet.
+								if(b.bulletVer!=19) {
+									a--;
+								}
 							}
 							else{
 								if(damage!=0) {
@@ -677,8 +679,8 @@ public partial class Game : MonoBehaviour {
 			minX = (int)inX2/tileSize;
 			minY = (int)inY2/tileSize;
 		}
-		// r spans inSizeX and inSizeY tiles around the max point in tile units. The second
-		// CheckWallBetweenPoints passes tile values where pixels are expected.
+		// r spans inSizeX and inSizeY tiles around the max point in tile units. Both
+		// CheckWallBetweenPoints calls pass pixel values.
 		Rect r = new Rect(maxX-inSizeX, maxY-inSizeY, inSizeX*2+1, 
 			inSizeY*2+1);
 		Vector2Int v = new Vector2Int(0,0);
@@ -691,7 +693,7 @@ public partial class Game : MonoBehaviour {
 				if(IsGround(GetTileMaterial(v.x,v.y),false) && 
 				!CheckWallBetweenPoints(minX*tileSize,minY*tileSize,v.x*tileSize
 				,v.y*tileSize,false) && r.Contains(v) &&
-				!CheckWallBetweenPoints(maxX,maxY,v.x,v.y,false) 
+				!CheckWallBetweenPoints(maxX*tileSize,maxY*tileSize,v.x*tileSize,v.y*tileSize,false) 
 			&& !IsGround(GetTileMaterial(v.x,v.y-1),false)) {
 					return v;
 				}
@@ -699,7 +701,7 @@ public partial class Game : MonoBehaviour {
 				if(IsGround(GetTileMaterial(v.x,v.y),false) && 
 				!CheckWallBetweenPoints(minX*tileSize,minY*tileSize
 				,v.x*tileSize,v.y*tileSize,false) && r.Contains(v) 
-				&& !CheckWallBetweenPoints(maxX,maxY,v.x,v.y,false) &&
+				&& !CheckWallBetweenPoints(maxX*tileSize,maxY*tileSize,v.x*tileSize,v.y*tileSize,false) &&
 				!IsGround(GetTileMaterial(v.x,v.y-1),false)) {
 					return v;
 				}
