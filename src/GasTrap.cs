@@ -104,8 +104,8 @@ public class GasTrap : GeneralObject {
 		} else {
 			// Cycles frames 1-3, switching every 5 frames, for the active steam.
 			sprite.SetSprite(frames[1 + (int)(time/5) % 3]);
-			// Knockback points right only for the upward jet, left for every other direction.
-			os.CheckRectHurtPlayers(hurtRect, ((direction == 90) ? 1 : -1), 2, -2, 20, 2);
+			// Knockback points right for the upward and rightward jets, left for every other direction.
+			os.CheckRectHurtPlayers(hurtRect, ((direction == 90 || direction == 0) ? 1 : -1), 2, -2, 20, 2);
 			// The reset sits in the hurt branch because only that branch reaches maxTime.
 			if (time == maxTime) {
 				time = 0;
