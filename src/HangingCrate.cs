@@ -39,7 +39,7 @@ public class HangingCrate : Hurtable {
 		SetHitSize(-15, 15, 4, 68);
 		SetMargins(200, 200);
 		//
-		lockRect = new Rect(x + 15, y - 4, 15, 68);
+		lockRect = new Rect(x + 15, y - 4, 15, 36);
 		explodeRect = new Rect(x + 15, y + 32, 17, 32);
 	}
 	public override void ActivateObject() {
