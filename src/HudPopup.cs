@@ -87,6 +87,7 @@ public class HudPopup : SpriteObject {
 
 		// An audio source still held from an earlier Start skips both the new sound and the bonus
 		// score for this run.
+		score = 0;
 		if (source != null || !main.snd.CheckSpecialPopupTime()) return;
 		if (clipS != null) {
 			source = main.snd.GetMenuAudioSource();
