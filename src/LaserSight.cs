@@ -51,7 +51,8 @@ public class LaserSight {
         
         // Index of the first tile that can be on screen, from the distance between the camera
         // centre and the beam origin; clamped at 0 so tiles never move behind the origin.
-        int firstNr = Mathf.Max(0, (int) Mathf.Abs((main.game.camX / main.gfx.myRes + main.game.camWidth / 2) - transform.localPosition.x) - main.game.camWidth / 2 - xOffset) / 64;
+        float originX = transform != null ? transform.localPosition.x : 0f;
+        int firstNr = Mathf.Max(0, (int) Mathf.Abs((main.game.camX / main.gfx.myRes + main.game.camWidth / 2) - originX) - main.game.camWidth / 2 - xOffset) / 64;
         
         for (int i = 0; i < spriteObj.Length; i++) {
             spriteObj[i].SetPosX((i + firstNr) * 64 + xOffset);
