@@ -249,7 +249,7 @@ public class LevelCompleteBase : MenuPage
 
 			if (gameData.players > 1) {
 				s = pl2Kills.ToString ();
-				size = gfx.GetTextSize (s, 0);
+				size = gfx.GetSmallTextSize (s, 0);
 				// Player 2's row is right-aligned to x 200. The count comes first from the right,
 				// then the skull, then the name, placed xStart to the left of the count.
 				gfx.AddSmallText (tex, s, 200 - size[0], tex.height-6, 0, "left");
@@ -426,9 +426,9 @@ public class LevelCompleteBase : MenuPage
 		if (time == 30 && !areaBackground && !gameComplete) {
 			main.game.TryStartVictoryAnim ();
 		}
-		// Not for area finishes: the black background fades in over 50 updates, from 90 to 140.
+		// Only for the black background: it fades in over 50 updates, from 90 to 140.
 		// From update 120 on, time is reset to 0.
-		if (time > 90 && !areaComplete) {
+		if (time > 90 && !areaBackground) {
 			gfx.SetMenuObjectFade (background, (time-90)/50f);
 		}
 		if (time == 120) {
