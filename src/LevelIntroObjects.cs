@@ -29,8 +29,8 @@ public class LevelIntroDefaultCar {
     private bool isOK = true;
 
     /// <summary>
-    /// inDepth is added to every sorting order and is also stored as the timeline delay, so each
-    /// car both draws at its own depth and ends at its own frame.
+    /// inDepth is added to every sorting order, so each car draws at its own depth. inDelay is
+    /// stored as the timeline delay, so each car ends at its own frame.
     /// </summary>
     public LevelIntroDefaultCar(Main inMain, Character inCharacter, int inDelay, Player inPlayer, float inCarX, float inCarY, float inWalkToX, int inDepth = 0) {
         main = inMain; game = main.game; gfx = main.gfx;
@@ -96,7 +96,7 @@ public class LevelIntroDefaultCar {
         // Marks the crate as belonging to an intro car.
         carCrate.introCar = true;
         // time starts at the delay, and every timeline ends when time reaches 240 - delay.
-        delay = inDepth;
+        delay = inDelay;
         time = delay;
     }
 
