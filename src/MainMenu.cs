@@ -1275,8 +1275,9 @@ public class MainMenu : MonoBehaviour
 	{
         if (paused.Count == 0)
         {
+            bool wasLoadingLevel = active != null && active.menuId == "LoadLevel";
             Unload();
-            if (active == null || active.menuId != "LoadLevel")
+            if (!wasLoadingLevel)
             {
                 main.snd.SetMuteEffects(false);
                 gamepad.SetGameControls();
