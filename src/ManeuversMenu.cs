@@ -296,6 +296,13 @@ public class ManeuversMenu : MenuPage
 				objects[i].SetVisible(inVisible);
 			}
 		}
+		if (arrows != null)
+		{
+			for (int i = 0; i < arrows.Length; i ++)
+			{
+				arrows[i].SetVisible(inVisible);
+			}
+		}
 	}
 
 	public override void Update(bool inUpdateControls)
