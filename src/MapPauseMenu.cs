@@ -106,10 +106,10 @@ public class MapPauseMenu:MenuPage
 	}
 
 	public override bool ChangedPlayerNumber(){
-		// Index 2 holds the join or kick row only when changeChar is present. In Arcade mode that
-		// slot belongs to options.
-		se[2] = (main.gameData.players == 2 ? main.gameText.GetString("kickPlayer2") : main.gameText.GetString("joinPlayer2"));
-		UpdateSelection(2);
+		// The join or kick row sits at changePlayer, which shifts when changeChar is absent in
+		// Arcade mode.
+		se[changePlayer] = (main.gameData.players == 2 ? main.gameText.GetString("kickPlayer2") : main.gameText.GetString("joinPlayer2"));
+		UpdateSelection(changePlayer);
 		return false;
 	}
 
