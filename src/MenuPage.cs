@@ -96,11 +96,11 @@ public class MenuPage
             {
                 headlineSize = gfx.GetTitleSize(headlineString);
 
-                yAddition = 22;
-                // Title sits yAddition (22) plus its height plus 32 above the origin, so the
+                yAddition = 22 + headlineSize[3];
+                // Title sits yAddition (22 plus its height) plus 32 above the origin, so the
                 // container top moves up by that amount.
                 headline = new SpriteObject(main, "Headline",
-                    gfx.GetTitleSprite(headlineString, headlineSize, 0, 1f), -(headlineSize[0] / 2), -(yAddition + headlineSize[3] + 32),
+                    gfx.GetTitleSprite(headlineString, headlineSize, 0, 1f), -(headlineSize[0] / 2), -(yAddition + 32),
                     content.transform, "Menu", 50 + orderOffset);
             }
             else
@@ -692,7 +692,7 @@ public class MenuPage
             }
         }
 
-        if (outlineEnabled)
+        if (outlineEnabled && menuFrames != null)
         {
             // Taps outside the frame, bounded by the top-left and bottom-right corners with a
             // 4-unit margin, act as exit on every page except the pause menu.
