@@ -104,6 +104,7 @@ public class Pickup : GeneralObject
 
     // Start
     string pickupStatus;
+    string leaveStatus;
     int direction;
     public string version;
     private int ammo;
@@ -285,18 +286,6 @@ public class Pickup : GeneralObject
 
         // Wait for player to leave
         status = "checkpickup";
-        // A player standing within 10 units when the item spawns would collect it at once. The
-        // item stays hidden until that player moves away.
-        float tdx = Mathf.Abs(os.GetClosestPlayer(x, y, true).locX - x);
-        if (tdx < 11)
-        {
-            status = "waitplayerleave";
-            SetScale(0);
-            if (signOn)
-            {
-                pickupSign.HideSign();
-            }
-        }
 
         if (pickupStatus == "throw")
         {
@@ -324,6 +313,20 @@ public class Pickup : GeneralObject
                 // Score items placed without a throw stay active while off-screen, so they can
                 // still fall.
                 keepActive = true;
+            }
+        }
+
+        // A player standing within 10 units when the item spawns would collect it at once. The
+        // item stays hidden until that player moves away, then moves as set above.
+        float tdx = Mathf.Abs(os.GetClosestPlayer(x, y, true).locX - x);
+        if (tdx < 11 && status != "throwEmpty")
+        {
+            leaveStatus = status;
+            status = "waitplayerleave";
+            SetScale(0);
+            if (signOn)
+            {
+                pickupSign.HideSign();
             }
         }
     }
@@ -581,7 +584,7 @@ public class Pickup : GeneralObject
         // again as soon as the player is more than 10 units away.
         if (tdx > 10)
         {
-            status = "checkpickup";
+            status = leaveStatus;
         }
     }
 
