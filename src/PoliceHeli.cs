@@ -317,6 +317,11 @@ public class PoliceHeli : GeneralObject
             lastCommentResponse = rand;
             status = "outro";
             time = 0;
+            if (weaponSource != null)
+            {
+                snd.StopEnemyLoopInstant(weaponSource, "HeliGunsEnd");
+                weaponSource = null;
+            }
         }
 
         // Delayed pilot reply. DoRun sets the delay to the length of Tyler's line, so the reply
