@@ -406,7 +406,8 @@ public class Recorder : MonoBehaviour
                 if (screenSetting.width == 0 || screenSetting.height == 0)
                 {
                     Debug.LogError("Playback clip being played was recorded on a different game view, failed to find matching view.");
-                    // Returning here leaves playback true with empty lists and no level load.
+                    // Returning here ends playback with empty lists and no level load.
+                    this.playback = false;
                     return;
                 }
                 else
