@@ -471,6 +471,8 @@ public class RevivePlayer : PlayObject {
 			time = 0;
 			status = "timesup";
 			
+			if (interactOn) EndInteract();
+			
 			PlayDieSound();
 		}
 	}
