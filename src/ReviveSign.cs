@@ -208,7 +208,7 @@ public class ReviveSign : PlayObject {
 
 		gfx.SetPlayerButtonTexture(2);
 
-		if (main.gfx.GetUsesIconography(2) != IconographyType.Gamepad) {
+		if (main.gfx.GetUsesIconography(2) == IconographyType.Keyboard) {
 
 			btnSprites[2]	= gfx.GetSmallTextSprite(main.mainMenu.KeyCodeToString(main.keyboard.ActionKey_p1), 0, null, true);
 			btnSprites[3]	= gfx.GetSmallTextSprite("#k□#", 0, null, true);
