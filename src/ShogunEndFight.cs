@@ -1786,7 +1786,7 @@ public class ShogunEndFight : Enemy2 {
 			float s = 1;
 			// t runs from 0 to 60 during the lead-in. The rumble rises to strength 15 and falls
 			// back to 0, and the camera is bounced every 20 frames.
-			int t = 60-time;
+			int t = 60+time;
 			if (t < 30) {
 				s = os.EaseInOut(t, 1, 15, 30);
 			} else {
