@@ -28,7 +28,7 @@ public class ShogunEndFightBlocks {
         startNewBlocks = true;
 
         // The fast, medium and slow pools all share this length of 6, and the ring counters for
-        // those pools and the background blocks wrap at this value.
+        // those pools wrap at this value.
         fastBlockLength = 6;
         fastBlocks = new SpriteObject[fastBlockLength];
         medBlocks = new SpriteObject[fastBlockLength];
@@ -47,8 +47,8 @@ public class ShogunEndFightBlocks {
         bgBlockLength = 16;
         bgBlocks = new SpriteObject[bgBlockLength];
         for (int i = 0; i < bgBlockLength; i++){
-            // All 16 background sprites are created up front, but StartBgBlock wraps its index at
-            // fastBlockLength, so only the first 6 are reused during play.
+            // All 16 background sprites are created up front, and StartBgBlock wraps its index at
+            // bgBlockLength, so all of them are reused during play.
             bgBlocks[i] = new SpriteObject(main, "bgBlock", sprites[bgBlockSort[i]], -1000, -1000, gfx.levelSprite.transform, "MidGround", -100, 1, 1, false);
         }
         slowBlockSort = game.ShuffleIntArray(slowBlockSort);
@@ -160,8 +160,7 @@ public class ShogunEndFightBlocks {
         }
             
         SpriteObject fBlock;
-        // Slow blocks are spawned here but never moved or deactivated in this loop, so they stay
-        // where they were placed.
+        // Fast, medium and slow blocks are moved and deactivated in this loop.
         for (int i = 0; i < fastBlockLength; i++){
             fBlock = fastBlocks[i];
             if (fBlock.isActive){
@@ -182,6 +181,14 @@ public class ShogunEndFightBlocks {
             }
 
             fBlock = medBlocks[i];
+            if (fBlock.isActive){
+                fBlock.SetPosY(fBlock.y + fBlock.speedY);
+                if (fBlock.y < endBlocksY){
+                    fBlock.SetActive(false);
+                }
+            }
+
+            fBlock = slowBlocks[i];
             if (fBlock.isActive){
                 fBlock.SetPosY(fBlock.y + fBlock.speedY);
                 if (fBlock.y < endBlocksY){
@@ -256,7 +263,7 @@ public class ShogunEndFightBlocks {
 
     private void StartBgBlock(){
         bgBlockNr ++;
-        if (bgBlockNr >= fastBlockLength){
+        if (bgBlockNr >= bgBlockLength){
             bgBlockNr = 0;
         }
         bgBlockSortNr ++;
