@@ -507,8 +507,11 @@ public class ShogunMechDrones
 			// drone moved this frame.
 			this.lastX = this.sprite.x;
 			this.lastY = this.sprite.y;
-			this.CheckShot();
-			this.CheckHurtPlayer();
+			if (this.sprite.isActive)
+			{
+				this.CheckShot();
+				this.CheckHurtPlayer();
+			}
 			this.time++;
 			if (this.status == "enter")
 			{
