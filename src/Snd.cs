@@ -1001,9 +1001,10 @@ public class Snd : MonoBehaviour
     }
 
     /// <summary>
-    /// Puts a source back in the pool after clearing loop, pitch, pan, volume, time and clip, so
-    /// the next borrower starts from defaults. With inStop false it stops looping but finishes its
-    /// current pass; the source can then be handed out again while still sounding.
+    /// Puts a source back in the pool after clearing loop, pitch, pan and volume, and when stopped
+    /// also time and clip, so the next borrower starts from defaults. With inStop false it stops
+    /// looping but finishes its current pass; the source can then be handed out again while still
+    /// sounding.
     /// </summary>
     public void ReturnEnemyLoop(AudioSource inSource, bool inStop = true) {
         if (inSource == null) {
@@ -1017,8 +1018,10 @@ public class Snd : MonoBehaviour
         inSource.pitch = 1;
         inSource.panStereo = 0;
         inSource.volume = 1;
-        inSource.time = 0;
-        inSource.clip = null;
+        if (inStop) {
+            inSource.time = 0;
+            inSource.clip = null;
+        }
 
         // Each source must be returned only once. A second return would put the same source in the
         // list twice and inflate the counter.
@@ -1497,9 +1500,12 @@ public class Snd : MonoBehaviour
         AudioClip tClip = tBundleRequest.asset as AudioClip;
 
         if (tClip != null) {
-            // The loading flag clears only once a clip is found.
+            // The loading flag clears whether or not a clip is found.
             voiceLoading = false;
             PlayVoice(tClip, inVoice, inShowEmoticon, inSubtitle);
+            tAssetBundle.Unload(false);
+        } else {
+            voiceLoading = false;
             tAssetBundle.Unload(false);
         }
 
@@ -2168,7 +2174,7 @@ public class Snd : MonoBehaviour
         // The new track starts at time 0 and at volume 0. FrameEvent raises it from there.
         musicSource.clip = Resources.Load<AudioClip>(inMusicAddress);
         musicAddress = inMusicAddress;
-        musicIntroSource.loop = inLoop;
+        musicSource.loop = inLoop;
         musicSource.time = 0;
         musicSource.Play();
         musicSource.volume = 0;
