@@ -523,6 +523,7 @@ public class TouchButtons : MonoBehaviour
     {
 
         bool buttonClicked = false;
+        bool joystickEnded = false;
         foreach (var button in touchButtons)
         {
             if (touch.fingerId == button.Value.touchId)
@@ -552,16 +553,20 @@ public class TouchButtons : MonoBehaviour
                         buttonClicked = true;
                         break;
                     case "joystick":
-                        // A lifted joystick finger returns at once, so the pause check below never
-                        // runs for it.
+                        // A lifted joystick finger skips the pause check below.
                         joystick.TouchEnd();
-                        return;
+                        joystickEnded = true;
+                        break;
                 }
             }
         }
         if (buttonClicked && visible)
         {
             main.snd.PlayMenuSound("ButtonUp1", buttonVolume);
+        }
+        if (joystickEnded)
+        {
+            return;
         }
         // Lifting a finger in the top 10/14 cm strip pauses the game.
         if (touch.position.y > (float)gfx.screenHeight - cm * (10f / 14f))
@@ -577,7 +582,7 @@ public class TouchButtons : MonoBehaviour
 	{
 		foreach (var button in touchButtons)
 		{
-			if (!(inButton == button.Key) && button.Value.touchId != -1)
+			if (!(inButton == button.Key) && button.Value.touchId == inTouchId)
 			{
 				// Jump stays held during slides and is only flagged so it can re-trigger later.
 				if (button.Key == "jump")
@@ -652,6 +657,9 @@ public class TouchButtons : MonoBehaviour
 				break;
 			case "dash":
 				game.dashKey = false;
+				break;
+			case "joystick":
+				joystick.TouchEnd();
 				break;
 			}
 		}
