@@ -123,6 +123,8 @@ public class TroyIntro
 
             main.GetFade().FadeOut(null, 40);
 
+            if (status == "showname" && time >= 60 && time < 176) troy.StopHealthBoostSound();
+
             // Skip resets time to zero, so gameon replays its full 220-frame handover.
             StartGameOn();
         }
