@@ -56,7 +56,7 @@ public class TutorialSign {
                 sign.SetActive(true);
 
                 // Player 1's version is used if player 1 is interacting, otherwise player 2's.
-                sign.SetSprite(main.gfx.GetSignGfx(textId, interactOn ? 1 : 2, "Fire2", 0));
+                sign.SetSprite(main.gfx.GetSignGfx(textId, interactOn ? 1 : 2, button, 0));
                 sign.SetScale(0f);
                 sign.SetCenterPos(signX, signY);
             }
@@ -91,7 +91,7 @@ public class TutorialSign {
     public void UpdateSignSprite() {
         // Used when the interacting player changes while the sign is showing.
         if (!sign.isActive) { return; }
-        sign.SetSprite(main.gfx.GetSignGfx(textId, interactOn ? 1 : 2, "Fire2", 0));
+        sign.SetSprite(main.gfx.GetSignGfx(textId, interactOn ? 1 : 2, button, 0));
     }
 
     public void Kill() {
