@@ -179,6 +179,27 @@ public class PlayTests
 		Assert.InRange(p.locX, 1440, 1530);
 	}
 
+	[Fact]
+	public void Job12_ATapRightAfterASwapLeavesTheNextPressASwap()
+	{
+		GameRun g = InLevel();
+		Player p = g.main.game.player;
+		Down(KeyCode.RightArrow); Assert.True(g.RunUntil(() => p.locX > 418, 300)); Up(KeyCode.RightArrow); Frames(20);
+		g.Press(KeyCode.X);
+		Assert.Equal(1, p.weaponId);
+		Frames(70);
+		GameHost.Hold(KeyCode.X, 1);
+		Assert.Equal(0, p.weaponId);
+		// A second tap within 0.3 s of the swap swaps nothing.
+		GameHost.Hold(KeyCode.X, 10);
+		Assert.Equal(0, p.weaponId);
+		Frames(70);
+		// A press shorter than the 30-frame hold swaps back.
+		GameHost.Hold(KeyCode.X, 25);
+		Assert.Equal(1, p.weaponId);
+		Assert.Equal(0, p.swapWeaponId);
+	}
+
 	/// <summary>
 	/// 1-1's door (x 1808) stands on the walk row: its tiles (3, a wall for people) hold the run at its face, where fire is
 	/// the long door kick (aim 5, StartKick(true)); the kick breaks the door, which opens 60 frames later and lets the run on.

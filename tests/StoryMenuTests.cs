@@ -248,6 +248,38 @@ public class StoryMenuTests
 	}
 
 	[Fact]
+	public void Job08_LockedAreaStaysDeniedAfterALanguageChangeRebuildsTheMap()
+	{
+		GameRun g = NewStoryOnMap();
+		GameData gd = g.main.gameData;
+		g.Press(KeyCode.RightArrow);
+		g.RunUntil(() => false, 60);
+		Assert.Equal(1, gd.areaNr);
+		// Map pause: options, language, japanese; the map is built again at the locked area.
+		g.Press(KeyCode.Escape);
+		for (int i = 0; i < 3; i++) g.Press(KeyCode.DownArrow);
+		g.Press(KeyCode.Return);
+		Assert.True(g.RunUntil(() => g.MenuId == "OptionMenu" && Status(g) == "show", 200));
+		for (int i = 0; i < 4; i++) g.Press(KeyCode.DownArrow);
+		g.Press(KeyCode.Return);
+		Assert.True(g.RunUntil(() => g.MenuId == "LanguageMenu" && Status(g) == "show", 200));
+		MenuPage before = g.main.mainMenu.active;
+		for (int i = 0; i < 3; i++) g.Press(KeyCode.DownArrow);
+		g.Press(KeyCode.Return);
+		Assert.True(g.RunUntil(() => g.MenuId == "LanguageMenu" && g.main.mainMenu.active != before && Status(g) == "show", 200));
+		g.Press(KeyCode.X);
+		Assert.True(g.RunUntil(() => g.MenuId == "OptionMenu" && Status(g) == "show", 200));
+		g.Press(KeyCode.X);
+		Assert.True(g.RunUntil(() => g.MenuId == "ComputerMap" && Status(g) == "area", 200));
+		Assert.Equal(1, gd.areaNr);
+		g.RunUntil(() => false, 60);
+		g.Press(KeyCode.Return);
+		g.RunUntil(() => false, 30);
+		Assert.Equal("area", Status(g));
+		Assert.False(gd.GetBriefPlayed());
+	}
+
+	[Fact]
 	public void Job09_MapPauseResumeChangeHunterJoinOptionsQuit()
 	{
 		GameRun g = NewStoryOnMap();
