@@ -247,6 +247,36 @@ public class StoryMenuTests
 		Assert.Equal((0, 0), (gd.areaNr, gd.levelNr));
 	}
 
+	// A pad's Start pauses the map while the intel panel still fades in; quitting then stops the panel before its page
+	// is built.
+	[Fact]
+	public void Job09_QuitFromMapPauseWhileIntelFadesIn()
+	{
+		Rewired.Joystick pad = Rewired.ReInput.AttachJoystick("Xbox One Controller");
+		try
+		{
+			GameRun g = NewStoryOnMap();
+			g.Press(KeyCode.Return);
+			Assert.True(g.RunUntil(() => Status(g) == "brief", 120));
+			g.Press(KeyCode.Return);
+			Assert.True(g.RunUntil(() => Status(g) == "level", 120));
+			ComputerLevel level = (ComputerLevel)typeof(ComputerMap).GetField("computerLevel", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(g.main.mainMenu.active);
+			for (int i = 0; i < 60 && level.status != "info"; i++) g.Press(KeyCode.Z, 1);
+			Assert.Equal("info", level.status);
+			pad.SetButton(Rewired.ActionMap.buttons["Start"], true);
+			GameHost.Run(2);
+			pad.SetButton(Rewired.ActionMap.buttons["Start"], false);
+			GameHost.Run(2);
+			Assert.Equal("MapPauseMenu", g.MenuId);
+			for (int i = 0; i < 4; i++) g.Press(KeyCode.DownArrow);
+			g.Press(KeyCode.Return);
+			Assert.Equal("QuestionMenu", g.MenuId);
+			g.Press(KeyCode.Return);
+			Assert.True(g.RunUntil(() => g.MenuId == "LogoMenu", 200));
+		}
+		finally { Rewired.ReInput.DetachJoystick(pad); }
+	}
+
 	[Fact]
 	public void Job08_LockedAreaStaysDeniedAfterALanguageChangeRebuildsTheMap()
 	{
