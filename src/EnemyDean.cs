@@ -462,7 +462,7 @@ public class EnemyDean : Enemy2
 	{
 		// The camera follows x in two stages, a rate-limited lastX and then a smoothing step. An
 		// instant request snaps both, so a restart does not pan in from an old position.
-		lastX = os.LimitSmoothTo(3 * myRes, lastX, x, 20);
+		lastX = inInstant ? x : os.LimitSmoothTo(3 * myRes, lastX, x, 20);
 		camPos = os.GetCamValues(0, lastX, 500, true, 0.8f, -1);
 		smoothCamX = os.SmoothTo(smoothCamX, camPos.x, 8);
 		smoothCamPos.x = smoothCamX;
