@@ -955,7 +955,7 @@ public class EnemyTyler : Enemy2
     {
         // The camera follows x at most 3*myRes per step. It is clamped between 64 px left of
         // platform 1 and camLimitRight past its right edge, then smoothed a second time.
-        lastX = os.LimitSmoothTo(3 * myRes, lastX, x, 20f);
+        lastX = inInstant ? x : os.LimitSmoothTo(3 * myRes, lastX, x, 20f);
         camPos = os.GetCamValues(0, lastX, 500f);
         camPos.x = Mathf.Clamp(camPos.x, (leftXArray[1] - 64) * myRes, (rightXArray[1] + camLimitRight) * (float)myRes - gfx.screenWidth);
         smoothCamX = os.SmoothTo(smoothCamX, camPos.x, 8f);
