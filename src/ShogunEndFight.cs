@@ -732,7 +732,7 @@ public class ShogunEndFight : Enemy2 {
 	protected override Vector2 GetCamPos(bool inInstant=false) {
 		// The X target can move at most 3*myRes per frame, and is then smoothed again, so quick
 		// moves like teleports do not jerk the camera.
-		lastX = os.LimitSmoothTo(3*myRes, lastX, x, 20, 0.2f);
+		lastX = inInstant ? x : os.LimitSmoothTo(3*myRes, lastX, x, 20, 0.2f);
 		camPos = os.GetCamValues(0, lastX, y, false, 0.4f, -1);
 		smoothCamX = os.SmoothTo(smoothCamX, camPos.x, 8, 0.2f);
 		smoothCamY = os.SmoothTo(smoothCamY, camPos.y, 8, 0.2f);
