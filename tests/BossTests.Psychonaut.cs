@@ -148,10 +148,21 @@ public partial class BossTests
 		Assert.Equal(1400, boss.health);
 		Assert.Equal(432, p.locY);
 		int start = Time.frameCount;
-		Assert.True(FightPsychonaut(g, () => game.gameStatus == "levelDone", 12000),
+		// In fire mode, a walk he starts on the ground floor (y 432) is the ground walk, which turns him toward the player.
+		int groundWalks = 0, platformWalksOnGround = 0;
+		Assert.True(FightPsychonaut(g, () =>
+		{
+			if (Field<int>(boss, "stageNr") == 4 && boss.y > 420 && Field<int>(boss, typeof(Enemy2), "time") == 1)
+			{
+				if (PlayA2(boss) == "firewalkground") groundWalks++;
+				if (PlayA2(boss) == "firewalk") platformWalksOnGround++;
+			}
+			return game.gameStatus == "levelDone";
+		}, 12000),
 			$"Psychonaut health {boss.health}, stage {Field<int>(boss, "stageNr")}, deaths {game.deaths}, frames {Time.frameCount - start}");
 		Assert.Equal(0, game.deaths);
 		Assert.Equal(4, Field<int>(boss, "stageNr"));
+		Assert.True(groundWalks > 0, $"{platformWalksOnGround} platform walks on the ground");
 		Assert.Equal(0, boss.health);
 		Assert.Equal("victory", p.gameStatus);
 		Assert.True(g.RunUntil(() => g.MenuId == "LevelCompleteStory", 600));
