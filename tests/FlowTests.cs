@@ -272,6 +272,8 @@ public class FlowTests
 		// The outro's talk, then the level complete screen of the last level: the game saved as complete.
 		Assert.True(h.RunUntil(() => h.MenuId == "LevelCompleteStory", 3000));
 		h.RunUntil(() => false, 200);
+		// The results show over their black backdrop.
+		Assert.Contains(Host.ScreenListing(), l => l.Contains("/LevelComplete sprite=") && !l.Contains(",0)"));
 		h.Press(KeyCode.Return, 30);
 		Assert.True(h.RunUntil(() => h.main.gameData.GetMapStatus() == "gamecomplete", 600));
 		Assert.Equal("killed", h.main.gameData.GetLevelState(3, 4));

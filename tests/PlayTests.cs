@@ -61,6 +61,31 @@ public class PlayTests
 		Assert.Equal(5, p.health);
 	}
 
+	/// <summary>Two players: each hunter waits at and steps out of their own car, and player 2's stops short of player 1.</summary>
+	[Fact]
+	public void Job10_TwoPlayersStepOutOfTheirOwnCars()
+	{
+		GameRun g = new GameRun();
+		g.ToStartMenu();
+		g.Press(KeyCode.DownArrow);
+		for (int i = 0; i < 80 && g.main.game?.gameStatus != "waitplay"; i++)
+		{
+			if (g.MenuId == "LoadLevel") { g.RunUntil(() => g.main.game?.gameStatus == "waitplay", 60); continue; }
+			if (g.MenuId == "ChoosePlayerMenu") g.Press(KeyCode.R, 20);
+			g.Press(KeyCode.Return, 20);
+		}
+		Game game = g.main.game;
+		Assert.Equal(2, g.main.gameData.players);
+		g.RunUntil(() => false, 200);
+		g.Press(KeyCode.V, 0);
+		Player a = game.player, b = game.playerB;
+		Assert.True(g.RunUntil(() => a.gameStatus == "waitLevelIntro", 10));
+		// Player 2's car parks 80 further left than player 1's.
+		Assert.True(b.gameStatus == "waitLevelIntro" && b.locX < a.locX - 40, $"P1 {a.gameStatus} at {a.locX}, P2 {b.gameStatus} at {b.locX}");
+		Assert.True(g.RunUntil(() => a.gameStatus == "play" && b.gameStatus == "play", 400));
+		Assert.True(b.locX < a.locX, $"P1 at {a.locX}, P2 at {b.locX}");
+	}
+
 	[Fact]
 	public void Job11_RunJumpDuckSlideDashShoot()
 	{
