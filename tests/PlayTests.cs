@@ -318,6 +318,37 @@ public class PlayTests
 		Assert.Equal("play", game.gameStatus);
 	}
 
+	/// <summary>P2 walks over the downed partner as the revive time runs out: P2's action key then takes a
+	/// weapon again (the shotgun at x 440).</summary>
+	[Fact]
+	public void Job15_PartnerRetiredWhileWalkingOverHimLeavesTheActionKeyFree()
+	{
+		GameRun g = InLevel();
+		Game game = g.main.game;
+		Player p = game.player;
+		Assert.True(g.RunUntil(() => g.main.mainMenu.canChangePlayers, 200));
+		g.Press(KeyCode.R, 60);
+		g.Press(KeyCode.R, 60);
+		g.Press(KeyCode.R, 60);
+		Assert.True(game.playerOnB);
+		Player b = game.playerB;
+		Down(KeyCode.L); Assert.True(g.RunUntil(() => b.locX > 385, 300)); Up(KeyCode.L);
+		Down(KeyCode.RightArrow); Assert.True(g.RunUntil(() => p.locX > 790, 400)); Up(KeyCode.RightArrow);
+		Assert.True(g.RunUntil(() => p.gameStatus == "dead", 1500));
+		Down(KeyCode.L);
+		for (int i = 0; i < 160 && b.locX < p.locX - 30; i++) g.Press(KeyCode.E, 4);
+		Up(KeyCode.L);
+		// Back off, then walk over the body as the revive time runs out.
+		Down(KeyCode.J); Assert.True(g.RunUntil(() => b.locX < p.locX - 60, 200)); Up(KeyCode.J);
+		Assert.True(g.RunUntil(() => game.revivePlayer.reviveTime <= 30, 1500));
+		Down(KeyCode.L); Assert.True(g.RunUntil(() => game.revivePlayer.reviveTime < 1, 100)); Frames(2); Up(KeyCode.L);
+		Assert.True(g.RunUntil(() => b.gameStatus == "play" && Math.Abs(b.speedX) < 0.01f, 200));
+		Down(KeyCode.J); Assert.True(g.RunUntil(() => b.locX < 445, 600), "at " + b.locX); Up(KeyCode.J);
+		Frames(20);
+		for (int i = 0; i < 5 && b.weaponAmmo <= 0; i++) g.Press(KeyCode.W, 20);
+		Assert.Equal(g.main.gameValues.GetWeaponId("shotgun"), b.weaponId);
+	}
+
 	[Fact]
 	public void Job16_KillAndSkullPickupScoreOnHud()
 	{
