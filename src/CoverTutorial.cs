@@ -1297,6 +1297,11 @@ public class CoverTutorial : EnemyBase
             PlayVoice(tVoiceClip, inSource, showEmoji);
             tAssetBundle.Unload(false);
         }
+        else
+        {
+            voiceLoading = false;
+            tAssetBundle.Unload(false);
+        }
     }
 
     public override void CheckMoveObject(float inTempX, float inTempY, float inX, float inY, Player inPlayer)
