@@ -130,6 +130,45 @@ public class PlayTests
 	}
 
 	/// <summary>
+	/// Level 1-1 loaded while player 1 is on touch (a touch as the loading screen comes up) shows the touch buttons. A
+	/// finger that presses shoot and slides onto the joystick lets shoot go when it is lifted there; a second finger sliding
+	/// from jump onto dash leaves shoot, which the first finger still holds, pressed.
+	/// </summary>
+	[Fact]
+	public void Job11_TouchFingerLetsGoOnlyTheButtonsItHeld()
+	{
+		GameRun g = new GameRun();
+		g.ToStartMenu();
+		for (int i = 0; i < 80 && g.MenuId != "LoadLevel"; i++) g.Press(KeyCode.Return, 20);
+		GameHost.Drag(new Vector2(960, 540), new Vector2(960, 540), 0);
+		Assert.True(g.RunUntil(() => g.main.game?.gameStatus == "waitplay", 600));
+		g.RunUntil(() => false, 100);
+		GameHost.Drag(new Vector2(960, 540), new Vector2(960, 540), 0);
+		Assert.True(g.RunUntil(() => g.main.game.player.gameStatus == "play", 400));
+		Game game = g.main.game;
+		TouchButtons touch = g.main.touchButtons;
+		Assert.True(touch.visible);
+		Vector2 shoot = touch.GetButton("shoot").pos, stick = touch.GetButton("joystick").pos;
+
+		GameHost.Drag(shoot, stick, 1);
+		Assert.False(game.shootKey);
+		Assert.False(game.leftKey || game.rightKey || game.actionKey);
+
+		Input.HostTouch(0, shoot, TouchPhase.Began);
+		Frames(2);
+		Assert.True(game.shootKey);
+		Input.HostTouch(1, touch.GetButton("jump").pos, TouchPhase.Began);
+		Frames(2);
+		Input.HostTouch(1, touch.GetButton("dash").pos, TouchPhase.Moved);
+		Frames(2);
+		Assert.True(game.shootKey);
+		Input.HostTouch(1, touch.GetButton("dash").pos, TouchPhase.Ended);
+		Input.HostTouch(0, shoot, TouchPhase.Ended);
+		Frames(2);
+		Assert.False(game.shootKey);
+	}
+
+	/// <summary>
 	/// 1-1's covers at tiles 171-173, row 23 stand at y 384 on their own row, one under the walk row (y 368). A drop through
 	/// the floor (duck + jump) lands on that row while the hunter falls with the start's light gravity (no jump or hit yet),
 	/// else on the next floor (y 416); from there a jump held 5 frames rises ~39 px, short of the walk row, and lands on
