@@ -1541,7 +1541,7 @@ public class Snd : MonoBehaviour
             // frames, and the comment timer is pushed forward. Without one, any running emoticon
             // is stopped and the timers stay as they are.
             if (indicator) {
-                tAvatar.emoticon.SetPortrait(inSubtitle != null ? inPlayer.character.ToString() : null, inPlayer.playerNr);
+                tAvatar.emoticon.SetPortrait(inSubtitle != null ? inPlayer.character.ToString() : null, inPlayer.playerNr - 1);
                 tAvatar.emoticon.Start("P!", tAvatar.playerTop, tAvatar.emoX, tAvatar.emoY, (int)(mod * 60), inSubtitle);
             } else {
                 tAvatar.emoticon.Stop();
