@@ -289,7 +289,7 @@ public class BulletEffects
 			sparki = Random.Range(4, 8);
 			for (int i = 0; i < sparki; i++)
 			{
-				game.flyingObjects.StartDebris(12, inBullet.x, inBullet.y, (float)Random.Range(0.6f, 2f) * inBullet.direction, Random.Range(-1f, 1f), 10, 0, 120);
+				game.flyingObjects.StartDebris(12, inBullet.x, inBullet.y, Random.Range(0.6f, 2f) * inBullet.direction, Random.Range(-1f, 1f), 10, 0, 120);
 			}
 			effects.AddRichochet((int)inBullet.x, (int)inBullet.y, inBullet.direction);
 			SetTimeAndRandomX();

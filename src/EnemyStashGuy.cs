@@ -351,7 +351,7 @@ public class EnemyStashGuy : Enemy
 		// within 64 units of height. Both ranges grow by 10 per difficulty. It also reacts when
 		// the player is nearer the getaway point than the courier is, compared by squared
 		// distance.
-		if (((float)Mathf.Abs(this.player.locY - this.y) <= 16f && (float)Mathf.Abs(this.player.locX - this.x) < (float)(160f + (float)this.difficulty * 10f)) || ((float)Mathf.Abs(this.player.locY - this.y) <= 64f && (float)Mathf.Abs(this.player.locX - this.x) < (float)(120f + (float)this.difficulty * 10f)) || Mathf.Pow(this.player.locX - (float)this.endX, 2f) + Mathf.Pow(this.player.locY - (float)this.endY, 2f) < Mathf.Pow(this.x - (float)this.endX, 2f) + Mathf.Pow(this.y - (float)this.endY, 2f))
+		if ((Mathf.Abs(this.player.locY - this.y) <= 16f && Mathf.Abs(this.player.locX - this.x) < 160f + (float)this.difficulty * 10f) || (Mathf.Abs(this.player.locY - this.y) <= 64f && Mathf.Abs(this.player.locX - this.x) < 120f + (float)this.difficulty * 10f) || Mathf.Pow(this.player.locX - (float)this.endX, 2f) + Mathf.Pow(this.player.locY - (float)this.endY, 2f) < Mathf.Pow(this.x - (float)this.endX, 2f) + Mathf.Pow(this.y - (float)this.endY, 2f))
 		{
 			flag = true;
 		}
@@ -381,7 +381,7 @@ public class EnemyStashGuy : Enemy
 			// A player who is level with the courier and at least 48 units away gets a standing
 			// shot first. Otherwise the courier runs, with doShoot set so that its first back shot
 			// ignores the height check.
-			if ((float)Mathf.Abs(this.player.locY - this.y) <= 32f && (float)Mathf.Abs(this.player.locX - this.x) >= 48f)
+			if (Mathf.Abs(this.player.locY - this.y) <= 32f && Mathf.Abs(this.player.locX - this.x) >= 48f)
 			{
 				base.StartValue("stash_shootfront", null);
 				this.LookAtPlayer();
@@ -404,7 +404,7 @@ public class EnemyStashGuy : Enemy
 		{
 			return false;
 		}
-		if ((float)Mathf.Abs(this.player.locY - this.y) <= 16f && (float)Mathf.Abs(this.player.locX - this.x) < 50f && this.player.noHurt == 0)
+		if (Mathf.Abs(this.player.locY - this.y) <= 16f && Mathf.Abs(this.player.locX - this.x) < 50f && this.player.noHurt == 0)
 		{
 			// continuePath makes the next StartNextPath resume the same path point instead of
 			// skipping it.
@@ -526,9 +526,9 @@ public class EnemyStashGuy : Enemy
 		{
 			this.LookAtPlayer();
 		}
-		if (this.enemyTime == 7 && (float)Mathf.Abs(this.player.locY - this.y) <= 16f && (float)Mathf.Abs(this.player.locX - this.x) < 50f)
+		if (this.enemyTime == 7 && Mathf.Abs(this.player.locY - this.y) <= 16f && Mathf.Abs(this.player.locX - this.x) < 50f)
 		{
-			this.os.DoBeHurt(new Hurt.Melee("kick", (float)this.player.locX - (float)(10 * this.animDir), (float)this.player.locY - 20f, 2f, -3f, null, true));
+			this.os.DoBeHurt(new Hurt.Melee("kick", this.player.locX - (float)(10 * this.animDir), this.player.locY - 20f, 2f, -3f, null, true));
 		}
 		if (this.enemyTime > 50)
 		{
@@ -553,7 +553,7 @@ public class EnemyStashGuy : Enemy
 		// After running long enough while the player lags far behind, the courier waits again. The
 		// run limit is 120 + 15 × difficulty frames, and the distance limit is 200 + 15 ×
 		// difficulty. Decrementing pathNr makes the next StartNextPath repeat the current point.
-		if (this.runTime > 120 + this.difficulty * 15 && Mathf.Sqrt(Mathf.Pow(this.x - (float)this.player.locX, 2f) + Mathf.Pow(this.y - (float)this.player.locY, 2f)) > 200f + (float)this.difficulty * 15f)
+		if (this.runTime > 120 + this.difficulty * 15 && Mathf.Sqrt(Mathf.Pow(this.x - this.player.locX, 2f) + Mathf.Pow(this.y - this.player.locY, 2f)) > 200f + (float)this.difficulty * 15f)
 		{
 			this.pathNr--;
 			this.LookAtPlayer();
@@ -587,7 +587,7 @@ public class EnemyStashGuy : Enemy
 			// leg. It does this only when the player is behind it and within 65 units of its
 			// height, or when doShoot forces the shot. It also needs more than 30 frames of
 			// running left.
-			if ((Mathf.Abs(this.player.locY - this.y) <= 65f || this.doShoot) && ((this.animDir == -1 && (float)this.player.locX > this.x) || (this.animDir == 1 && (float)this.player.locX < this.x)))
+			if ((Mathf.Abs(this.player.locY - this.y) <= 65f || this.doShoot) && ((this.animDir == -1 && this.player.locX > this.x) || (this.animDir == 1 && this.player.locX < this.x)))
 			{
 				if (Mathf.Abs(this.toX - this.x) / Mathf.Abs(this.toSpeedX) > 30f && this.shootCount < 2)
 				{
@@ -617,7 +617,7 @@ public class EnemyStashGuy : Enemy
 				this.animNew = "stash_run";
 			}
 		}
-		else if (this.enemyTime > 59 && this.player.InPlay(false, true) && (float)Mathf.Abs(this.player.locY - this.y) <= 16f && ((this.animDir == 1 && (float)this.player.locX > this.x) || (this.animDir == -1 && (float)this.player.locX < this.x)))
+		else if (this.enemyTime > 59 && this.player.InPlay(false, true) && Mathf.Abs(this.player.locY - this.y) <= 16f && ((this.animDir == 1 && this.player.locX > this.x) || (this.animDir == -1 && this.player.locX < this.x)))
 		{
 			this.continuePath = true;
 			base.StartValue("stash_shootfront", null);

@@ -161,7 +161,7 @@ public class EnemyWakeboard : EnemyBase {
 		endX = parent.x+parent.GetDir()*20;
 		endY = parent.y-25;
 		relX = (int)startX;
-		relY = (int)Mathf.RoundToInt(startY);
+		relY = Mathf.RoundToInt(startY);
 		// For a drop of 21 px or more the rope is drawn as steps: even links are horizontal runs
 		// and odd links vertical risers, 11 steps at (i+2)/21 up to 21/21.
 		if (Mathf.Abs(startY - endY) >= 21) {

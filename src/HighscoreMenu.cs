@@ -89,13 +89,13 @@ public class HighscoreMenu : MenuPage {
 		tex.Apply();
 		
 
-		textSprite = new SpriteObject(main, "TextTexture", null, -(int)(tex.width / 2), (int)-6, content.transform, "Menu", 2, 1.0f, 1.0f, true);
+		textSprite = new SpriteObject(main, "TextTexture", null, -(int)(tex.width / 2), -6, content.transform, "Menu", 2, 1.0f, 1.0f, true);
 		textSprite.SetSprite(Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector2(0f, 1f), 1.0f));
 		
 		if (newScorePos != -1) {
 			// The blocker covers the new score's row. Update shows it for half of each 30-frame
 			// cycle, which makes that row blink.
-			textBlocker = new SpriteObject(main, "TextBlocker", mainMenu.hudSprites[65], (int)0, (int)(newScorePos * ListMaxCount), textSprite.GetTransform(), "Menu", 3, tex.width / 7f, (6 / 7f), false);
+			textBlocker = new SpriteObject(main, "TextBlocker", mainMenu.hudSprites[65], 0, (int)(newScorePos * ListMaxCount), textSprite.GetTransform(), "Menu", 3, tex.width / 7f, (6 / 7f), false);
 		}
 		
 		if (globalRankingButton) {

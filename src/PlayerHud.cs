@@ -996,7 +996,7 @@ public class PlayerHud
         // Example: inVal 0.35 gives CeilToInt(3.5) = 4, so frame 10 - 4 = 6. Frame 0 is reached
         // only at inVal 1.0, and frame 9 covers (0, 0.1]. Above 1.0 the index goes negative, so
         // inVal must stay in [0.02, 1].
-        int frame = 10 - Mathf.CeilToInt(inVal * (float)10);
+        int frame = 10 - Mathf.CeilToInt(inVal * 10f);
         // coolDownFrames is filled only by ActivateCoolDown, and only for knife, tomahawk and
         // boomerang, so any call here needs one of those throwables to have been activated first.
         coolDownR.sprite = coolDownFrames[frame];

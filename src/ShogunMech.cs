@@ -2504,7 +2504,7 @@ public class ShogunMech : Enemy2
 			enemy.SetRotation(180);
 			SetPos( middleX-300*dir,   y - 100);
 			easeX.Start( x, (int)middleX, 50, true,false,false );
-			easeY.Start( y, (int)20,      50, true,false,false );
+			easeY.Start( y, 20,      50, true,false,false );
 			enemy.SetLayer("Enemies3");
 		}
 		SetPos(easeX.FrameEvent(),easeY.FrameEvent());

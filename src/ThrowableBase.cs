@@ -510,7 +510,7 @@ public class ThrowableBase
                             // When moving left, x snaps up to the next multiple of 16, the right
                             // face of the wall tile. Example: tip at 37 gives ceil(37/16)*16 = 48.
                             // When moving right, it gets a random jitter of plus or minus 4 px.
-                            this.x = Mathf.CeilToInt((this.x + (this.size * this.dir)) / (float)16) * 16;
+                            this.x = Mathf.CeilToInt((this.x + (this.size * this.dir)) / 16f) * 16;
                         }
                         else
                         {
@@ -700,7 +700,7 @@ public class ThrowableBase
             {
                 if (this.speedX < 0)
                 {
-                    this.x = Mathf.CeilToInt((this.x + (this.size * this.dir)) / (float)16) * 16;
+                    this.x = Mathf.CeilToInt((this.x + (this.size * this.dir)) / 16f) * 16;
                 }
                 else
                 {
@@ -777,7 +777,7 @@ public class ThrowableBase
             {
                 if (this.speedX < 0)
                 {
-                    this.x = Mathf.CeilToInt((this.x + (this.size * this.dir)) / (float)16) * 16;
+                    this.x = Mathf.CeilToInt((this.x + (this.size * this.dir)) / 16f) * 16;
                 }
                 else
                 {

@@ -2166,7 +2166,7 @@ public class TroyLawman : Enemy2
     {
         // The bar is 139 px wide at full shield, in screen-resolution units. 30 of 120 gives 34
         // px, and negative health shows as zero width.
-        this.shieldHp.SetScaleX((float)Mathf.Max((int)((float)(139 * this.shieldHealth) / (float)this.baseShieldHealth) * this.gfx.myRes, 0));
+        this.shieldHp.SetScaleX(Mathf.Max((int)((float)(139 * this.shieldHealth) / (float)this.baseShieldHealth) * this.gfx.myRes, 0));
         this.healthBorder.SetActive(this.shieldHealth > 0);
         // The border sits on the right end of the shield bar and is hidden once the shield is
         // broken.
