@@ -738,7 +738,7 @@ public class CoverTutorial : EnemyBase
             time = 0;
             return;
         }
-		if(CheckStartAction(4084))
+		if(CheckStartAction(activationX))
 		{
 			// start tutorial
 			cutscene = !os.levelPersistentFlags.Contains("CoverTutorialIntro");
@@ -808,11 +808,11 @@ public class CoverTutorial : EnemyBase
 			{
 				if (os.playerOnA)
 				{
-					os.player.MoveToPoint(4084, y, 1);
+					os.player.MoveToPoint(activationX, y, 1);
 				}
 				if (os.playerOnB)
 				{
-					os.playerB.MoveToPoint(4084, y, 1);
+					os.playerB.MoveToPoint(activationX, y, 1);
 				}
 			}
 		}
@@ -1064,7 +1064,7 @@ public class CoverTutorial : EnemyBase
             DoShoot();
         }
 
-        if (player.locX > (x + 4084) / 2)
+        if (player.locX > (x + activationX) / 2)
         {
             switch(shootTime)
             {

@@ -167,7 +167,7 @@ public class EnemyWakeboard : EnemyBase {
 		if (Mathf.Abs(startY - endY) >= 21) {
 			//jalta ketto kotel
 			for(int i = 0; i<towlineLinks; i+=2) {
-				angle = (i+2f)/21; //21 link
+				angle = (i+2f)/towlineLinks;
 				linkX = (int)Mathf.Lerp(startX, endX, angle);
 				linkY = Mathf.RoundToInt(Mathf.Lerp(startY, endY, angle));
 				//1st rope
@@ -188,7 +188,7 @@ public class EnemyWakeboard : EnemyBase {
 			for(int i = 0; i<towlineLinks; i++) {
 				// A straight rope uses 21 evenly spaced horizontal links, the last ending at the
 				// parent.
-				angle = (i+1f)/21; //21 link
+				angle = (i+1f)/towlineLinks;
 				linkX = (int)Mathf.Lerp(startX, endX, angle);
 				linkY = Mathf.RoundToInt(Mathf.Lerp(startY, endY, angle));
 				towline[i].SetPos(relX, relY);

@@ -1182,7 +1182,7 @@ public class TroyLawman : Enemy2
     {
         // The exit line starts comingOutOffset frames before 280, so that it ends around the hatch
         // opening. The index is 1-based, 1 to 5, because the clips are named 1 to 5.
-        if (this.time == 280 - this.comingOutOffset[this.exitVoiceIndex - 1] && this.playComingOut)
+        if (this.time == comingOutDelay - this.comingOutOffset[this.exitVoiceIndex - 1] && this.playComingOut)
         {
             base.PlayVoice("TroyComingOut" + this.exitVoiceIndex, false, true, null);
             this.exitVoiceIndex = this.exitVoiceIndex % 5 + 1;
@@ -1311,7 +1311,7 @@ public class TroyLawman : Enemy2
                 this.shield.SetSprite(this.frames[42]);
                 this.shieldHintTimer = 0;
                 break;
-            case 280:
+            case comingOutDelay:
                 // Each active shell pulls time back one frame, so the pilot only climbs out once
                 // no shell is left. The next frame increments time back toward 280 and the check
                 // repeats.
@@ -1322,7 +1322,7 @@ public class TroyLawman : Enemy2
                         this.time--;
                     }
                 }
-                if (this.time == 280)
+                if (this.time == comingOutDelay)
                 {
                     this.SetPos(42f, -65f);
                     this.enemy.SetVisible(true);
@@ -1709,7 +1709,7 @@ public class TroyLawman : Enemy2
                     break;
                 }
                 break;
-            case 233:
+            case stopShootTime:
                 this.snd.PlayLevelGameSound("GunLidClose", this.mech.x - (float)this.os.GetPlayerCenterX(), 1f);
                 this.gunHatch.SetSprite(this.frames[37]);
                 break;
@@ -1764,9 +1764,9 @@ public class TroyLawman : Enemy2
             {
                 this.time += 244;
             }
-            else if (this.time < 310)
+            else if (this.time < mortarCloseTime)
             {
-                this.time = 310;
+                this.time = mortarCloseTime;
             }
         }
         switch (this.time)
@@ -1849,7 +1849,7 @@ public class TroyLawman : Enemy2
             case 170:
                 this.mortar.SetSprite(this.frames[125]);
                 break;
-            case 310:
+            case mortarCloseTime:
                 this.mortar.SetSprite(this.frames[124]);
                 this.snd.PlayLevelGameSound("MortarClose", this.mech.x - (float)this.os.GetPlayerCenterX(), 1f);
                 break;

@@ -602,8 +602,8 @@ public class TutorialIntro : GeneralObject
 		os.timerActive = true;
 		for (int i = 0; i < 10; i++)
 		{
-			os.SetTileMaterialFromLoc(1792, (int)GetY() - 16 * i, 3);
-			os.SetTileMaterialFromLoc(1792, (int)GetY() - 16 * i, 3);
+			os.SetTileMaterialFromLoc(lockWallX, (int)GetY() - 16 * i, 3);
+			os.SetTileMaterialFromLoc(lockWallX, (int)GetY() - 16 * i, 3);
 		}
 	}
 
