@@ -268,8 +268,7 @@ public class Bird : Hurtable
 		float distY = Mathf.Abs(inY - os.GetPlayerCenterY());
 		// Volume falls with the larger axis distance, reaching zero at 300 units and capped at
 		// 0.5.
-		float vol = os.LimitVal(1 - Mathf.Max(distX, distY) / 300, 0, 0.5f);
-		return vol;
+		return os.LimitVal(1 - Mathf.Max(distX, distY) / 300, 0, 0.5f);
 	}
 
 	public override void Kill()
