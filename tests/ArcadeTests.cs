@@ -51,7 +51,7 @@ public class ArcadeTests
 	}
 
 	[Fact]
-	public void Job20_ArcadeRunMapHighscoresLevelScoringAndNextLevel()
+	public void ArcadeRunMapHighscoresLevelScoringAndNextLevel()
 	{
 		List<string> seen = new List<string>();
 		GameRun g = ToArcadeMap(seen);
@@ -99,7 +99,7 @@ public class ArcadeTests
 	}
 
 	[Fact]
-	public void Job21_CountdownRunsOutThenGameOverInitialsAndTableKeptAfterRestart()
+	public void CountdownRunsOutThenGameOverInitialsAndTableKeptAfterRestart()
 	{
 		GameRun g = ToArcadeMap(new List<string>());
 		GameData d = g.main.gameData;

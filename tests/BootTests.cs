@@ -8,7 +8,7 @@ using Xunit;
 public class BootTests
 {
 	[Fact]
-	public void Job1_BootShowsSplashVideosIntroLogoThenStartMenu()
+	public void BootShowsSplashVideosIntroLogoThenStartMenu()
 	{
 		GameRun g = new GameRun();
 		List<string> seen = new List<string>();
@@ -28,7 +28,7 @@ public class BootTests
 	}
 
 	[Fact]
-	public void Job2_StartMenuRowsChoosePlayersAndBackReturnsToIntro()
+	public void StartMenuRowsChoosePlayersAndBackReturnsToIntro()
 	{
 		GameRun g = new GameRun();
 		g.ToStartMenu();

@@ -42,7 +42,7 @@ public partial class BossTests
 	/// falls. Her death (Enemy2.DoDying) calls Game.StartLevelDone, and the level completes.
 	/// </summary>
 	[Fact]
-	public void Job13_NatashaBountyFightEndsLevel2_2()
+	public void NatashaBountyFightEndsLevel2_2()
 	{
 		GameRun g = AtLevel(1, 1);
 		Game game = g.main.game;

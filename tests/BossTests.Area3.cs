@@ -13,7 +13,7 @@ public partial class BossTests
 	/// platform, faces him, fires, and jumps over him when he comes close. His death ends the level.
 	/// </summary>
 	[Fact]
-	public void Job13_TakeoBountyFightEndsLevel3_4()
+	public void TakeoBountyFightEndsLevel3_4()
 	{
 		GameRun g = AtLevel(2, 3);
 		Game game = g.main.game;

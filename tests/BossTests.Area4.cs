@@ -16,7 +16,7 @@ public partial class BossTests
 	/// Game.StartLevelDone).
 	/// </summary>
 	[Fact]
-	public void Job13_YuudaiBountyFightEndsLevel4_3()
+	public void YuudaiBountyFightEndsLevel4_3()
 	{
 		GameRun g = AtLevel(3, 2);
 		Game game = g.main.game;
@@ -141,7 +141,7 @@ public partial class BossTests
 	/// Game.StartLevelDone). A death restarts the fight from its checkpoint with new sisters.
 	/// </summary>
 	[Fact]
-	public void Job13_SistersBountyFightEndsLevel4_1()
+	public void SistersBountyFightEndsLevel4_1()
 	{
 		GameRun g = AtLevel(3, 0);
 		// Pause, change character (the second entry; yes, the level restarts), MowMan (the third); then engage the level again.

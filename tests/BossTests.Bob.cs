@@ -60,7 +60,7 @@ public partial class BossTests
 	/// Game.StartLevelDone, and the level completes.
 	/// </summary>
 	[Fact]
-	public void Job13_BobBountyFightEndsLevel1_3()
+	public void BobBountyFightEndsLevel1_3()
 	{
 		GameRun g = AtLevel(0, 2);
 		Game game = g.main.game;

@@ -31,7 +31,7 @@ public partial class BossTests
 	/// own death (Enemy2.DoDying) ends the level: levelDone, then the story's level-complete menu.
 	/// </summary>
 	[Fact]
-	public void Job13_CyraBountyFightEndsLevel4_4()
+	public void CyraBountyFightEndsLevel4_4()
 	{
 		GameRun g = AtLevel(3, 3);
 		Game game = g.main.game;

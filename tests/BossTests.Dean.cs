@@ -73,7 +73,7 @@ public partial class BossTests
 	/// (Enemy2's outro calls Game.StartLevelDone) and the level-complete screen follows.
 	/// </summary>
 	[Fact]
-	public void Job13_DeanBountyFightEndsLevel3_1()
+	public void DeanBountyFightEndsLevel3_1()
 	{
 		GameRun g = AtLevel(2, 0);
 		Game game = g.main.game;

@@ -192,7 +192,7 @@ public partial class BossTests
 	/// Game.StartLevelDone and the level completes.
 	/// </summary>
 	[Fact]
-	public void Job13_GoalieBeatenEndsLevel2_5()
+	public void GoalieBeatenEndsLevel2_5()
 	{
 		GameRun g = AtLevel(1);
 		Game game = g.main.game;

@@ -209,7 +209,7 @@ public partial class BossTests
 	/// and the fight by FightMurdoch ends with his death, whose outro (Enemy2.DoDying) calls Game.StartLevelDone.
 	/// </summary>
 	[Fact]
-	public void Job13_MurdochBountyFightEndsLevel2_3()
+	public void MurdochBountyFightEndsLevel2_3()
 	{
 		GameRun g = AtLevel(1, 2);
 		Game game = g.main.game;

@@ -126,7 +126,7 @@ public partial class BossTests
 	/// his death (Enemy2.DoDying) calls Game.StartLevelDone, and the level completes.
 	/// </summary>
 	[Fact]
-	public void Job13_PsychonautBountyFightEndsLevel1_4()
+	public void PsychonautBountyFightEndsLevel1_4()
 	{
 		GameRun g = AtLevel(0, 3);
 		Game game = g.main.game;

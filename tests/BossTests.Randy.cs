@@ -94,7 +94,7 @@ public partial class BossTests
 	/// level-complete screen follows.
 	/// </summary>
 	[Fact]
-	public void Job13_RandyBountyFightEndsLevel2_1()
+	public void RandyBountyFightEndsLevel2_1()
 	{
 		GameRun g = AtLevel(1, 0);
 		Game game = g.main.game;

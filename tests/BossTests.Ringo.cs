@@ -16,7 +16,7 @@ public partial class BossTests
 	/// leaps with his saw, and backs off in the air; Ringo then rests and is shot. His death ends the level.
 	/// </summary>
 	[Fact]
-	public void Job13_RingoBossFightEndsLevel3_5a()
+	public void RingoBossFightEndsLevel3_5a()
 	{
 		GameRun g = AtLevel(2, 4);
 		Game game = g.main.game;
@@ -120,7 +120,7 @@ public partial class BossTests
 	/// <summary>3-5a: a death in Ringo's fight restarts it at Ringo's checkpoint (the fight's start, x 3180 on the
 	/// train's floor), not at the level start behind the carts.</summary>
 	[Fact]
-	public void Job13_RingoDeathRestartsHisFight3_5a()
+	public void RingoDeathRestartsHisFight3_5a()
 	{
 		GameRun g = AtLevel(2, 4);
 		Game game = g.main.game;

@@ -150,7 +150,7 @@ public partial class BossTests
 	/// and the level completes.
 	/// </summary>
 	[Fact]
-	public void Job13_SidBountyFightEndsLevel1_2()
+	public void SidBountyFightEndsLevel1_2()
 	{
 		GameRun g = AtLevel(0, 1);
 		Game game = g.main.game;

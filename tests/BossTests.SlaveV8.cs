@@ -20,7 +20,7 @@ public partial class BossTests
 	/// that comes along his lane. The chariot's death ends the level (Enemy2.DoDying calls Game.StartLevelDone).
 	/// </summary>
 	[Fact]
-	public void Job13_SlaveV8BountyFightEndsLevel3_3()
+	public void SlaveV8BountyFightEndsLevel3_3()
 	{
 		GameRun g = AtLevel(2, 2);
 		Game game = g.main.game;
@@ -38,7 +38,7 @@ public partial class BossTests
 		Assert.True(g.RunUntil(() => g.MenuId == "LevelCompleteStory", 600));
 	}
 
-	/// <summary>The SlaveV8 fight by play (see Job13_SlaveV8BountyFightEndsLevel3_3) until inUntil; returns the frames played.</summary>
+	/// <summary>The SlaveV8 fight by play (see SlaveV8BountyFightEndsLevel3_3) until inUntil; returns the frames played.</summary>
 	static int FightSlaveV8(GameRun g, Func<bool> inUntil, int inMaxFrames)
 	{
 		Game game = g.main.game;

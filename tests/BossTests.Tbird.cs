@@ -53,7 +53,7 @@ public partial class BossTests
 	/// the player stands in victory and the story's level-complete page shows.
 	/// </summary>
 	[Fact]
-	public void Job13_TbirdBountyFightEndsLevel3_2()
+	public void TbirdBountyFightEndsLevel3_2()
 	{
 		GameRun g = AtLevel(2, 1);
 		Game game = g.main.game;

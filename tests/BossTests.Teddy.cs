@@ -139,7 +139,7 @@ public partial class BossTests
 	/// death ends the level (Enemy2's outro calls Game.StartLevelDone) and the level-complete screen follows.
 	/// </summary>
 	[Fact]
-	public void Job13_TeddyBountyFightEndsLevel2_4()
+	public void TeddyBountyFightEndsLevel2_4()
 	{
 		GameRun g = AtLevel(1, 3);
 		Game game = g.main.game;

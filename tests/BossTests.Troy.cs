@@ -86,7 +86,7 @@ public partial class BossTests
 	/// the story's level-complete page shows.
 	/// </summary>
 	[Fact]
-	public void Job13_TroyBeatenByPlayEndsLevel1_5()
+	public void TroyBeatenByPlayEndsLevel1_5()
 	{
 		GameRun g = AtLevel(0, 4);
 		Game game = g.main.game;

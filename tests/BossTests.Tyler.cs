@@ -21,7 +21,7 @@ public partial class BossTests
 	/// Game.StartLevelDone).
 	/// </summary>
 	[Fact]
-	public void Job13_TylerBountyFightEndsLevel4_2()
+	public void TylerBountyFightEndsLevel4_2()
 	{
 		GameRun g = AtLevel(3, 1);
 		Game game = g.main.game;
@@ -47,7 +47,7 @@ public partial class BossTests
 	/// (Player.CheckShot: from 37 px over the feet down to them, 27 ducking).</summary>
 	static bool BulletHits(float rel, int rise, bool duck) => rel <= -rise + 1 && rel >= -rise - (duck ? 27 : 37) - 1;
 
-	/// <summary>Tyler by play (see Job13_TylerBountyFightEndsLevel4_2), from his fight's start until inUntil; returns the
+	/// <summary>Tyler by play (see TylerBountyFightEndsLevel4_2), from his fight's start until inUntil; returns the
 	/// frames played.</summary>
 	static int FightTyler(GameRun g, Func<bool> inUntil, int inMaxFrames)
 	{

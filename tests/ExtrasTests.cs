@@ -32,7 +32,7 @@ public class ExtrasTests
 	static bool Shown(string sprite) => Host.ScreenListing().Any(l => l.Contains(" sprite=" + sprite + " pos=") && !l.EndsWith(",0)"));
 
 	[Fact]
-	public void Job31_CreditsFromStartMenuRunAndReturnToTitle()
+	public void CreditsFromStartMenuRunAndReturnToTitle()
 	{
 		GameRun g = new GameRun();
 		g.ToStartMenu();
@@ -51,7 +51,7 @@ public class ExtrasTests
 	// Reaching 100 % by play means finishing areas 1-4 with every extra (kills, survive, stash), hours of play:
 	// the slot is brought there through GameData's own level-result and save methods, as level complete uses them.
 	[Fact]
-	public void Job32_CheatMenuOpensOnMapPauseOnlyAt100PercentAndTogglesCheats()
+	public void CheatMenuOpensOnMapPauseOnlyAt100PercentAndTogglesCheats()
 	{
 		GameRun g = ToComputerMap(new GameRun(), KeyCode.DownArrow);
 		GameData data = g.main.gameData;
@@ -101,9 +101,10 @@ public class ExtrasTests
 
 	// Achievements that play unlocks in a level need a level finished (no weapon grabbed) or a boss fought: out of
 	// this test's reach. The completion achievement of the difficulty is unlocked by the slot save that level complete
-	// runs, reached here as in Job32 through GameData's own level-result and save methods.
+	// runs, reached here as in CheatMenuOpensOnMapPauseOnlyAt100PercentAndTogglesCheats through GameData's own
+	// level-result and save methods.
 	[Fact]
-	public void Job34_AreaLeaderboardGetsTheScoreAndCompletionAchievementWaitsFor100Percent()
+	public void AreaLeaderboardGetsTheScoreAndCompletionAchievementWaitsFor100Percent()
 	{
 		List<string> log = CaptureLog();
 		try
@@ -140,7 +141,7 @@ public class ExtrasTests
 	// index, DebugMenu fills no rows, Main.loadLevelsOnline is fixed to false): the dev level list is opened here
 	// the way DebugMenu's level-select row does it (Main.StartDevLevelList, then MainMenu.Unload), and driven by keys.
 	[Fact]
-	public void Job36_DevLevelListFromMainsEntryStartsTheChosenLevel()
+	public void DevLevelListFromMainsEntryStartsTheChosenLevel()
 	{
 		GameRun g = new GameRun();
 		g.ToStartMenu();
@@ -161,7 +162,7 @@ public class ExtrasTests
 	// script is the bounty rider alone, who starts as the player enters x 256..1256; his death ends the level. The list
 	// is opened from a new story's map, where a hunter is chosen.
 	[Fact]
-	public void Job36_DevListWarlordsEntryLoadsArea5AndTheRidersDeathEndsIt()
+	public void DevListWarlordsEntryLoadsArea5AndTheRidersDeathEndsIt()
 	{
 		GameRun g = ToComputerMap(new GameRun());
 		g.main.StartDevLevelList();
@@ -184,7 +185,7 @@ public class ExtrasTests
 	// No code attaches the Recorder or calls MainMenu.StartReplayList: the replay list is opened here through
 	// MainMenu's own entry and lists the *.hrec files in the saves folder.
 	[Fact]
-	public void Job37_ReplayListShowsRecordingsInTheSavesFolderAndBackGoesToStartMenu()
+	public void ReplayListShowsRecordingsInTheSavesFolderAndBackGoesToStartMenu()
 	{
 		GameRun g = new GameRun();
 		g.ToStartMenu();
@@ -200,7 +201,7 @@ public class ExtrasTests
 
 	// 1-1 played to its end, its bounty beaten, without picking up the shotgun on the way.
 	[Fact]
-	public void Job34_FinishingALevelWithoutAPickedWeaponUnlocksItsAchievementAndReportsTheLevel()
+	public void FinishingALevelWithoutAPickedWeaponUnlocksItsAchievementAndReportsTheLevel()
 	{
 		using AnalyticsServer server = new AnalyticsServer();
 		GameRun g = ToComputerMap(new GameRun(null, server.url, true));
@@ -276,7 +277,7 @@ public class ExtrasTests
 	}
 
 	[Fact]
-	public void Job35_AnalyticsLogsInAtStartAndReportsTheSystem()
+	public void AnalyticsLogsInAtStartAndReportsTheSystem()
 	{
 		using AnalyticsServer server = new AnalyticsServer();
 		GameRun g = new GameRun(null, server.url, true);
@@ -290,7 +291,7 @@ public class ExtrasTests
 	}
 
 	[Fact]
-	public void Job35_WithoutAServerLoginFailsAndTheGameGoesOn()
+	public void WithoutAServerLoginFailsAndTheGameGoesOn()
 	{
 		List<string> log = CaptureLog();
 		try
@@ -318,7 +319,7 @@ public class ExtrasTests
 	}
 
 	[Fact]
-	public void Job35_AnalyticsReportsLevelStartDeathCoverAndCheckpoint()
+	public void AnalyticsReportsLevelStartDeathCoverAndCheckpoint()
 	{
 		using AnalyticsServer server = new AnalyticsServer();
 		GameRun g = ToComputerMap(new GameRun(null, server.url, true));

@@ -61,7 +61,7 @@ public class FlowTests
 	}
 
 	[Fact]
-	public void Job14_CheckpointsThenDeathRestartsAtTheLastOneWithTheDeathCounted()
+	public void CheckpointsThenDeathRestartsAtTheLastOneWithTheDeathCounted()
 	{
 		GameRun g = NewStoryInLevel();
 		Game game = g.main.game;
@@ -87,7 +87,7 @@ public class FlowTests
 	/// the call the bounty's death makes at the end of its outro (Game.StartLevelDone), here on a fresh 1-1; keys from there.
 	/// </summary>
 	[Fact]
-	public void Job18_LevelDoneShowsLevelCompleteSavesAndOpensTheNextLevel()
+	public void LevelDoneShowsLevelCompleteSavesAndOpensTheNextLevel()
 	{
 		GameRun g = NewStoryInLevel();
 		Game game = g.main.game;
@@ -123,7 +123,7 @@ public class FlowTests
 	}
 
 	[Fact]
-	public void Job17_PauseMenuResumesOpensOptionsRestartsAndQuits()
+	public void PauseMenuResumesOpensOptionsRestartsAndQuits()
 	{
 		GameRun g = NewStoryInLevel();
 		Game game = g.main.game;
@@ -199,7 +199,7 @@ public class FlowTests
 	/// transition cleared it). The test makes that call in a running level, as the fade would, then uses the screen's keys.
 	/// </summary>
 	[Fact]
-	public void Job22_GameOverScreenRetriesTheLevelOrGoesBackToTheMap()
+	public void GameOverScreenRetriesTheLevelOrGoesBackToTheMap()
 	{
 		GameRun g = NewStoryInLevel();
 		Game game = g.main.game;
@@ -260,7 +260,7 @@ public class FlowTests
 	/// end fight until the shogun's death starts the outro, then the ending.
 	/// </summary>
 	[Fact]
-	public void Job19_LastLevelDoneRunsOutroCreditsAndUnlocksTheDifficulty()
+	public void LastLevelDoneRunsOutroCreditsAndUnlocksTheDifficulty()
 	{
 		GameRun h = SlotInLevel((a, l) => a < 3 || l < 4);
 		Game game = h.main.game;
@@ -353,7 +353,8 @@ public class FlowTests
 		Assert.Equal(600, back.GetLevelTime(2, 2));
 	}
 
-	/// <summary>An area's last level done (the bounty's death call, as in Job18) opens the next area, not its levels nor
+	/// <summary>An area's last level done (the bounty's death call, as in
+	/// LevelDoneShowsLevelCompleteSavesAndOpensTheNextLevel) opens the next area, not its levels nor
 	/// the area after, and the map comes back.</summary>
 	[Fact]
 	public void Rules_AreaEndOpensTheNextArea()

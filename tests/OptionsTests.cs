@@ -50,7 +50,7 @@ public class OptionsTests
 	}
 
 	[Fact]
-	public void Job23_AudioVolumesGoToMixerAndPreferences()
+	public void AudioVolumesGoToMixerAndPreferences()
 	{
 		GameRun g = ToOptions();
 		Open(g, 0, "AudioMenu");
@@ -80,7 +80,7 @@ public class OptionsTests
 	}
 
 	[Fact]
-	public void Job24_VideoCrtVsyncFpsThenResolutionReloadsSceneBackToSameMenu()
+	public void VideoCrtVsyncFpsThenResolutionReloadsSceneBackToSameMenu()
 	{
 		GameRun g = ToOptions();
 		Open(g, 1, "VideoMenu");
@@ -130,7 +130,7 @@ public class OptionsTests
 	}
 
 	[Fact]
-	public void Job25_GameOptionsAutoCoverShakeSubtitlesGore()
+	public void GameOptionsAutoCoverShakeSubtitlesGore()
 	{
 		GameRun g = ToOptions();
 		Open(g, 2, "GameMenu");
@@ -155,7 +155,7 @@ public class OptionsTests
 	}
 
 	[Fact]
-	public void Job26_RebindKeysForBothPlayersWorksInMenusAndSurvivesRestart()
+	public void RebindKeysForBothPlayersWorksInMenusAndSurvivesRestart()
 	{
 		GameRun g = ToOptions();
 		Open(g, 3, "ControlsMenu");
@@ -197,7 +197,7 @@ public class OptionsTests
 	}
 
 	[Fact]
-	public void Job27_GamepadAssignRemapRumbleSurviveRestartAndWorkInALevel()
+	public void GamepadAssignRemapRumbleSurviveRestartAndWorkInALevel()
 	{
 		Rewired.Joystick pad = Rewired.ReInput.AttachJoystick("Xbox One Controller");
 		try
@@ -271,7 +271,7 @@ public class OptionsTests
 	}
 
 	[Fact]
-	public void Job28_ATouchShowsTheTouchLayoutWhereAMovedButtonIsKept()
+	public void ATouchShowsTheTouchLayoutWhereAMovedButtonIsKept()
 	{
 		GameRun g = ToOptions();
 		ToTouchMenu(g);
@@ -285,7 +285,7 @@ public class OptionsTests
 	}
 
 	[Fact]
-	public void Job29_ManeuversPagesShowPlayerKeys()
+	public void ManeuversPagesShowPlayerKeys()
 	{
 		GameRun g = ToOptions();
 		Open(g, 3, "ControlsMenu");
@@ -302,7 +302,7 @@ public class OptionsTests
 	}
 
 	[Fact]
-	public void Job30_LanguageChangesFontAndIsKeptInPreferences()
+	public void LanguageChangesFontAndIsKeptInPreferences()
 	{
 		GameRun g = ToOptions();
 		const string japanese = "\u65e5\u672c";

@@ -39,7 +39,7 @@ public class PlayTests
 	static bool OnGround(Game game, Player p) => game.IsLocGround((int)p.locX, (int)p.locY + 1) && p.speedY == 0;
 
 	[Fact]
-	public void Job10_EngageLoadsLevelThatStartsOnAKey()
+	public void EngageLoadsLevelThatStartsOnAKey()
 	{
 		GameRun g = new GameRun();
 		List<string> seen = ToLoadedLevel(g);
@@ -63,7 +63,7 @@ public class PlayTests
 
 	/// <summary>Two players: each hunter waits at and steps out of their own car, and player 2's stops short of player 1.</summary>
 	[Fact]
-	public void Job10_TwoPlayersStepOutOfTheirOwnCars()
+	public void TwoPlayersStepOutOfTheirOwnCars()
 	{
 		GameRun g = new GameRun();
 		g.ToStartMenu();
@@ -87,7 +87,7 @@ public class PlayTests
 	}
 
 	[Fact]
-	public void Job11_RunJumpDuckSlideDashShoot()
+	public void RunJumpDuckSlideDashShoot()
 	{
 		GameRun g = InLevel();
 		Game game = g.main.game;
@@ -135,7 +135,7 @@ public class PlayTests
 	/// from jump onto dash leaves shoot, which the first finger still holds, pressed.
 	/// </summary>
 	[Fact]
-	public void Job11_TouchFingerLetsGoOnlyTheButtonsItHeld()
+	public void TouchFingerLetsGoOnlyTheButtonsItHeld()
 	{
 		GameRun g = new GameRun();
 		g.ToStartMenu();
@@ -175,7 +175,7 @@ public class PlayTests
 	/// the cover's row. Up there takes the cover (hideVal 3); both ways are played.
 	/// </summary>
 	[Fact]
-	public void Job11_ReachesCoverUnderTheWalkRowAndTakesIt()
+	public void ReachesCoverUnderTheWalkRowAndTakesIt()
 	{
 		GameRun g = InLevel();
 		Game game = g.main.game;
@@ -209,7 +209,7 @@ public class PlayTests
 	}
 
 	[Fact]
-	public void Job12_PickUpSwapDropWeaponThrowAndTakeStash()
+	public void PickUpSwapDropWeaponThrowAndTakeStash()
 	{
 		GameRun g = InLevel();
 		Game game = g.main.game;
@@ -244,7 +244,7 @@ public class PlayTests
 	}
 
 	[Fact]
-	public void Job12_ATapRightAfterASwapLeavesTheNextPressASwap()
+	public void ATapRightAfterASwapLeavesTheNextPressASwap()
 	{
 		GameRun g = InLevel();
 		Player p = g.main.game.player;
@@ -269,7 +269,7 @@ public class PlayTests
 	/// the long door kick (aim 5, StartKick(true)); the kick breaks the door, which opens 60 frames later and lets the run on.
 	/// </summary>
 	[Fact]
-	public void Job12_FireAtTheDoorKicksItOpen()
+	public void FireAtTheDoorKicksItOpen()
 	{
 		GameRun g = InLevel();
 		Game game = g.main.game;
@@ -294,7 +294,7 @@ public class PlayTests
 	}
 
 	[Fact]
-	public void Job13_AngelBountyFightEndsLevel1_1()
+	public void AngelBountyFightEndsLevel1_1()
 	{
 		GameRun g = InLevel();
 		Game game = g.main.game;
@@ -310,7 +310,7 @@ public class PlayTests
 	}
 
 	[Fact]
-	public void Job15_SecondPlayerJoinsRevivesPartnerAndLeaves()
+	public void SecondPlayerJoinsRevivesPartnerAndLeaves()
 	{
 		GameRun g = InLevel();
 		Game game = g.main.game;
@@ -360,7 +360,7 @@ public class PlayTests
 	/// <summary>P2 walks over the downed partner as the revive time runs out: P2's action key then takes a
 	/// weapon again (the shotgun at x 440).</summary>
 	[Fact]
-	public void Job15_PartnerRetiredWhileWalkingOverHimLeavesTheActionKeyFree()
+	public void PartnerRetiredWhileWalkingOverHimLeavesTheActionKeyFree()
 	{
 		GameRun g = InLevel();
 		Game game = g.main.game;
@@ -389,7 +389,7 @@ public class PlayTests
 	}
 
 	[Fact]
-	public void Job16_KillAndSkullPickupScoreOnHud()
+	public void KillAndSkullPickupScoreOnHud()
 	{
 		GameRun g = InLevel();
 		Game game = g.main.game;
@@ -410,7 +410,7 @@ public class PlayTests
 
 	/// <summary>1-1 in story holds the enemies its kill trophy asks (30): play on the way right earns it before the bounty.</summary>
 	[Fact]
-	public void Job16_LevelHoldsTheEnemiesItsKillTrophyAsks()
+	public void LevelHoldsTheEnemiesItsKillTrophyAsks()
 	{
 		GameRun g = InLevel();
 		Game game = g.main.game;

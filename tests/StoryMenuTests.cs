@@ -56,7 +56,7 @@ public class StoryMenuTests
 	}
 
 	[Fact]
-	public void Job03_ArcadeAsksFirstAndStoryWithoutSlotsGoesToDifficulty()
+	public void ArcadeAsksFirstAndStoryWithoutSlotsGoesToDifficulty()
 	{
 		GameRun g = ToModeMenu();
 		g.Press(KeyCode.DownArrow);
@@ -82,7 +82,7 @@ public class StoryMenuTests
 	}
 
 	[Fact]
-	public void Job04_SlotsSurviveRestartNewLoadAndDelete()
+	public void SlotsSurviveRestartNewLoadAndDelete()
 	{
 		GameRun a = ToModeMenu();
 		StoryToDifficulty(a);
@@ -124,7 +124,7 @@ public class StoryMenuTests
 	}
 
 	[Fact]
-	public void Job05_BadassLockedUntilACompletion()
+	public void BadassLockedUntilACompletion()
 	{
 		GameRun g = ToModeMenu();
 		StoryToDifficulty(g);
@@ -154,7 +154,7 @@ public class StoryMenuTests
 	}
 
 	[Fact]
-	public void Job06_TwoPlayersChooseHuntersAndCreateTheSlot()
+	public void TwoPlayersChooseHuntersAndCreateTheSlot()
 	{
 		GameRun g = ToModeMenu(twoPlayers: true);
 		StoryToDifficulty(g);
@@ -174,7 +174,7 @@ public class StoryMenuTests
 	}
 
 	[Fact]
-	public void Job07_CarIntroPlaysToTheMapBootOrIsSkipped()
+	public void CarIntroPlaysToTheMapBootOrIsSkipped()
 	{
 		GameRun g = ToModeMenu();
 		StoryToDifficulty(g);
@@ -194,7 +194,7 @@ public class StoryMenuTests
 
 	/// <summary>The story's car intro and map play the computer theme, not the arcade's music.</summary>
 	[Fact]
-	public void Job07_StoryCarIntroAndMapPlayTheComputerTheme()
+	public void StoryCarIntroAndMapPlayTheComputerTheme()
 	{
 		GameRun g = ToModeMenu();
 		StoryToDifficulty(g);
@@ -204,7 +204,7 @@ public class StoryMenuTests
 	}
 
 	[Fact]
-	public void Job08_MapAreaBriefLevelIntelEngage()
+	public void MapAreaBriefLevelIntelEngage()
 	{
 		GameRun g = NewStoryOnMap();
 		GameData gd = g.main.gameData;
@@ -250,7 +250,7 @@ public class StoryMenuTests
 	// A pad's Start pauses the map while the intel panel still fades in; quitting then stops the panel before its page
 	// is built.
 	[Fact]
-	public void Job09_QuitFromMapPauseWhileIntelFadesIn()
+	public void QuitFromMapPauseWhileIntelFadesIn()
 	{
 		Rewired.Joystick pad = Rewired.ReInput.AttachJoystick("Xbox One Controller");
 		try
@@ -278,7 +278,7 @@ public class StoryMenuTests
 	}
 
 	[Fact]
-	public void Job08_LockedAreaStaysDeniedAfterALanguageChangeRebuildsTheMap()
+	public void LockedAreaStaysDeniedAfterALanguageChangeRebuildsTheMap()
 	{
 		GameRun g = NewStoryOnMap();
 		GameData gd = g.main.gameData;
@@ -310,7 +310,7 @@ public class StoryMenuTests
 	}
 
 	[Fact]
-	public void Job09_MapPauseResumeChangeHunterJoinOptionsQuit()
+	public void MapPauseResumeChangeHunterJoinOptionsQuit()
 	{
 		GameRun g = NewStoryOnMap();
 		g.Press(KeyCode.Escape);
@@ -361,7 +361,7 @@ public class StoryMenuTests
 	}
 
 	[Fact]
-	public void Job33_CorruptInfoAndUnwritableSlotShowTheirDialogs()
+	public void CorruptInfoAndUnwritableSlotShowTheirDialogs()
 	{
 		string saves = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(saves);
@@ -393,7 +393,7 @@ public class StoryMenuTests
 
 	/// <summary>An info whose slot holds a date out of range is damaged data: the message shows at once.</summary>
 	[Fact]
-	public void Job33_InfoWithABadDateShowsTheDamagedDataMessageAtOnce()
+	public void InfoWithABadDateShowsTheDamagedDataMessageAtOnce()
 	{
 		string saves = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(saves);
