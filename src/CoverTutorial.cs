@@ -1291,17 +1291,12 @@ public class CoverTutorial : EnemyBase
         yield return tBundleRequest;
 
         var tVoiceClip = tBundleRequest.asset as AudioClip;
+        voiceLoading = false;
         if (tVoiceClip != null)
         {
-            voiceLoading = false;
             PlayVoice(tVoiceClip, inSource, showEmoji);
-            tAssetBundle.Unload(false);
         }
-        else
-        {
-            voiceLoading = false;
-            tAssetBundle.Unload(false);
-        }
+        tAssetBundle.Unload(false);
     }
 
     public override void CheckMoveObject(float inTempX, float inTempY, float inX, float inY, Player inPlayer)

@@ -1499,15 +1499,12 @@ public class Snd : MonoBehaviour
         yield return tBundleRequest;
         AudioClip tClip = tBundleRequest.asset as AudioClip;
 
+        // The loading flag clears whether or not a clip is found.
+        voiceLoading = false;
         if (tClip != null) {
-            // The loading flag clears whether or not a clip is found.
-            voiceLoading = false;
             PlayVoice(tClip, inVoice, inShowEmoticon, inSubtitle);
-            tAssetBundle.Unload(false);
-        } else {
-            voiceLoading = false;
-            tAssetBundle.Unload(false);
         }
+        tAssetBundle.Unload(false);
 
     }
 
