@@ -853,11 +853,6 @@ public class EnemyYuudai : Enemy2
 		}
 		
 		if(time < 25) {}
-		else if(time > 25)
-		{
-			StartShoot();
-			return;
-		}
 		else if(time > moveTime && voice.IsPlaying() == false)
 		{
 			if(jumpandshoot < 2)

@@ -73,6 +73,9 @@ public partial class BossTests
 		EnemyYuudai boss = Assert.Single(game.objectArray.OfType<EnemyYuudai>());
 		Assert.Equal(2000, boss.health);
 		Dictionary<string, int> seen = new Dictionary<string, int>();
+		// The shortest idle before a volley: his idle waits 30 to 60 frames (moveTime).
+		string lastPlay = null;
+		int lastTime = 0, shortestIdleShoot = int.MaxValue;
 		int drop = 0, hop = 0, cHeld = 0, f = 0;
 		for (; f < 7000 && game.gameStatus != "levelDone"; f++)
 		{
@@ -82,6 +85,9 @@ public partial class BossTests
 			string bossPlay = Field<string>(boss, typeof(Enemy2), "playStatus");
 			int bossTime = Field<int>(boss, typeof(Enemy2), "time");
 			seen[bossPlay] = seen.TryGetValue(bossPlay, out int n) ? n + 1 : 1;
+			if (lastPlay == "idle" && bossPlay == "shoot") shortestIdleShoot = Math.Min(shortestIdleShoot, lastTime);
+			lastPlay = bossPlay;
+			lastTime = bossTime;
 			if (drop > 0)
 			{
 				drop--;
@@ -128,6 +134,7 @@ public partial class BossTests
 		Assert.True(game.gameStatus == "levelDone", $"Yuudai health {boss.health}, deaths {game.deaths}, after {f} frames; " + string.Join(", ", seen.Select(kv => kv.Key + " " + kv.Value)));
 		Assert.Equal(0, boss.health);
 		Assert.Equal("victory", game.player.gameStatus);
+		Assert.True(shortestIdleShoot >= 30, "shortest idle before a volley " + shortestIdleShoot);
 		Assert.True(g.RunUntil(() => g.MenuId == "LevelCompleteStory", 600));
 	}
 
